@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+
+
+namespace Telvato.CommonControls.DxAreaSharp.Classes
+{
+    public static class GaugeHelper
+    {
+        public enum enumGaugeType : int
+        {
+            Radial = 0,
+            Linear = 1,
+            Vertical = 2,
+            Numeric = 3,
+                        Led = 4
+        }
+
+        /// <summary>
+        /// Builds a SpecificProperties root holding the gauge settings and the serialized
+        /// historical data manager.
+        /// </summary>
+        public static XDocument GetXDocument(IGauge gauge)
+        {
+            XDocument doc = new XDocument();
+            XElement xS = new XElement("SpecificProperties");
+            xS.Add(new XElement("GaugeType", gauge.GaugeType));
+            xS.Add(new XElement("Minimum", gauge.Minimum));
+            xS.Add(new XElement("Maximum", gauge.Maximum));
+            xS.Add(new XElement("Unit", gauge.Unit));            
+            xS.Add(new XElement("MoltiplierFactor", gauge.MoltiplierFactor ));
+            xS.Add(new XElement("ValueFormatString", gauge.ValueFormatString  ));            
+            doc.Add(xS);
+
+            XDocument xD = SerializationUtil.Serialize<clsHistoricalDataManager>(gauge.HistoricalDataManager);
+            // The serializer's root attributes are removed before the element is nested.
+            xD.Root.Attributes().Remove();
+            doc.Root.Add(xD.Root);
+
+            return doc;
+        }
+
+        /// <summary>
+        /// Every setting is optional, so a missing element keeps the gauge's current value; numbers
+        /// are read with XmlConvert, so they must be in invariant format.
+        /// </summary>
+        public static void SetXDocument(IGauge gauge, XDocument doc)
+        {
+            XElement xS = doc.Root.Element("SpecificProperties");
+
+
+            if (xS!=null)
+            {
+                if (xS.Element("GaugeType") != null)
+                {
+                    // Accepts the enum name as written by GetXDocument; an unknown name throws.
+                    gauge.GaugeType = (GaugeHelper.enumGaugeType)Enum.Parse(typeof(GaugeHelper.enumGaugeType), xS.Element("GaugeType").Value);
+                }
+                if (xS.Element("Minimum") != null)
+                {                    
+                    gauge.Minimum = System.Xml.XmlConvert.ToDouble(xS.Element("Minimum").Value);
+                }
+                if (xS.Element("Maximum") != null)
+                {                    
+                    gauge.Maximum = System.Xml.XmlConvert.ToDouble(xS.Element("Maximum").Value);
+                }
+                if (xS.Element("Unit") != null)
+                {
+                    gauge.Unit = xS.Element("Unit").Value;
+                }                
+                if (xS.Element("MoltiplierFactor") != null)
+                {
+                    gauge.MoltiplierFactor = System.Xml.XmlConvert.ToDouble(xS.Element("MoltiplierFactor").Value);
+                }
+                if (xS.Element("ValueFormatString") != null)
+                {
+                    gauge.ValueFormatString = xS.Element("ValueFormatString").Value;
+                }
+            }
+
+            XDocument d = new XDocument();
+            // The history manager is replaced only when its element exists under
+            // SpecificProperties.
+            if (xS != null && xS.Element("clsHistoricalDataManager") != null)
+            {
+                d.Add(xS.Element("clsHistoricalDataManager"));
+                gauge.HistoricalDataManager = SerializationUtil.Deserialize<clsHistoricalDataManager>(d);
+            }
+
+        }
+
+
+        /// <summary>
+        /// Output is the common root with SpecificProperties added as a child.
+        /// </summary>
+        public static string ToXml(IGauge gauge)
+        {
+            XDocument doc = new XDocument();
+                        
+            XDocument ToXmlDoc = (gauge as GenericObject).GetXDocument_Commons();
+            XDocument ToXmlSpecific = GaugeHelper.GetXDocument(gauge);
+
+            doc.Add(ToXmlDoc.Root);            
+            doc.Root.Add(ToXmlSpecific.Root);
+
+            return doc.ToString();
+        }
+
+        public static void ParseXml(IGauge gauge, string xml)
+        {
+            XDocument doc = XDocument.Parse(xml);
+
+            (gauge as GenericObject).SetXDocument_Commons(doc);
+            // Parses the text a second time so the settings are read from a document untouched by
+            // SetXDocument_Commons.
+            GaugeHelper.SetXDocument(gauge, XDocument.Parse(xml));
+        }
+
+    }
+}
