@@ -575,7 +575,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             try
             {
-                var factory = new SharpDX.DXGI.Factory();
+                var factory = new SharpDX.DXGI.Factory1();
                 var sb = new StringBuilder();
                 foreach (var item in factory.Adapters)
                 {

@@ -13,10 +13,7 @@ using System.Timers;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using Telvato.CommonControls.DemoMode;
 using Telvato.CommonControls.DxAreaSharp.Classes;
-using Telvato.CommonControls.DxAreaSharp.Frustum;
-using Telvato.CommonControls.Log;
 using Telvato.CommonControls.ModelForms;
 using log4net;
 using SharpDX;
@@ -523,12 +520,12 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         public void Zoom_ZoomIn()
         {
-            ZoomIn();
+            ZoomIn(2);
         }
 
         public void Zoom_ZoomOut()
         {
-            ZoomOut();
+            ZoomOut(2);
         }
 
         /// <param name="VelocityFactor"></param>
@@ -706,7 +703,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 catch(Exception ex)
                 {
                     log.Error("Error Changing Presentation", ex);
-                    Utilities.Sleep(TimeSpan.FromMilliseconds(500));
+                    System.Threading.Thread.Sleep(TimeSpan.FromMilliseconds(500));
                     _requestResize--;
                     if(_requestResize == 0)
                     {

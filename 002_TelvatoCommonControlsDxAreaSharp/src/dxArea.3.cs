@@ -171,7 +171,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     {
                         // A Start node opens a new run: L1 is zeroed so no segment is measured
                         // from the previous run's last node.
-                        if (node.NodeType == ePerimeterNode.Start)
+                        if (node.NodeType == PerimeterNodeObject.PerimeterNodeType.TerminalFirst)
                         {
                             L1 = new Vector3();
                             L2 = node.CenterPoint;
@@ -388,7 +388,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             // or a square outline otherwise.
             if (O.Bounds2D == new RectangleF())
             {
-                if (m_ActiveMode == ActiveMode.GrabHandler)
+                if (m_ActiveMode == ActiveMode.DesignMode)
                 {
                     myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y - h / 2, z_cursor), Handlesize, tmpColor);
                     myGraphics.FillCircle(_device, new Vector3(P.X, P.Y - h / 2, z_cursor), Handlesize, tmpColor);

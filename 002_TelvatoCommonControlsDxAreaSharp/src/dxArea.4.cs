@@ -310,7 +310,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 _s.Begin(SpriteFlags.AlphaBlend);
                 bounds2d.Inflate(6, 6);
                 DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left, (int)bounds2d.Top, (int)bounds2d.Width, (int)bounds2d.Height), myGraphics.getBGRA(Color.Transparent), myGraphics.getBGRA(Color.Gray));
-                if (m_ActiveMode == ActiveMode.PointerMode)
+                if (m_ActiveMode == ActiveMode.DesignMode)
                 {
                     // The inflation is undone first so the handle positions are measured from the
                     // original bounds.
@@ -379,7 +379,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 {
                     // Measured with centring flags only to get the size. Drawing then offsets by
                     // half of it so the text is centred on position.
-                    RectangleF dr = (RectangleF)Font.MeasureText(_spriteText, Text, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+                    RectangleF dr = Font.MeasureText(_spriteText, Text, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
                     _spriteOsdCursor.Begin(SpriteFlags.AlphaBlend);
                     Font.DrawText(_spriteOsdCursor, Text, position.X - (int)(dr.Width / 2), position.Y - (int)(dr.Height / 2), TextColor);
                     _spriteOsdCursor.End();
@@ -496,7 +496,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         private System.Drawing.SizeF getLabelSize(Font f, Sprite s, string text)
         {
             //Devuelve la medida del label en sistema escalar para DXAREA
-            RectangleF dr = (RectangleF)f.MeasureText(s, text, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+            RectangleF dr = f.MeasureText(s, text, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
             // Adds fixed padding (100 by 70) and scales by 0.35 into area units. For example, a
             // 60×20 text gives (160·0.35, 90·0.35) = (56, 31.5).
             return new System.Drawing.SizeF((dr.Width + 100) * 0.35f, (dr.Height + 70) * 0.35f);

@@ -45,7 +45,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 _spriteOsd.End();
             }
 
-            if (m_ActiveMode == ActiveMode.EditMap)
+            if (m_ActiveMode == ActiveMode.DesignMode)
             {
                 if ((ShowMapViews == true))
                 {
@@ -56,8 +56,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                     foreach (MapView view in MapViews)
                     {
-                        pointInWorldLeft = new Vector3(view.Bounds.Left, view.Bounds.Top, 0);
-                        pointInWorldRight = new Vector3(view.Bounds.Right, view.Bounds.Bottom, 0);
+                        pointInWorldLeft = new Vector3((float)view.Bounds.Left, (float)view.Bounds.Top, 0);
+                        pointInWorldRight = new Vector3((float)view.Bounds.Right, (float)view.Bounds.Bottom, 0);
 
                         pointAddView = Space2Point(pointInWorldLeft);
                         pointView = Space2Point(pointInWorldRight);
@@ -564,7 +564,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void pictureBox1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            if (m_ActiveMode == ActiveMode.EditMap)
+            if (m_ActiveMode == ActiveMode.DesignMode)
             {
                 // A double click in edit mode makes the next perimeter node internal.
                 NextNodeType = PerimeterNodeObject.PerimeterNodeType.Internal;

@@ -164,7 +164,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 if (MapItemLocationChanged != null)
                 {
                     // Location changes are reported only in editing mode.
-                    if (m_ActiveMode == ActiveMode.EditingMode)
+                    if (m_ActiveMode == ActiveMode.DesignMode)
                         MapItemLocationChanged();
                     else if (m_ObjectActive.ObjectType == ObjectType.CommandButtonBiState)
                         m_ObjectActive = null;
@@ -309,7 +309,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     }
                 }
             }
-            else if (m_FileType == FileType.Bitmap && _spriteGeneric != null)
+            else if (m_FileType == FileType.Raster && _spriteGeneric != null)
             {
                 DrawBackgroundTexture();
             }
@@ -323,7 +323,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             drawCross(Point2Space(CurrentMouseLocation));
             DrawLoading();
 
-            if (m_ActiveMode == ActiveMode.EditingMode)
+            if (m_ActiveMode == ActiveMode.DesignMode)
             {
                 if (m_AddObjectType == ObjectType.PerimeterNode || m_AddObjectType == ObjectType.MousePointer)
                     HighlightNearNode();
@@ -442,14 +442,14 @@ namespace Telvato.CommonControls.DxAreaSharp
                 bgBounds = new Rectangle((int)m_BgLocation.X, (int)m_BgLocation.Y, (int)m_BgSize.Width, (int)m_BgSize.Height);
                 verticalSign = 1;
             }
-            else if (m_FileType == FileType.Bitmap)
+            else if (m_FileType == FileType.Raster)
             {
                 bgBounds = new Rectangle(-m_strucBgTexture.leftborder, m_strucBgTexture.topborder, m_strucBgTexture.w * m_strucBgTexture.s, m_strucBgTexture.h * m_strucBgTexture.s);
                 // Bitmap rows grow downward from topborder, so the vertical centring term changes
                 // sign.
                 verticalSign = -1;
             }
-            bgRect = (RectangleF)bgBounds;
+            bgRect = bgBounds.ToRectangleF();
 
             Matrix world = Matrix.RotationX(xRotat);
             world *= Matrix.RotationY(yRotat);

@@ -1,7 +1,6 @@
 using Telvato.CommonControls.DxAreaSharp.Classes;
 using Telvato.CommonControls.ModelForms;
 using Telvato.CommonControls.ProgressRings;
-using ComponentIngenuity.IvanR;
 using SharpDX;
 using SharpDX.Direct3D9;
 using SharpDX.DirectInput;

@@ -46,7 +46,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         text3 = resLocalization.DisableSnap;
                     }
 
-                    if (NextNodeType == PerimeterNodeObject.PerimeterNodeType.TerminalStart)
+                    if (NextNodeType == PerimeterNodeObject.PerimeterNodeType.TerminalFirst)
                     {
                         text = resLocalization.PerimeterStart + text3;
                     }
@@ -445,7 +445,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
 
             // Pads the measured text by 10 px in width and 6 px in height for the background box.
-            var rect = (RectangleF)Font.MeasureText(_spriteText, text, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+            var rect = Font.MeasureText(_spriteText, text, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
             rect.Width += 10;
             rect.Height += 6;
 

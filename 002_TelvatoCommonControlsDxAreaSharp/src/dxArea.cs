@@ -1,7 +1,5 @@
 using Telvato.CommonControls.DxAreaSharp.Classes;
-using Telvato.CommonControls.DxAreaSharp.Forms;
 using Telvato.CommonControls.ProgressRings;
-using ComponentIngenuity.IvanR;
 using log4net;
 using SharpDX;
 using SharpDX.Direct3D9;

@@ -17,7 +17,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using _Point = System.Drawing.Point;
 using _Size = System.Drawing.Size;
-using ComponentIngenuity.IvanR;
+using Telvato.CommonControls.DxAreaSharp.NativeCAD;
 using Telvato.CommonControls.ProgressRings;
 using Telvato.CommonControls.ModelForms;
 
@@ -173,15 +173,20 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private float CameraAperture = 1.0f;
 
+        /// <summary>
+        /// Half the vertical field of view, in degrees, that Point2Space projects with.
+        /// </summary>
+        private double deg = 22.5;
+
         private CadManager CM = new CadManager();
 
-        private List<myLine> lineListStrings = new List<myLine>();
+        private List<sLine> lineListStrings = new List<sLine>();
 
         internal float zTrasl = 1000;
 
         private System.Windows.Forms.Timer _timerLoop = new System.Windows.Forms.Timer();
 
-        private ActiveMode m_ActiveMode = ActiveMode.Normal;
+        private ActiveMode m_ActiveMode = ActiveMode.DesignMode;
 
         private ObjectType m_AddObjectType = ObjectType.MousePointer;
 
@@ -655,12 +660,12 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             get
             {
-                // This returns a copy. For bitmaps, the size comes from m_BgSize with zero
-                // borders; only CAD drawings carry their own grid size and borders. The scale s is
+                // This returns a copy. Raster maps carry their own tile grid size and borders;
+                // otherwise the size comes from m_BgSize with zero borders. The scale s is
                 // always copied.
                 var param = new strucBgTexture();
                 param.s = this.m_strucBgTexture.s;
-                if (this.m_FileType == FileType.Drawing)
+                if (this.m_FileType == FileType.Raster)
                 {
                     param.h = this.m_strucBgTexture.h;
                     param.w = this.m_strucBgTexture.w;
@@ -1024,9 +1029,9 @@ namespace Telvato.CommonControls.DxAreaSharp
             var MapWidth = ((m_BgSize.Width) * 1.05f);
             var MapHeight = (m_BgSize.Height) * 1.05f;
 
-            // For CAD drawings the size comes from the texture grid, w and h times the scale s,
+            // For raster maps the size comes from the tile grid, w and h times the scale s,
             // and not from m_BgSize.
-            if (m_FileType == FileType.Drawing)
+            if (m_FileType == FileType.Raster)
             {
                 MapWidth =( m_strucBgTexture.w * m_strucBgTexture.s * 1.05f);
                 MapHeight = (m_strucBgTexture.h * m_strucBgTexture.s) * 1.05f;
@@ -1072,7 +1077,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 // The half-second pause runs before Reset while the window is still settling after
                 // a resize or restore; every call to ChangePresentation blocks the UI thread for
                 // at least this long.
-                SharpDX.Utilities.Sleep(TimeSpan.FromMilliseconds(500));
+                System.Threading.Thread.Sleep(TimeSpan.FromMilliseconds(500));
                 // Reset runs under a lock on the device so that other code locking _device cannot
                 // use it halfway through a reset.
                 lock (_device)

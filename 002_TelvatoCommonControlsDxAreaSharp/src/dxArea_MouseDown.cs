@@ -573,7 +573,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                         CurrentTrack = new PerimeterTrackObject(_device, this);
 
                                         objNode = new PerimeterNodeObject(_device, point
-                                            , PerimeterNodeObject.PerimeterNodeType.TerminalFirst);
+                                            , PerimeterNodeObject.PerimeterNodeType.TerminalFirst, CurrentTrack.ID);
                                         objNode.NodeIndex = 0;
                                         CurrentTrack.AddNode(objNode);
                                         NextNodeType = PerimeterNodeObject.PerimeterNodeType.Internal;
@@ -586,7 +586,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     else
                                     {
                                         objNode = new PerimeterNodeObject(_device, point
-                                            , PerimeterNodeObject.PerimeterNodeType.Internal);
+                                            , PerimeterNodeObject.PerimeterNodeType.Internal, CurrentTrack.ID);
                                         // The node index equals the node count before the add, so
                                         // indices run 0, 1, 2 in click order.
                                         objNode.NodeIndex = CurrentTrack.Nodes.Length;
@@ -613,7 +613,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                         CurrentGeoZoneTrack = new GeoZoneTrackObject(_device, this);
 
                                         objNode = new PerimeterNodeObject(_device, point
-                                            , PerimeterNodeObject.PerimeterNodeType.TerminalFirst);
+                                            , PerimeterNodeObject.PerimeterNodeType.TerminalFirst, CurrentGeoZoneTrack.ID);
                                         objNode.NodeIndex = 0;
                                         CurrentGeoZoneTrack.AddNode(objNode);
                                         NextNodeType = PerimeterNodeObject.PerimeterNodeType.Internal;
@@ -626,7 +626,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     else
                                     {
                                         objNode = new PerimeterNodeObject(_device, point
-                                            , PerimeterNodeObject.PerimeterNodeType.Internal);
+                                            , PerimeterNodeObject.PerimeterNodeType.Internal, CurrentGeoZoneTrack.ID);
                                         objNode.NodeIndex = CurrentGeoZoneTrack.Nodes.Length;
                                         CurrentGeoZoneTrack.AddNode(objNode);
 

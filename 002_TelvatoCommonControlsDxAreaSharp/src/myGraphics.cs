@@ -1,4 +1,3 @@
-using Telvato.CommonControls.DxAreaSharp.Windows;
 using SharpDX;
 using SharpDX.Direct3D9;
 using SharpDX.Mathematics.Interop;
@@ -20,6 +19,11 @@ namespace Telvato.CommonControls.DxAreaSharp
         public static SharpDX.RectangleF ToRectangleF( this Rect rect)
         {            
             return new SharpDX.RectangleF((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height);
+        }
+
+        public static SharpDX.RectangleF ToRectangleF(this SharpDX.Rectangle rect)
+        {
+            return new SharpDX.RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
         }
 
         /// <summary>

@@ -216,7 +216,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 }
                 Manager.Transform = Matrix.Scaling(length, thickness, 1) * Matrix.Translation(-length / 2, (-thickness / 2), 0) * Matrix.RotationZ(recRadian) * Matrix.Translation(new Vector3(smallRecPoint.X, smallRecPoint.Y, 0));
 
-                if (this._track.ContainerDxArea.ActualMode == dxArea.ActiveMode.ConfigMode)
+                if (this._track.ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
                 {
                     Manager.Draw(this._track.ContainerDxArea.TexturesManager.getTexture("WhitePixel"), myGraphics.getBGRA(System.Drawing.Color.Gray));
                 }
@@ -228,7 +228,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 
 
-                if (this._track.ContainerDxArea.ActualMode == dxArea.ActiveMode.ConfigMode)
+                if (this._track.ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
                 {
                     // Circle16 scaled by 0.5 is 8 px wide; the shift of -4 centres it on the
                     // point.

@@ -16,7 +16,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		}
 
 
-		public GaugeLedObject() : base(GenericObjects.Gauges.GaugeHelper.enumGaugeType.Led)
+		public GaugeLedObject() : base(GaugeHelper.enumGaugeType.Led)
 		{
 			this.ObjectType = dxArea.ObjectType.GaugeLed;
 		}
@@ -27,7 +27,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		private bool _value;
 
 		public GaugeLedObject(SharpDX.Direct3D9.Device device, SharpDX.Vector3 CenterPoint, dxArea Container) :
-			base(device, GenericObjects.Gauges.GaugeHelper.enumGaugeType.Led)
+			base(device, GaugeHelper.enumGaugeType.Led)
 		{
 			this.ContainerDxArea = Container;
 			this.AccentColor = Container.AccentColor;

@@ -209,7 +209,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     {
                         var stMp = string.Format("x{0}", MoltiplierFactor.ToString());
                         var rSt = fontSmall.MeasureText(s, stMp, FontDrawFlags.Right | FontDrawFlags.Bottom);
-                        rSt.Location = new SharpDX.Point(0, 0);
+                        rSt = new SharpDX.Rectangle(0, 0, rSt.Width, rSt.Height);
                         // The multiplier tag sits above the right end of the value box.
                         s.Transform = Matrix.Translation(center_X + rVal.Width - rSt.Width, rVal.Top - rSt.Height - 10, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
                         fontSmall.DrawText(s, stMp, rSt, FontDrawFlags.Left, myGraphics.getBGRA(AccentColor));

@@ -203,7 +203,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		/// empty, so only types with a non-empty name can be written. All gauge kinds share one
 		/// name.
 		/// </summary>
-		public static string getObjectStringType(Telvato.CommonControls.DxAreaSharp.Classes.dxArea.ObjectType objectType)
+		public static string getObjectStringType(Telvato.CommonControls.DxAreaSharp.dxArea.ObjectType objectType)
 			{
 			switch (objectType) {
 				case dxArea.ObjectType.Sensor:
@@ -411,14 +411,14 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		}
         
 		/// <summary>
-		/// Only in Basic mode. Bounds2D is refreshed here as well, and this local p shadows the
+		/// Only in DesignMode. Bounds2D is refreshed here as well, and this local p shadows the
 		/// field p used by captions.
 		/// </summary>
 		public virtual void DrawRotationGrab()
 		{
 			
 			if (((this.ContainerDxArea != null) 
-						&& (this.ContainerDxArea.ActualMode == dxArea.DxAreaMode.Basic))) {
+						&& (this.ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode))) {
 				SharpDX.Direct3D9.Sprite sprite = ContainerDxArea.StaticSprite;
 				SharpDX.Vector2 p = (SharpDX.Vector2)this.ContainerDxArea.Space2Point(CenterPoint);
 				this.Bounds2D = new SharpDX.RectangleF(p.X - Size.Width / 2, p.Y - Size.Height / 2, Size.Width, Size.Height);

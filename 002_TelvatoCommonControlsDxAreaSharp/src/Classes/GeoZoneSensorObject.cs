@@ -86,14 +86,14 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             System.Drawing.Color FrameColor;
 
-            if (this.ContainerDxArea.ActualMode == dxArea.ActiveMode.EngMode)
+            if (this.ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
                 FrameColor = System.Drawing.Color.LightGray;
             else
                 FrameColor = this.BaseColor;
 
             // Outside engineering mode the object is only shown while animated; otherwise it is
             // hidden and cannot show a focus rectangle.
-            if (Animated || ContainerDxArea.ActualMode == dxArea.ActiveMode.EngMode)
+            if (Animated || ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
             {                                                
                 CanShowFocusRect = true;
                 this.Visible = true;
@@ -136,7 +136,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 Color SensorColor;
                 // Gray in engineering mode; otherwise a visible halo colour wins over the base
                 // colour.
-                if (this.ContainerDxArea.ActualMode == dxArea.ActiveMode.EngMode)
+                if (this.ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
                     SensorColor = Color.Gray;
                 else
                     if (this.HaloColor.A > 0)

@@ -19,5 +19,15 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             }
             return returnPercent;
         }
+
+        /// <summary>
+        /// A copy of count bytes from start.
+        /// </summary>
+        public static byte[] SubArray(this byte[] data, int start, int count)
+        {
+            byte[] result = new byte[count];
+            System.Array.Copy(data, start, result, 0, count);
+            return result;
+        }
     }
 }

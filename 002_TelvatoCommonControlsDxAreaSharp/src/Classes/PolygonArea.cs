@@ -606,7 +606,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 if (ShowWarning && ErrorTexture!=null )
                 {
                     SharpDX.Rectangle rectangle = default(SharpDX.Rectangle);
-                    rectangle.Size = new SharpDX.Size2(ErrorTexture.GetLevelDescription(0).Width, ErrorTexture.GetLevelDescription(0).Height);
+                    rectangle = new SharpDX.Rectangle(rectangle.X, rectangle.Y, ErrorTexture.GetLevelDescription(0).Width, ErrorTexture.GetLevelDescription(0).Height);
                     rectangle.Offset(Convert.ToInt32(this.Bounds2D.Left + (this.Bounds2D.Right - this.Bounds2D.Left) / 2 - (rectangle.Width / 2)), Convert.ToInt32(this.Bounds2D.Top + (this.Bounds2D.Bottom - this.Bounds2D.Top) / 2 - (rectangle.Height / 2)));
                     sprite.Transform = Matrix.Translation(rectangle.Left, rectangle.Top, 0);
                     sprite.Draw(ErrorTexture, myGraphics.getBGRA(System.Drawing.Color.White));

@@ -248,7 +248,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             base.Draw(overrideCenterPoint);
 
             // The focus rectangle is only offered in edit mode.
-            if (ContainerDxArea.ActualMode == dxArea.ActiveMode.EditMode)
+            if (ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
             {
                 CanShowFocusRect = true;
             }
@@ -269,7 +269,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             if (localText == null) localText = "Text";
 
             //Calculate TextRectangle
-            SharpDX.RectangleF textRect = (SharpDX.RectangleF)_font.MeasureText(sprite, localText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+            SharpDX.RectangleF textRect = _font.MeasureText(sprite, localText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
             SharpDX.RectangleF maxTextRectangle = Bounds2D;
             // The bounds grow by 5 by 3 on every draw and are written back; Size is then set to
             // the measured text size.
@@ -280,7 +280,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             sprite.Begin(SpriteFlags.AlphaBlend);
 
             //CalculateRectangle at last time
-            textRect = (SharpDX.RectangleF)_font.MeasureText(sprite, localText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+            textRect = _font.MeasureText(sprite, localText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
 
             SharpDX.Rectangle drawRectangle = new
             SharpDX.Rectangle((int)p.X - (int)(maxTextRectangle.Width / 2f), (int)p.Y - (int)(maxTextRectangle.Height / 2f),

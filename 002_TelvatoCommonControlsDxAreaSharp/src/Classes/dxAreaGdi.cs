@@ -82,8 +82,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 Vector2 p2 = (Vector2)(ContainerDxArea.Space2Point(this.CenterPoint));
                 this.Bounds2D = new RectangleF(p2.X - (Size.Width / 2), p2.Y - (Size.Height / 2), Size.Width, Size.Height);
             }
-            // The focus rectangle is shown only while the container is in DrawMode.
-            if (ContainerDxArea.ActualMode == enumMode.DrawMode)
+            // The focus rectangle is shown only while the container is in DesignMode.
+            if (ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
             {
                 CanShowFocusRect = true;
             }
@@ -140,7 +140,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             RectangleF titleRect = new RectangleF();
             if (ViewMode == enumViewMode.Text || ViewMode == enumViewMode.TextAndIcon)
             {
-                titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+                titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
             }
             else
             {
@@ -152,8 +152,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             // in the constructor, and the new value only affects Bounds2D on the next frame.
             Size = titleRect.Size;
             spriteCtr.Begin(SpriteFlags.AlphaBlend);
-            // Hover highlighting uses the accent colour and applies only outside DrawMode.
-            if (Hover && ContainerDxArea.ActualMode != enumMode.DrawMode)
+            // Hover highlighting uses the accent colour and applies only outside DesignMode.
+            if (Hover && ContainerDxArea.ActualMode != dxArea.ActiveMode.DesignMode)
             {
                 if (ViewMode == enumViewMode.Icon)
                 {
@@ -165,7 +165,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     // A 1 px line under the text's measured rectangle acts as the link underline.
                     ContainerDxArea.DrawRectangle2d(spriteCtr, new Rectangle((int)p.X + (int)titleRect.Left, (int)p.Y + (int)titleRect.Bottom, (int)titleRect.Width, 1), myGraphics.getBGRA(ContainerDxArea.AccentColor), myGraphics.getBGRA(System.Drawing.Color.Transparent));
-                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
                     ContainerDxArea._fontCommandButton2D.DrawText(spriteCtr, Testo, (int)p.X - (int)(titleRect.Width / 2), (int)p.Y - (int)(titleRect.Height / 2), myGraphics.getBGRA(ContainerDxArea.AccentColor));
                     if (ViewMode == enumViewMode.TextAndIcon)
                     {
@@ -186,7 +186,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 else
                 {
                     ContainerDxArea.DrawRectangle2d(spriteCtr, new Rectangle((int)p.X + (int)titleRect.Left, (int)p.Y + (int)titleRect.Bottom, (int)titleRect.Width, 1), fColor, myGraphics.getBGRA(System.Drawing.Color.Transparent));
-                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
                     ContainerDxArea._fontCommandButton2D.DrawText(spriteCtr, Testo, (int)p.X - (int)(titleRect.Width / 2), (int)p.Y - (int)(titleRect.Height / 2), fColor);
                     if (ViewMode == enumViewMode.TextAndIcon)
                     {
