@@ -22,6 +22,7 @@ namespace TormeTixServer
             myBinding.Security.Message.ClientCredentialType = MessageCredentialType.UserName;
             myBinding.MaxReceivedMessageSize = 2147483647;
             myBinding.MaxBufferSize = int.MaxValue;
+            myBinding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
             // Streamed mode lets a large image arrive without buffering it whole; the size limits
             // above are raised to the int maximum so a big snapshot is not rejected.
             myBinding.TransferMode = TransferMode.Streamed;
