@@ -1,0 +1,4 @@
+namespace Telvato.Extensibility.DeviceCommands
+{
+	public delegate void AlarmSensorsNameSelectedEventHandler(object sender, string value);
+}

@@ -1,0 +1,9 @@
+namespace Telvato.Extensibility.DeviceCommands
+{
+	/// <summary>
+	/// Where the XML handed to pnlPropsPanel.setXml comes from.
+	/// </summary>
+	public enum enumXmlSourceType
+	{
+	}
+}
