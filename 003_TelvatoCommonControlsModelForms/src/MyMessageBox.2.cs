@@ -1,0 +1,22 @@
+using Infragistics.Win;
+using Infragistics.Win.UltraMessageBox;
+using System.Windows.Forms;
+
+namespace Telvato.CommonControls.ModelForms {
+    public static partial class MyMessageBox {
+        /// <summary>
+        /// Shows the message box modally and returns the button that the user pressed.
+        /// </summary>
+        private static DialogResult ShowMessage(UltraMessageBoxInfo messageDialog) {
+            using (UltraMessageBoxManager manager = new UltraMessageBoxManager()) {
+                return manager.ShowMessageBox(messageDialog);
+            }
+        }
+
+        /// <summary>
+        /// The draw filter that leaves out the focus rectangle around the message box buttons.
+        /// </summary>
+        private class NoFocusRect : IUIElementDrawFilter {
+        }
+    }
+}

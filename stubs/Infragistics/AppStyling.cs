@@ -1,0 +1,109 @@
+// Stand-in for Infragistics.Win.AppStyling (Infragistics WinForms, which no registry serves): a plain
+// in-memory style library. Entries are created on demand and keep what is set; nothing is restyled.
+using System.Collections.Generic;
+using System.IO;
+
+namespace Infragistics.Win.AppStyling
+{
+    public enum RoleState { Normal, Active, Focused, HotTracked, Pressed, Selected, Disabled }
+
+    /// <summary>Named entries; the indexer creates a missing entry, as the callers index without checking.</summary>
+    public class NamedCollection<T> where T : new()
+    {
+        private readonly Dictionary<string, T> _items = new Dictionary<string, T>();
+
+        public T this[string name] { get { return Exists(name) ? _items[name] : Add(name); } }
+        public bool Exists(string name) { return _items.ContainsKey(name); }
+        public T Add(string name) { return _items[name] = new T(); }
+    }
+
+    public class AppearanceSettings
+    {
+        public Appearance Appearance { get; } = new Appearance();
+    }
+
+    public class StateCollection
+    {
+        private readonly Dictionary<RoleState, AppearanceSettings> _states = new Dictionary<RoleState, AppearanceSettings>();
+
+        public AppearanceSettings this[RoleState state] { get { return Exists(state) ? _states[state] : Add(state); } }
+        public bool Exists(RoleState state) { return _states.ContainsKey(state); }
+        public AppearanceSettings Add(RoleState state) { return _states[state] = new AppearanceSettings(); }
+        internal void Clear() { _states.Clear(); }
+    }
+
+    public class RoleStyleSettings
+    {
+        public StateCollection States { get; } = new StateCollection();
+        /// <summary>A role holds only its states here, so a reset drops them.</summary>
+        public void Reset() { States.Clear(); }
+        public void ResetStates() { States.Clear(); }
+    }
+
+    public class ComponentStyleSettings
+    {
+        public ViewStyle ViewStyle { get; set; }
+        public CheckBoxImageGlyphInfo CheckBoxGlyphInfo { get; set; }
+        public RadioButtonImageGlyphInfo RadioButtonGlyphInfo { get; set; }
+        public void Reset()
+        {
+            ViewStyle = ViewStyle.Default;
+            CheckBoxGlyphInfo = null;
+            RadioButtonGlyphInfo = null;
+        }
+    }
+
+    public class StyleSetSettings
+    {
+        public NamedCollection<RoleStyleSettings> RoleStyles { get; } = new NamedCollection<RoleStyleSettings>();
+        public NamedCollection<ComponentStyleSettings> ComponentStyles { get; } = new NamedCollection<ComponentStyleSettings>();
+        public ViewStyle ViewStyle { get; set; }
+    }
+
+    /// <summary>
+    /// A working copy of the style manager's library: LoadFromStyleManager takes the manager's
+    /// entries and UpdateStyleManager hands them back.
+    /// </summary>
+    public class ApplicationStyleLibrary
+    {
+        public NamedCollection<AppearanceSettings> Resources { get; private set; } = new NamedCollection<AppearanceSettings>();
+        public NamedCollection<StyleSetSettings> StyleSets { get; private set; } = new NamedCollection<StyleSetSettings>();
+
+        public void LoadFromStyleManager()
+        {
+            Resources = Runtime.StyleManager.Library.Resources;
+            StyleSets = Runtime.StyleManager.Library.StyleSets;
+        }
+
+        public void UpdateStyleManager()
+        {
+            Runtime.StyleManager.Library = this;
+        }
+    }
+
+    public class AppStyleComponentRole
+    {
+        public string StyleSetName { get; set; }
+    }
+
+    public interface ISupportAppStyling
+    {
+        AppStyleComponentRole ComponentRole { get; }
+    }
+}
+
+namespace Infragistics.Win.AppStyling.Runtime
+{
+    /// <summary>Holds the application's style library.</summary>
+    public static class StyleManager
+    {
+        internal static ApplicationStyleLibrary Library { get; set; } = new ApplicationStyleLibrary();
+
+        /// <summary>Reads the library stream and starts again from an empty library.</summary>
+        public static void Load(Stream stream, bool raiseEvents, string fileName)
+        {
+            stream.CopyTo(Stream.Null);
+            Library = new ApplicationStyleLibrary();
+        }
+    }
+}

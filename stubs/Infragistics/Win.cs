@@ -1,0 +1,130 @@
+// Stand-in for Infragistics.Win (Infragistics WinForms, which no registry serves): the appearance bag
+// that the stand-in controls apply to themselves, and the enums and glyph sets that the callers name.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win
+{
+    public enum Alpha { Default, Opaque, Transparent, UseAlphaLevel }
+    public enum DefaultableBoolean { Default, True, False }
+    public enum EditCheckStyle { Default, Check, Button, Custom }
+    public enum EmbeddableElementDisplayStyle { Default, Standard, Office2007, Office2010, Office2013 }
+    public enum HAlign { Default, Left, Center, Right }
+    public enum VAlign { Default, Top, Middle, Bottom }
+    public enum ImageBackgroundOrigin { Client, Container, Form, BorderArea }
+    public enum ImageBackgroundStyle { Default, Centered, Tiled, Stretched, ScaledOnly }
+    public enum ViewStyle { Default, Standard, Office2003, VisualStudio2005, Office2007, Office2010, Office2013 }
+    public enum Office2007ColorScheme { Blue, Black, Silver }
+    public enum Office2010ColorScheme { Blue, Black, Silver }
+    public enum Office2013ColorScheme { White, LightGray, DarkGray }
+
+    public static class Office2007ColorTable { public static Office2007ColorScheme ColorScheme { get; set; } }
+    public static class Office2010ColorTable { public static Office2010ColorScheme ColorScheme { get; set; } }
+    public static class Office2013ColorTable { public static Office2013ColorScheme ColorScheme { get; set; } }
+
+    /// <summary>Filters the drawing of UI elements; kept by the message box manager.</summary>
+    public interface IUIElementDrawFilter { }
+
+    public struct ImageBackgroundStretchMargins
+    {
+        public ImageBackgroundStretchMargins(int left, int top, int right, int bottom)
+        {
+            Left = left; Top = top; Right = right; Bottom = bottom;
+        }
+        internal int Left { get; }
+        internal int Top { get; }
+        internal int Right { get; }
+        internal int Bottom { get; }
+    }
+
+    public class FontData
+    {
+        public float SizeInPoints { get; set; }
+    }
+
+    /// <summary>
+    /// A settable bag of colours and images. A control that holds it takes its back colour, fore
+    /// colour and image from it whenever one of those is set.
+    /// </summary>
+    public class Appearance
+    {
+        private Color _backColor, _foreColor;
+        private object _image;
+        internal event EventHandler Changed;
+
+        public Color BackColor { get { return _backColor; } set { _backColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public Color ForeColor { get { return _foreColor; } set { _foreColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public object Image { get { return _image; } set { _image = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public Color BorderColor { get; set; }
+        public Alpha BorderAlpha { get; set; }
+        public FontData FontData { get; } = new FontData();
+        public Image ImageBackground { get; set; }
+        public ImageBackgroundStyle ImageBackgroundStyle { get; set; }
+        public ImageBackgroundOrigin ImageBackgroundOrigin { get; set; }
+        public ImageBackgroundStretchMargins ImageBackgroundStretchMargins { get; set; }
+        public HAlign ImageHAlign { get; set; }
+        public VAlign ImageVAlign { get; set; }
+
+        /// <summary>Applies the set colours (and the image, to buttons and labels) to the control now and on each change.</summary>
+        internal static Appearance Bind(Control control, Appearance old, Appearance value)
+        {
+            if (old != null) old.Changed -= control.ApplyAppearance;
+            value = value ?? new Appearance();
+            value.Changed += control.ApplyAppearance;
+            control.ApplyAppearance(value, EventArgs.Empty);
+            return value;
+        }
+    }
+
+    internal static class AppearanceExtensions
+    {
+        internal static void ApplyAppearance(this Control control, object sender, EventArgs e)
+        {
+            Appearance appearance = (Appearance)sender;
+            if (!appearance.BackColor.IsEmpty) control.BackColor = appearance.BackColor;
+            if (!appearance.ForeColor.IsEmpty) control.ForeColor = appearance.ForeColor;
+            if (appearance.Image is Image image)
+            {
+                if (control is ButtonBase button) button.Image = image;
+                else if (control is Label label) label.Image = image;
+            }
+        }
+    }
+
+    /// <summary>The check box glyphs of each state, in the order the constructor takes them.</summary>
+    public class CheckBoxImageGlyphInfo
+    {
+        public CheckBoxImageGlyphInfo(Size glyphSize, Image disabledUnchecked, Image disabledChecked, Image disabledIndeterminate,
+            Image normalUnchecked, Image normalChecked, Image normalIndeterminate, Image hotUnchecked, Image hotChecked, Image hotIndeterminate,
+            Image pressedUnchecked, Image pressedChecked, Image pressedIndeterminate, Image hotPressedUnchecked, Image hotPressedChecked,
+            Image hotPressedIndeterminate, string name)
+        {
+            GlyphSize = glyphSize;
+            Name = name;
+            Images = new[] { disabledUnchecked, disabledChecked, disabledIndeterminate, normalUnchecked, normalChecked, normalIndeterminate,
+                hotUnchecked, hotChecked, hotIndeterminate, pressedUnchecked, pressedChecked, pressedIndeterminate,
+                hotPressedUnchecked, hotPressedChecked, hotPressedIndeterminate };
+        }
+        internal Size GlyphSize { get; }
+        internal string Name { get; }
+        internal Image[] Images { get; }
+    }
+
+    /// <summary>The radio button glyphs of each state, in the order the constructor takes them.</summary>
+    public class RadioButtonImageGlyphInfo
+    {
+        public RadioButtonImageGlyphInfo(Size glyphSize, Image disabledUnchecked, Image disabledChecked, Image normalUnchecked, Image normalChecked,
+            Image hotUnchecked, Image hotChecked, Image pressedUnchecked, Image pressedChecked, Image hotPressedUnchecked, Image hotPressedChecked,
+            string name)
+        {
+            GlyphSize = glyphSize;
+            Name = name;
+            Images = new[] { disabledUnchecked, disabledChecked, normalUnchecked, normalChecked, hotUnchecked, hotChecked,
+                pressedUnchecked, pressedChecked, hotPressedUnchecked, hotPressedChecked };
+        }
+        internal Size GlyphSize { get; }
+        internal string Name { get; }
+        internal Image[] Images { get; }
+    }
+}
