@@ -529,7 +529,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             // A bitmap given before initialization is turned into the background texture now.
             if (m_originalBmp != null)
             {
-                LoadBackgroundTexture();
+                m_strucBgTexture = LoadBackgroundTexture();
             }
 
             TimerSpostamento.Tick += this.TimerSpostamento_Tick;
@@ -898,7 +898,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         void bwLoadBmp_DoWork(object sender, DoWorkEventArgs e)
         {
 
-            LoadBackgroundTexture();
+            m_strucBgTexture = LoadBackgroundTexture();
         }
 
 

@@ -189,10 +189,12 @@ namespace Telvato.CommonControls.DxAreaSharp
         public void ShowWait()
         {
             _timeWait = DateTime.Now;
+            _waitVisible = true;
         }
 
         public void HideWait()
         {
+            _waitVisible = false;
         }
 
         /// <summary>

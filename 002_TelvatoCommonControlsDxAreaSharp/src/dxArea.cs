@@ -478,6 +478,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             int max = 0;
             max = mddi.LineList.Count;
             pbLoading.Show();
+            LoadBackgroundStart?.Invoke(this, 100);
             _isLoadingMap = true;
             SuspendRefresh();
             var progress = new Progress<int>(percentComplete => {
@@ -486,12 +487,15 @@ namespace Telvato.CommonControls.DxAreaSharp
                 int displayProgress = Helper.ToPercent(percentComplete, max);
                 if (displayProgress != pbLoading.Value)
                     pbLoading.Value = displayProgress;
+                LoadBackgroundProgress?.Invoke(this, displayProgress);
             });
             await ElaborateDataDWG(progress, mddi);
             pbLoading.Hide();
+            LoadBackgroundEnd?.Invoke(this);
             _isLoadingMap = false;
             ResumeRefresh();
             MapLoaded?.Invoke(this, new EventArgs());
+            MapBackgrounLoaded?.Invoke(this);
         }
         /// <summary>
         /// Synchronous version of ElaborateDataDWG with the same buffer layout, without progress
@@ -684,17 +688,22 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             ShowWait();
             pbLoading.Show();
+            LoadBackgroundStart?.Invoke(this, 100);
             _isLoadingMap = true;
             SuspendRefresh();
             var progress = new Progress<int>(percentComplete => {
                 if (percentComplete != pbLoading.Value)
                     pbLoading.Value = percentComplete;
+                LoadBackgroundProgress?.Invoke(this, percentComplete);
             });
             await ElaborateDataRaster(s, progress);
             pbLoading.Hide();
+            HideWait();
+            LoadBackgroundEnd?.Invoke(this);
             _isLoadingMap = false;
             ResumeRefresh();
             MapLoaded?.Invoke(this, new EventArgs());
+            MapBackgrounLoaded?.Invoke(this);
         }
 
         private void BwSetTextureBackground_ProgressChanged(object sender, ProgressChangedEventArgs e)

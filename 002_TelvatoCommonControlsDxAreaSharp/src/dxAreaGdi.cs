@@ -186,7 +186,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         var pNew = _mddi.Point2Space(_pCurrent);
                         int dX = pNew.X - p0.X;
                         int dY = pNew.Y - p0.Y;
-                        _mddi.InitialPoint = new SharpDX.Vector3(_mddi.InitialPoint.X - dX, _mddi.InitialPoint.Y - dY, _centerPoint.Z);
+                        _mddi.InitialPoint = new SharpDX.Vector3(_mddi.InitialPoint.X - dX, _mddi.InitialPoint.Y - dY, _mddi.InitialPoint.Z);
                         _centerPoint = _mddi.InitialPoint;
                         picArea.BackgroundImage = Render(picArea.Size, true, true, true, true);
 
@@ -301,7 +301,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         public void ZoomIn()
         {
-            float Z = _centerPoint.Z;
+            float Z = _mddi.InitialPoint.Z;
             Z = Z / 1.1f;
             _centerPoint = new SharpDX.Vector3(_centerPoint.X, _centerPoint.Y, Z);
 
@@ -310,7 +310,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         public void ZoomOut()
         {
-            float Z = _centerPoint.Z;
+            float Z = _mddi.InitialPoint.Z;
             Z = Z * 1.1f;
             _centerPoint = new SharpDX.Vector3(_centerPoint.X, _centerPoint.Y, Z);
 
@@ -425,7 +425,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                         {
                             graphics.DrawImage(_lvlObjects, new PointF(dX, dY));
                         }
-                        result.Save(@"c:\Users\demo\Desktop\Pippo.png");
                         picArea.Refresh();
                         Application.DoEvents();
                     }

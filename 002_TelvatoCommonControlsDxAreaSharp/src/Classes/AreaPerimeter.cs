@@ -23,7 +23,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
         public SharpDX.Vector3 CenterPointOriginal;
 
-        public PerimeterTrackObject() { }
+        public PerimeterTrackObject() { ObjectType = dxArea.ObjectType.PerimeterTrack; }
 
         public static string getObjectStringType()
         {
@@ -488,7 +488,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 
 
-        public PerimeterNodeObject() { }
+        public PerimeterNodeObject() { ObjectType = dxArea.ObjectType.PerimeterNode; }
 
         public PerimeterNodeObject(Device device, Vector3 CenterPoint, PerimeterNodeType NodeType, int ID)
         {

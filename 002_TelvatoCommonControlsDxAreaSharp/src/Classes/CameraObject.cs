@@ -230,9 +230,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			set
 			{
 				base.Description = value;
-				// Each description change also refreshes the tooltip in the container, so
-				// ContainerDxArea must be set before this runs.
-				ContainerDxArea.SetCameraTooltip(this);
+				// Each description change also refreshes the tooltip in the container, once there
+				// is one.
+				ContainerDxArea?.SetCameraTooltip(this);
 			}
 		}
 	}

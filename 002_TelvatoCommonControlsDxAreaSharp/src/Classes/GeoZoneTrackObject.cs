@@ -63,11 +63,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             XDocument doc = XDocument.Parse(xml);
 
-            // Description is read back from an attribute, while ToXml writes it as a child
-            // element.
-            if (doc.Root.Element("Aspect").Attribute("Description") != null)
+            if (doc.Root.Element("Aspect").Element("Description") != null)
             {
-                Description = doc.Root.Element("Aspect").Attribute("Description").Value;
+                Description = doc.Root.Element("Aspect").Element("Description").Value;
             }
         }
     }

@@ -13,7 +13,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
     [Serializable()]
     public class GroupObject : GenericObject, ISensorGroup
     {                       
-        public GroupObject () {}
+        public GroupObject () { ObjectType = dxArea.ObjectType.GroupObject; }
         public static string getObjectStringType()
         {
             return GenericObject.getObjectStringType(dxArea.ObjectType.GroupObject);

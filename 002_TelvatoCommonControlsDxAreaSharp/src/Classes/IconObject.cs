@@ -18,14 +18,17 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             this.CenterPoint = CenterPoint;                    
             this.device = device;
             Size = new Size2F(64, 64);
+            ObjectType = dxArea.ObjectType.Icon;
             CanShowFocusRect = true;            
 
             ObjectSprite = new Sprite(device);
         }
 
-        public void Draw(Vector3 ScaleVector)
+        public override void Draw(Vector3 ScaleVector)
         {
-            Draw(ScaleVector, false);            
+            // The base Draw() passes Vector3.Zero; the icon then takes the view scale set by the
+            // area, as the other objects do.
+            Draw(ScaleVector == Vector3.Zero ? new Vector3(Scale, Scale, 1) : ScaleVector, false);            
         }
         public void Draw(Vector3 ScaleVector, bool EditMode)
         {                        

@@ -27,6 +27,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         /// </summary>
         public PanelAreaObject()
         {
+            ObjectType = dxArea.ObjectType.PanelAreaObject;
         }
 
         public static string getObjectStringType()

@@ -98,6 +98,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
         public PolygonArea() : base()
         {
+            ObjectType = dxArea.ObjectType.SensorGroupArea;
         }
 
         /// <summary>

@@ -79,10 +79,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         [XmlElement(ElementName = "ViewFieldValue")]
         public string ViewField_XmlSurrogate
         {
-            get => ViewField.TotalMilliseconds.ToString();
-		    // The stored value is parsed as Int32 milliseconds, so fractional milliseconds written
-		    // by the getter fail to parse.
-		    set => ViewField = TimeSpan.FromMilliseconds(XmlConvert.ToInt32(value));
+            get => XmlConvert.ToString(ViewField.TotalMilliseconds);
+		    set => ViewField = TimeSpan.FromMilliseconds(XmlConvert.ToDouble(value));
 		}
 
 		private Texture _tGraph;

@@ -646,18 +646,16 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 for (int i = 0; i < elementsToParse; i += 20)
                 {
                     line = new sLine();
-                    // The byte order on disk is red, alpha, green, blue. It is passed to getBGRA
-                    // in the order red, blue, green, alpha, so the read order here has to match
-                    // the file layout.
-                    lred = bReader.ReadByte();
+                    // The byte order on disk is alpha, red, green, blue, as Lines2Stream writes it.
                     lalpha = bReader.ReadByte();
+                    lred = bReader.ReadByte();
                     lgreen = bReader.ReadByte();
                     lblue = bReader.ReadByte();
                     sPointX = (float)bReader.ReadSingle();
                     sPointY = (float)bReader.ReadSingle();
                     ePointX = (float)bReader.ReadSingle();
                     ePontY = (float)bReader.ReadSingle();
-                    lineColor = myGraphics.getBGRA(lred, lblue, lgreen, lalpha);
+                    lineColor = myGraphics.getBGRA(lalpha, lred, lgreen, lblue);
                     startPoint = new Vector2(sPointX, sPointY);
                     endPoint = new Vector2(ePointX, ePontY);
                     line.LineColor = lineColor;
@@ -708,17 +706,17 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             for (int i = 0; i < lineCount; i++)
             {
                 line = new sLine();
-                // The record layout is the same as in FromBytes: red, alpha, green, blue bytes,
+                // The record layout is the same as in FromBytes: alpha, red, green, blue bytes,
                 // then start X, start Y, end X and end Y as singles.
-                var lred = bReader.ReadByte();
                 var lalpha = bReader.ReadByte();
+                var lred = bReader.ReadByte();
                 var lgreen = bReader.ReadByte();
                 var lblue = bReader.ReadByte();
                 var sPointX = (float)bReader.ReadSingle();
                 var sPointY = (float)bReader.ReadSingle();
                 var ePointX = (float)bReader.ReadSingle();
                 var ePontY = (float)bReader.ReadSingle();
-                var lineColor = myGraphics.getBGRA(lred, lblue, lgreen, lalpha);
+                var lineColor = myGraphics.getBGRA(lalpha, lred, lgreen, lblue);
                 var startPoint = new Vector2(sPointX, sPointY);
                 var endPoint = new Vector2(ePointX, ePontY);
                 line.LineColor = lineColor;
