@@ -1,0 +1,49 @@
+namespace TormeTix.Commons.Data
+{
+    using System.Data.Entity.Core.EntityClient;
+    using System.Data.SQLite;
+    using System.Diagnostics;
+
+    /// <summary>
+    /// Hands out new contexts on the database that the host names; each caller disposes its own.
+    /// </summary>
+    public static class DataManager
+    {
+        /// <summary>
+        /// The provider connection string, as the server hands it out
+        /// (TormeTixClient.GetSQLConnectionString), e.g. "Data Source=alarms.db".
+        /// </summary>
+        public static string ConnectionString { get; set; }
+
+        /// <summary>
+        /// A context with lazy loading, as the log exports need it.
+        /// </summary>
+        public static Entities GetNewDbeLv()
+        {
+            return new Entities(EntityConnectionString());
+        }
+
+        /// <summary>
+        /// A context with lazy loading that writes its SQL to the debug output when logQuery is set.
+        /// </summary>
+        public static Entities GetNewDbe(bool logQuery)
+        {
+            var dbe = new Entities(EntityConnectionString());
+            if (logQuery)
+                dbe.Database.Log = s => Debug.WriteLine(s);
+            return dbe;
+        }
+
+        /// <summary>
+        /// Adds the embedded model and the provider; Guids are kept as text, as the tables hold them.
+        /// </summary>
+        static string EntityConnectionString()
+        {
+            var builder = new EntityConnectionStringBuilder();
+            builder.Metadata = "res://*/Entities.csdl|res://*/Entities.ssdl|res://*/Entities.msl";
+            builder.Provider = "System.Data.SQLite.EF6";
+            builder.ProviderConnectionString = new SQLiteConnectionStringBuilder(ConnectionString) { BinaryGUID = false }.ToString();
+            return builder.ToString();
+        }
+    }
+}

@@ -1,0 +1,47 @@
+-- Tables of the entity model (Entities.csdl/ssdl/msl). Guids are stored as text (BinaryGUID=False)
+-- and dates as 'yyyy-MM-dd HH:mm:ss'.
+CREATE TABLE ALARMLOG (
+    ALARMLOGID uniqueidentifier NOT NULL PRIMARY KEY,
+    LOGDATE datetime NULL,
+    ALARMTYPE smallint NULL,
+    ALARMEVENTCODE smallint NULL,
+    ALARMSUBTYPECODE nvarchar(50) NULL,
+    SENSORTEXT nvarchar(255) NULL,
+    SENSORNUMBER nvarchar(50) NULL,
+    SENSORBUILDINGID nvarchar(255) NULL,
+    ZONEID uniqueidentifier NULL,
+    ZONENAME nvarchar(255) NULL,
+    USERNAME nvarchar(100) NULL,
+    ACKDATE datetime NULL,
+    ALARMTEXT nvarchar NULL
+);
+
+CREATE TABLE ALARMOPERATIONLOG (
+    ALARMOPERATIONLOGID uniqueidentifier NOT NULL PRIMARY KEY,
+    ALARMLOGID uniqueidentifier NOT NULL REFERENCES ALARMLOG (ALARMLOGID),
+    ALARMOPERATIONID uniqueidentifier NULL,
+    PRIORITY int NULL,
+    ACKDATE datetime NULL,
+    USERNAME nvarchar(100) NULL
+);
+
+CREATE TABLE ALARMOPERATIONNOTES (
+    ALARMOPERATIONNOTEID uniqueidentifier NOT NULL PRIMARY KEY,
+    ALARMOPERATIONLOGID uniqueidentifier NOT NULL REFERENCES ALARMOPERATIONLOG (ALARMOPERATIONLOGID),
+    NOTESTEXT nvarchar NULL,
+    NOTEDATE datetime NULL,
+    USERNAME nvarchar(100) NULL
+);
+
+CREATE TABLE ALARMOPERATIONS (
+    ALARMOPERATIONID uniqueidentifier NOT NULL,
+    LANGUAGEID nvarchar(10) NOT NULL,
+    DEFAULTLANGUAGE bit NULL,
+    OPERATIONTEXT nvarchar NULL,
+    PRIMARY KEY (ALARMOPERATIONID, LANGUAGEID)
+);
+
+CREATE TABLE ALARMZONE (
+    ZONEID uniqueidentifier NOT NULL PRIMARY KEY,
+    ZONENAME nvarchar(255) NULL
+);
