@@ -426,6 +426,8 @@ namespace TormeTix.Commons.Classes
             // device interface.
             Modules.Analog = (from dev in GetAllPlugins().OfType<Telvato.Extensibility.Ui.PluginInterfaces.IAnalogDevice>() select dev).Count() != 0;
             Modules.Video = (from dev in GetAllPlugins().OfType<Telvato.Extensibility.Ui.PluginInterfaces.IVideoDevice>() select dev).Count() != 0;
+            Modules.Alarm = (from dev in GetAllPlugins().OfType<Telvato.Extensibility.Ui.PluginInterfaces.IAlarmDevice>() select dev).Count() != 0;
+            Modules.DigitalIO = (from dev in GetAllPlugins().OfType<Telvato.Extensibility.Ui.PluginInterfaces.IDigitalOutputDevice>() select dev).Count() != 0;
 
             Debug.WriteLine(string.Format(String.Format("{0} Plugins loaded", PluginDrivers.Count())));
             foreach (var plugin in ioDevices)

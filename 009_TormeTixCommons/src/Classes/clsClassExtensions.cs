@@ -26,9 +26,9 @@ namespace TormeTix.Commons.Classes
         {
             // Up to one second keeps hundredths, e.g. "0.50 seconds".
             if (t.TotalSeconds <= 1) { return $@"{t:s\.ff} seconds"; }
-            if (t.TotalMinutes <= 1) { return $@"{t:%s} seconds"; }
-            if (t.TotalHours <= 1) { return $@"{t:%m} minutes"; }
-            if (t.TotalDays <= 1) { return $@"{t:%h} hours"; }
+            if (t.TotalMinutes < 1) { return $@"{t:%s} seconds"; }
+            if (t.TotalHours < 1) { return $@"{t:%m} minutes"; }
+            if (t.TotalDays < 1) { return $@"{t:%h} hours"; }
             return $@"{t:%d} days";
         }
 
@@ -37,7 +37,7 @@ namespace TormeTix.Commons.Classes
         /// </summary>
         public static void ClearAndDisposeControls(this Infragistics.Win.Misc.UltraPanelClientArea clientArea)
         {
-            foreach (object o in clientArea.Controls)
+            foreach (object o in new System.Collections.ArrayList(clientArea.Controls))
             {
                 (o as IDisposable)?.Dispose();
             }
