@@ -109,6 +109,33 @@ namespace Telvato.Tests
         }
 
         [Fact]
+        public void ExistAnswersThatTheFamilyIsInstalled()
+        {
+            SamplePlugins.Load();
+            var shown = new List<string>();
+            var closer = new Timer { Interval = 200 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.OfType<Form>().Where(o => o.Visible).ToList())
+                {
+                    shown.Add(form.Text);
+                    form.Close();
+                }
+            };
+            closer.Start();
+            try
+            {
+                Assert.True(mefManager.ExecuteCommand("files", "exist"));
+                Assert.False(mefManager.ExecuteCommand("Doors", "exist"));
+            }
+            finally
+            {
+                closer.Dispose();
+            }
+            Assert.Equal(new[] { "Info" }, shown);
+        }
+
+        [Fact]
         public void UserPoliciesReachEachExtensionWithItsOwnNode()
         {
             SamplePlugins.Load();
