@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Transactions;
 using ClosedXML.Excel;
 using TormeTix.Commons.Classes;
 using TormeTix.Commons.Data;
@@ -36,13 +37,21 @@ namespace Telvato.Tests
         /// </summary>
         void FillDatabase()
         {
+            // Mono's WCF client (the server tests) can leave an ambient transaction on this thread;
+            // the connections would enlist in it and keep the database locked.
+            using (new TransactionScope(TransactionScopeOption.Suppress))
+                FillTables();
+            SamplePlugins.Load();
+        }
+
+        void FillTables()
+        {
             Directory.CreateDirectory(_folder);
             DataManager.ConnectionString = "Data Source=" + Path.Combine(_folder, "alarms.db");
             using (var connection = new SQLiteConnection(DataManager.ConnectionString))
+            using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(AlarmLogExportTests).Assembly.Location), "Entities.sql")), connection))
             {
                 connection.Open();
-                var command = connection.CreateCommand();
-                command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(AlarmLogExportTests).Assembly.Location), "Entities.sql"));
                 command.ExecuteNonQuery();
             }
             using (var dbe = DataManager.GetNewDbe(false))
@@ -62,7 +71,6 @@ namespace Telvato.Tests
                 dbe.ALARMLOG.Add(new ALARMLOG { ALARMLOGID = Guid.NewGuid(), LOGDATE = From.AddDays(-1), ALARMTYPE = 0, ALARMEVENTCODE = 0, SENSORTEXT = "Before the range" });
                 dbe.SaveChanges();
             }
-            SamplePlugins.Load();
         }
 
         async Task<XLWorkbook> Export(bool includeAlarmOperations, bool includeAnnotations)
