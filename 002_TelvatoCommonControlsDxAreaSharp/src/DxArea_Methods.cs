@@ -532,6 +532,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 LoadBackgroundTexture();
             }
 
+            TimerSpostamento.Tick -= this.TimerSpostamento_Tick;
             TimerSpostamento.Tick += this.TimerSpostamento_Tick;
             _FailedInit = false;
 

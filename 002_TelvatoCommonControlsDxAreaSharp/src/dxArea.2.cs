@@ -360,6 +360,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         m_ObjectActive = CurrentTrack;
                         ItemAdded(this, m_ObjectActive, ObjectType.PerimeterTrack);
                     }
+                    PerimeterTrackAdded?.Invoke(this, CurrentTrack.ID);
 
                     m_StillEditingTrack = false;
                 }

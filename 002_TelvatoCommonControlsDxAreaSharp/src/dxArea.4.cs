@@ -565,7 +565,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
             catch (System.Exception e)
             {
-                Error(this, "Initialize Font Error", e);
+                Error?.Invoke(this, "Initialize Font Error", e);
                 log.Error("Error initializing font", e);
                 return false;
             }
@@ -644,7 +644,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
             catch (System.Exception e)
             {
-                Error(this, "Error loading Textures ", e);
+                Error?.Invoke(this, "Error loading Textures ", e);
                 log.Error("Error initializing textures", e);
                 return false;
             }
@@ -714,7 +714,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 this.set_Data(m_Stream);
             }
             lblSuspendRender.Show();
-            DeviceReinitalizated(this);
+            DeviceReinitalizated?.Invoke(this);
 
             ZoomTo(new Vector3(xk, yk, zk), new Vector3());
             lblSuspendRender.Hide();

@@ -298,13 +298,11 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 case "select all":
 
-                    // Both select commands clear the selection list first and then only set the
-                    // Selected flag, so no selection entries are added.
                     this.DeselectAllObjects();
 
                     foreach(var o in _mapObjectsList)
                     {
-                        o.Selected = true;
+                        SelectObject(o);
                     }
 
                     break;
@@ -316,7 +314,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     {
                         if (o is SensorObject)
                         {
-                            o.Selected = true;
+                            SelectObject(o);
                         }
                     }
 

@@ -251,6 +251,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 RenderPass();
                 _device.EndScene();
                 UpdateKeyboard();
+                UpdateJoystick();
                 UpdateMouse();
                 _rendering = false;
             }

@@ -916,7 +916,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 }
             }
             // One location-changed notification is raised for the whole batch, not one per item.
-            MapItemLocationChanged();
+            MapItemLocationChanged?.Invoke();
         }
 
         /// <summary>
@@ -963,7 +963,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                 pn1.NodeType = PerimeterNodeObject.PerimeterNodeType.TerminalEnd;
                 pn2.NodeType = PerimeterNodeObject.PerimeterNodeType.TerminalFirst;
             }
-            MapItemLocationChanged();
+            PerimeterNodeTypeChanged?.Invoke(this, pn1, pn1.NodeType);
+            PerimeterNodeTypeChanged?.Invoke(this, pn2, pn2.NodeType);
+            MapItemLocationChanged?.Invoke();
         }
 
         /// <summary>

@@ -550,13 +550,16 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                             case ObjectType.Icon:
                                 {
-                                    // Icons are added without notifying the host.
                                     m_ObjectActive = new IconObject(_device, point);
                                     lock (_mapObjectsList)
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
 
+                                    if (ItemAdded != null)
+                                    {
+                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Icon);
+                                    }
                                     break;
                                 }
                             case ObjectType.PerimeterNode:
@@ -686,7 +689,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 strucSelection[] strSlc;
                 strSlc = new strucSelection[m_SelectedObjectsList.Count];
                 m_SelectedObjectsList.CopyTo(strSlc);
-                if (strSlc.Equals(strSlcT) == false)
+                if (!strSlc.Select(s => s.Item).SequenceEqual(strSlcT.Select(s => s.Item)))
                 { SelectionChanged(this); }
             }
 

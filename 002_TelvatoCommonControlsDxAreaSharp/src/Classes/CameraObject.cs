@@ -130,10 +130,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 _SensorColor = System.Drawing.Color.Gray;
             }
 
-			// Rotation comes from the m_CameraType field, while texture choice and the rotated
-			// transform use the CameraType property.
 			float angle = 0;
-			if (m_CameraType == 0)
+			if (CameraType == 0)
             {
                 angle = this.Rotation;
             }
