@@ -50,8 +50,9 @@ namespace Telvato.Tests
             using (var host = new DxAreaHost())
             {
                 var area = host.Area;
-                // Initialising again, as after a lost device, must not make each move count twice.
-                Assert.True(area.Init(host.Form));
+                // Initialising again, as after each lost device, must not make a move count more than once.
+                for (int i = 0; i < 3; i++)
+                    Assert.True(area.Init(host.Form));
                 int moved = 0;
                 area.MapMoved += (s, e) => moved++;
 
