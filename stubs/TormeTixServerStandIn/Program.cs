@@ -8,6 +8,7 @@
 namespace TormeTixServerStandIn
 {
     using System;
+    using System.Collections.Generic;
     using System.ServiceModel;
     using System.Threading;
 
@@ -20,7 +21,7 @@ namespace TormeTixServerStandIn
             int snapshotPort = 0;
             string snapshots = Environment.CurrentDirectory;
             string settings = null;
-            var users = new System.Collections.Generic.List<string>();
+            var users = new List<string>();
 
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
