@@ -53,22 +53,35 @@ namespace Telvato.CommonControls.ModelForms
             }
         }
 
+        /// <summary>
+        /// Paints what has changed now. Mono gives each child control a window of its own, which
+        /// the form's own Update leaves unpainted.
+        /// </summary>
+        private static void PaintNow(Control control)
+        {
+            control.Update();
+            foreach (Control child in control.Controls)
+            {
+                PaintNow(child);
+            }
+        }
+
         public void SetTitle(string title)
         {
             Header_Caption = title;
-            Refresh();
+            PaintNow(this);
         }
 
         public void SetSubtitle(string subtitle)
         {
             Header_SubCaption = subtitle;
-            Refresh();
+            PaintNow(this);
         }
 
         public void SetValue(int percent)
         {
             _bar.Value = percent;
-            Refresh();
+            PaintNow(this);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Infragistics.Win.Misc (Infragistics WinForms, which no registry serves): panel, button
 // and label built on the matching WinForms controls.
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.Misc
@@ -12,7 +13,6 @@ namespace Infragistics.Win.Misc
 
         public UltraPanel()
         {
-            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             ClientArea = new UltraPanelClientArea { Dock = DockStyle.Fill };
             Controls.Add(ClientArea);
             Appearance = null;
@@ -31,10 +31,6 @@ namespace Infragistics.Win.Misc
 
     public class UltraPanelClientArea : Panel
     {
-        public UltraPanelClientArea()
-        {
-            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
-        }
     }
 
     /// <summary>
@@ -47,7 +43,8 @@ namespace Infragistics.Win.Misc
 
         public UltraButton()
         {
-            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+            BackColor = SystemColors.Control;
+            ForeColor = SystemColors.ControlText;
             Appearance = null;
         }
 
@@ -92,6 +89,14 @@ namespace Infragistics.Win.Misc
         {
             get { return _appearance; }
             set { _appearance = Appearance.Bind(this, _appearance, value); }
+        }
+
+        /// <summary>Mono sizes a label by GDI+ measuring but draws it by GDI, which is wider.</summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size size = base.GetPreferredSize(proposedSize);
+            Size text = TextRenderer.MeasureText(Text, Font);
+            return new Size(Math.Max(size.Width, text.Width + Padding.Horizontal), size.Height);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Infragistics.Win.UltraWinEditors
     public class EditorButtonBase
     {
         private Appearance _appearance;
-        internal readonly Button Control = new Button { Dock = DockStyle.Right, Cursor = Cursors.Default, TabStop = false };
+        internal readonly Button Control = new Button { Dock = DockStyle.Right, Cursor = Cursors.Default, TabStop = false, BackColor = SystemColors.Control };
 
         public string Key { get; set; }
         public bool Visible { get { return Control.Visible; } set { Control.Visible = value; } }
@@ -78,6 +78,12 @@ namespace Infragistics.Win.UltraWinEditors
         public string StyleLibraryName { get; set; }
         public string StyleSetName { get; set; }
 
+        /// <summary>Keeps the width it is given, also where a tool strip lays it out.</summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            return new Size(Width, base.GetPreferredSize(proposedSize).Height);
+        }
+
         internal void OnEditorButtonClick(EditorButtonEventArgs e)
         {
             EditorButtonClick?.Invoke(this, e);
@@ -93,7 +99,6 @@ namespace Infragistics.Win.UltraWinEditors
 
         public UltraRadioButton()
         {
-            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             Appearance = null;
         }
 

@@ -240,7 +240,8 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 if (_strips.Count <= t)
                 {
-                    ToolStrip newStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top };
+                    ToolStrip newStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, RenderMode = ToolStripRenderMode.System };
+                    newStrip.BackColor = area.BackColor;
                     if (Appearance != null && !Appearance.ForeColor.IsEmpty) newStrip.ForeColor = Appearance.ForeColor;
                     _strips.Add(newStrip);
                     area.Controls.Add(newStrip);
@@ -272,7 +273,7 @@ namespace Infragistics.Win.UltraWinToolbars
                     Control hosted = DockWithinContainer.FindForm()?.Controls.Find(container.ControlName, true).FirstOrDefault();
                     item = new ToolStripControlHost(hosted ?? new Control());
                     int width = tool.InstanceProps.Width > 0 ? tool.InstanceProps.Width : tool.SharedProps.Width;
-                    if (width > 0) item.Width = width;
+                    if (width > 0) ((ToolStripControlHost)item).Control.Width = width;
                 }
                 else
                 {
@@ -284,7 +285,7 @@ namespace Infragistics.Win.UltraWinToolbars
             SharedProps shared = tool.SharedProps;
             item.Available = shared.Visible;
             item.Enabled = shared.Enabled;
-            if (!(tool is ControlContainerTool))
+            if (!(item is ToolStripControlHost))
             {
                 item.Text = shared.Caption;
                 item.Image = shared.AppearancesSmall.Appearance?.Image as Image;

@@ -66,7 +66,10 @@ namespace Infragistics.Win
         public HAlign ImageHAlign { get; set; }
         public VAlign ImageVAlign { get; set; }
 
-        /// <summary>Applies the set colours (and the image, to buttons and labels) to the control now and on each change.</summary>
+        /// <summary>
+        /// Applies the set colours (and the image, to buttons and labels) to the control now and on
+        /// each change; a fully transparent back colour leaves the control's own.
+        /// </summary>
         internal static Appearance Bind(Control control, Appearance old, Appearance value)
         {
             if (old != null) old.Changed -= control.ApplyAppearance;
@@ -82,7 +85,7 @@ namespace Infragistics.Win
         internal static void ApplyAppearance(this Control control, object sender, EventArgs e)
         {
             Appearance appearance = (Appearance)sender;
-            if (!appearance.BackColor.IsEmpty) control.BackColor = appearance.BackColor;
+            if (appearance.BackColor.A > 0) control.BackColor = appearance.BackColor;
             if (!appearance.ForeColor.IsEmpty) control.ForeColor = appearance.ForeColor;
             if (appearance.Image is Image image)
             {
