@@ -142,10 +142,12 @@ namespace Telvato.Tests
             string xml = "<Policies><Plugin UUID=\"" + Guid.NewGuid() + "\" CustomModes=\"true\" /><Plugin UUID=\"" + SamplePlugins.PanelUuid + "\" CustomModes=\"false\" /></Policies>";
 
             mefManager.SetUserPolicies(xml);
-            Assert.Empty(((IAlarmDevice)mefManager.getPlugin(999)).GetAlarmZoneCaps().ZoneModesCustom);
+            mefManager.LoadAreaActionsForAllPlugins();
+            Assert.Equal("Custom_1", mefManager.GetAreaActionItem(999, enumScheduleActionArea.Custom_1).actionDescription);
 
             mefManager.SetUserPoliciesSuperuser();
-            Assert.Equal("Night", ((IAlarmDevice)mefManager.getPlugin(999)).GetAlarmZoneCaps().ZoneModesCustom[7]);
+            mefManager.LoadAreaActionsForAllPlugins();
+            Assert.Equal("Night", mefManager.GetAreaActionItem(999, enumScheduleActionArea.Custom_1).actionDescription);
         }
 
         [Fact]
