@@ -532,6 +532,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 m_strucBgTexture = LoadBackgroundTexture();
             }
 
+            TimerSpostamento.Tick -= this.TimerSpostamento_Tick;
             TimerSpostamento.Tick += this.TimerSpostamento_Tick;
             _FailedInit = false;
 
