@@ -4,11 +4,11 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using SharpDX;
 using SharpDX.Direct3D9;
 using Color = System.Drawing.Color;
-using Rectangle = System.Drawing.Rectangle;
 using Telvato.CommonControls.DxAreaSharp;
 using Xunit;
 
@@ -16,20 +16,32 @@ namespace Telvato.Tests
 {
     public class DxAreaBackgroundTests
     {
-        internal static void PumpUntil(Func<bool> done)
+        /// <summary>
+        /// Stands for the host's UI thread: runs what the control posts when the test pumps. Mono's
+        /// WinForms context posts to the thread that made the first one, which a test run may have
+        /// left behind.
+        /// </summary>
+        sealed class PumpedContext : SynchronizationContext
         {
-            var sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 20000) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
-            Assert.True(done(), "timed out");
-        }
+            readonly Queue<Action> _posted = new Queue<Action>();
 
-        internal static dxArea NewArea(Form form)
-        {
-            var area = new dxArea { Dock = DockStyle.Fill };
-            form.Controls.Add(area);
-            form.Show();
-            Assert.True(area.Init(form));
-            return area;
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                lock (_posted) _posted.Enqueue(() => d(state));
+            }
+
+            public void PumpUntil(Func<bool> done)
+            {
+                var sw = Stopwatch.StartNew();
+                while (!done() && sw.ElapsedMilliseconds < 20000)
+                {
+                    Action next = null;
+                    lock (_posted) if (_posted.Count > 0) next = _posted.Dequeue();
+                    if (next != null) next();
+                    else { Application.DoEvents(); Thread.Sleep(5); }
+                }
+                Assert.True(done(), "timed out");
+            }
         }
 
         /// <summary>
@@ -67,18 +79,18 @@ namespace Telvato.Tests
             return new[] { r.ReadInt32(), r.ReadInt32(), r.ReadInt32(), r.ReadInt32() };
         }
 
-        static void AssertNear(Color expected, Color actual)
+        internal static void AssertNear(Color expected, Color actual, int tolerance = 40)
         {
-            Assert.True(Math.Abs(expected.R - actual.R) < 40 && Math.Abs(expected.G - actual.G) < 40 && Math.Abs(expected.B - actual.B) < 40,
+            Assert.True(Math.Abs(expected.A - actual.A) < tolerance && Math.Abs(expected.R - actual.R) < tolerance && Math.Abs(expected.G - actual.G) < tolerance && Math.Abs(expected.B - actual.B) < tolerance,
                 expected + " expected, got " + actual);
         }
 
         [Fact]
         public void ABitmapBecomesJpegTilesThatLoadBackAsTheBackground()
         {
-            using (var form = new Form { Width = 640, Height = 480 })
+            using (var host = new DxAreaHost())
             {
-                var area = NewArea(form);
+                var area = host.Area;
 
                 // 300 x 200 takes 3 x 2 tiles of 128, the bitmap centred 42 and 28 pixels in.
                 byte[] tiles = area.ConvertBitmap(Halves(300, 200));
@@ -95,15 +107,17 @@ namespace Telvato.Tests
                 AssertNear(Color.Red, images[3].GetPixel(100, 20));
 
                 // Initialising again turns the kept bitmap into the background.
-                Assert.True(area.Init(form));
+                Assert.True(area.Init(host.Form));
                 Assert.Equal(new[] { 3, 2, 42, 28 }, new[] { area.BgTextureData.w, area.BgTextureData.h, area.BgTextureData.leftborder, area.BgTextureData.topborder });
 
+                var context = new PumpedContext();
+                SynchronizationContext.SetSynchronizationContext(context);
                 byte[] loaded = null;
                 string name = null;
                 int type = -1;
                 area.FileLoaded += (s, bytes, filename, backgroundType) => { loaded = bytes; name = filename; type = backgroundType; };
                 area.ConvertBitmapAsync(Halves(200, 100), "small.png");
-                PumpUntil(() => loaded != null);
+                context.PumpUntil(() => loaded != null);
                 Assert.Equal("small.png", name);
                 Assert.Equal(0, type);
                 r = new BinaryReader(new MemoryStream(loaded));
@@ -120,7 +134,7 @@ namespace Telvato.Tests
                 area.MapBackgrounLoaded += s => events.Add("background");
                 var load = area.set_TextureDataAsync(new MemoryStream(tiles));
                 // Progress reports are posted, so the last one may come after the end.
-                PumpUntil(() => load.IsCompleted && events.Contains("background") && progress == 100);
+                context.PumpUntil(() => load.IsCompleted && events.Contains("background") && progress == 100);
                 Assert.Equal(new[] { "start 100", "end", "map", "background" }, events);
                 Assert.Equal(dxArea.FileType.Raster, area.BgFileType);
                 Assert.Equal(new[] { 3, 2, 42, 28 }, new[] { area.BgTextureData.w, area.BgTextureData.h, area.BgTextureData.leftborder, area.BgTextureData.topborder });
@@ -133,9 +147,9 @@ namespace Telvato.Tests
             var file = WriteDxf();
             try
             {
-                using (var form = new Form { Width = 640, Height = 480 })
+                using (var host = new DxAreaHost())
                 {
-                    var area = NewArea(form);
+                    var area = host.Area;
 
                     byte[] lines = area.ConvertAutocad(file, out SharpDX.RectangleF rect);
                     Assert.Equal(new SharpDX.RectangleF(0, 0, 100, 50), rect);
@@ -147,12 +161,14 @@ namespace Telvato.Tests
                     Assert.Equal(new[] { 0f, 0f, 100f, 50f }, new[] { r.ReadSingle(), r.ReadSingle(), r.ReadSingle(), r.ReadSingle() });
                     Assert.Equal(20 + 3 * 20, lines.Length);
 
+                    var context = new PumpedContext();
+                    SynchronizationContext.SetSynchronizationContext(context);
                     byte[] loaded = null;
                     string name = null;
                     int type = -1;
                     area.FileLoaded += (s, bytes, filename, backgroundType) => { loaded = bytes; name = filename; type = backgroundType; };
                     area.ConvertAutocadAsync(file);
-                    PumpUntil(() => loaded != null);
+                    context.PumpUntil(() => loaded != null);
                     Assert.Equal(file, name);
                     Assert.Equal(1, type);
                     Assert.Equal(lines, loaded);
@@ -176,7 +192,7 @@ namespace Telvato.Tests
                     area.MapLoaded += (s, e) => events.Add("map");
                     area.MapBackgrounLoaded += s => events.Add("background");
                     var load = area.set_DwgDataAsync(ms);
-                    PumpUntil(() => load.IsCompleted && events.Contains("background"));
+                    context.PumpUntil(() => load.IsCompleted && events.Contains("background"));
                     Assert.Equal(new[] { "start 100", "end", "map", "background" }, events);
                     Assert.Equal(new[] { 200, 50 }, new[] { area.BgTextureData.w, area.BgTextureData.h });
                 }
@@ -190,12 +206,10 @@ namespace Telvato.Tests
         [Fact]
         public void TheWaitSpinnerTurnsAtTheCentreBetweenShowWaitAndHideWait()
         {
-            using (var form = new Form { Width = 640, Height = 480 })
+            using (var host = new DxAreaHost())
             {
-                var area = NewArea(form);
+                var area = host.Area;
                 var osd = (Sprite)typeof(dxArea).GetField("_spriteOsd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(area);
-
-                area.RenderLoopMain();
 
                 area.ShowWait();
                 osd.Transform = Matrix.Zero;

@@ -10,7 +10,6 @@ using Telvato.CommonControls.DxAreaSharp;
 using Telvato.CommonControls.DxAreaSharp.Classes;
 using Xunit;
 using Color = System.Drawing.Color;
-using RectangleF = System.Drawing.RectangleF;
 
 namespace Telvato.Tests
 {
@@ -37,8 +36,7 @@ namespace Telvato.Tests
             Mouse(gdi, "Down", from.X, from.Y);
             Mouse(gdi, "Move", to.X, to.Y);
             // The selection rectangle follows the mouse on the refresh timer.
-            var until = DateTime.Now.AddMilliseconds(150);
-            while (DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
+            DxAreaHost.Pump(150);
             Mouse(gdi, "Up", to.X, to.Y);
         }
 
@@ -47,20 +45,14 @@ namespace Telvato.Tests
             return new PointF(o.Bounds.X + o.Bounds.Width / 2, o.Bounds.Y + o.Bounds.Height / 2);
         }
 
-        static void AssertNear(Color expected, Color actual, int tolerance = 40)
-        {
-            Assert.True(Math.Abs(expected.A - actual.A) < tolerance && Math.Abs(expected.R - actual.R) < tolerance && Math.Abs(expected.G - actual.G) < tolerance && Math.Abs(expected.B - actual.B) < tolerance,
-                expected + " expected, got " + actual);
-        }
-
         /// <summary>
         /// A black disc with a white rim and a white number in it.
         /// </summary>
         static void AssertMarker(Bitmap bmp, PointF centre)
         {
             int x = (int)Math.Round(centre.X), y = (int)Math.Round(centre.Y);
-            AssertNear(Color.Black, bmp.GetPixel(x + 7, y));
-            AssertNear(Color.White, bmp.GetPixel(x, y - 11), 80);
+            DxAreaBackgroundTests.AssertNear(Color.Black, bmp.GetPixel(x + 7, y));
+            DxAreaBackgroundTests.AssertNear(Color.White, bmp.GetPixel(x, y - 11), 80);
             int white = 0;
             for (int i = -5; i <= 5; i++)
                 for (int j = -5; j <= 5; j++)
@@ -71,16 +63,16 @@ namespace Telvato.Tests
         [Fact]
         public void ABitmapMapShowsItsNumberedSensorsAndZoomsAndPans()
         {
-            using (var form = new Form { Width = 640, Height = 480 })
+            using (var host = new DxAreaHost())
             {
-                var area = DxAreaBackgroundTests.NewArea(form);
+                var area = host.Area;
                 byte[] tiles = area.ConvertBitmap(DxAreaBackgroundTests.Halves(256, 256));
 
                 var info = MapBmpDataInfo.FromStream(new MemoryStream(tiles));
                 Assert.Equal(4, info.Blocks.Count);
                 Assert.Equal(new SharpDX.RectangleF(0, 0, 256, 256), info.Bounds);
-                AssertNear(Color.Red, info.Background.GetPixel(60, 200));
-                AssertNear(Color.Blue, info.Background.GetPixel(200, 60));
+                DxAreaBackgroundTests.AssertNear(Color.Red, info.Background.GetPixel(60, 200));
+                DxAreaBackgroundTests.AssertNear(Color.Blue, info.Background.GetPixel(200, 60));
 
                 // Raster maps run downwards from y = 0.
                 var objects = new List<MapObjectDataInfo>
@@ -88,14 +80,14 @@ namespace Telvato.Tests
                     new MapObjectDataInfo { ObjectType = "SensorObject", XmlData = new SensorObject { CenterPoint = new Vector3(192, -192, 0) }.ToXml() },
                     new MapObjectDataInfo { ObjectType = "SensorObject", XmlData = new SensorObject { CenterPoint = new Vector3(64, -64, 0) }.ToXml() },
                 };
-                var gdi = NewGdi(form);
+                var gdi = NewGdi(host.Form);
                 gdi.OpenMap(new MemoryStream(tiles), objects, dxArea.FileType.Raster, 0, 0, 0, Output);
 
                 // The square map fills the height of 400 x 300: 300 x 300 pixels from x = 50.
                 var bmp = gdi.getBitmap(Output);
                 Assert.Equal(0, bmp.GetPixel(20, 150).A);
-                AssertNear(Color.Red, bmp.GetPixel(60, 150));
-                AssertNear(Color.Blue, bmp.GetPixel(340, 150));
+                DxAreaBackgroundTests.AssertNear(Color.Red, bmp.GetPixel(60, 150));
+                DxAreaBackgroundTests.AssertNear(Color.Blue, bmp.GetPixel(340, 150));
                 Assert.Equal(0, bmp.GetPixel(380, 150).A);
                 var shown = gdi.getObjects(Output);
                 Assert.Equal(new[] { 1, 2 }, shown.Select(o => o.RefId));
@@ -137,9 +129,9 @@ namespace Telvato.Tests
             var file = DxAreaBackgroundTests.WriteDxf();
             try
             {
-                using (var form = new Form { Width = 640, Height = 480 })
+                using (var host = new DxAreaHost())
                 {
-                    var area = DxAreaBackgroundTests.NewArea(form);
+                    var area = host.Area;
                     byte[] lines = area.ConvertAutocad(file, out SharpDX.RectangleF rect);
 
                     foreach (var info in new[] { MapDwgDataInfo.FromStream(new MemoryStream(lines)), MapDwgDataInfo.FromBytes(lines) })
@@ -161,14 +153,14 @@ namespace Telvato.Tests
                         new MapObjectDataInfo { ObjectType = "SensorObject", XmlData = new SensorObject { CenterPoint = new Vector3(25, 25, 0) }.ToXml() },
                         new MapObjectDataInfo { ObjectType = "SensorGroupObject", XmlData = new GroupObject { CenterPoint = new Vector3(75, 40, 0), SensorList = new List<SensorData>() }.ToXml() },
                     };
-                    var gdi = NewGdi(form);
+                    var gdi = NewGdi(host.Form);
                     gdi.OpenMap(new MemoryStream(lines), objects, dxArea.FileType.DwgCad, 0, 0, 0, Output);
 
                     // CAD maps run upwards: the 100 x 50 drawing spans the width at 4 pixels a unit,
                     // from y = 250 at the bottom up to y = 50.
                     var bmp = gdi.getBitmap(Output);
                     Assert.Equal(Color.Gray.ToArgb(), bmp.GetPixel(200, 250).ToArgb());
-                    AssertNear(Color.Gray, bmp.GetPixel(200, 150), 60);
+                    DxAreaBackgroundTests.AssertNear(Color.Gray, bmp.GetPixel(200, 150), 60);
                     Assert.Equal(0, bmp.GetPixel(200, 20).A);
 
                     // Numbered from the top: the group (a square), the sensor, then the perimeter,
@@ -194,7 +186,7 @@ namespace Telvato.Tests
                     // The veil lightens the drawing but not the markers.
                     gdi.Contrast = 200;
                     bmp = gdi.getBitmap(Output);
-                    AssertNear(Color.FromArgb(200, Color.White), bmp.GetPixel(200, 20), 3);
+                    DxAreaBackgroundTests.AssertNear(Color.FromArgb(200, Color.White), bmp.GetPixel(200, 20), 3);
                     Assert.InRange(bmp.GetPixel(200, 250).R, 220, 235);
                     AssertMarker(bmp, Centre(shown[1]));
                 }

@@ -14,9 +14,9 @@ namespace Telvato.Tests
         [Fact]
         public void EachMapObjectLoadsBackFromItsXmlThroughItsParameterlessConstructor()
         {
-            using (var form = new Form { Width = 640, Height = 480 })
+            using (var host = new DxAreaHost())
             {
-                var area = DxAreaBackgroundTests.NewArea(form);
+                var area = host.Area;
                 var device = area.getDevice();
                 var at = new Vector3(120.5f, -40.25f, 0);
 
