@@ -79,7 +79,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         [XmlElement(ElementName = "ViewFieldValue")]
         public string ViewField_XmlSurrogate
         {
-            get => XmlConvert.ToString(ViewField.TotalMilliseconds);
+            get => ViewField.TotalMilliseconds.ToString();
 		    set => ViewField = TimeSpan.FromMilliseconds(XmlConvert.ToDouble(value));
 		}
 
