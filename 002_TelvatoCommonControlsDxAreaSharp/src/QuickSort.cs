@@ -9,11 +9,8 @@ namespace Telvato.CommonControls.DxAreaSharp
     /// </summary>
     public class QuickSort<T> where T : GenericObject
     {
-        private readonly T[] _input;
-
         public QuickSort(T[] input)
         {
-            _input = input;
             Output = input;
         }
 
@@ -21,12 +18,12 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         public void Sort_V()
         {
-            Output = _input.OrderBy(o => o.CenterPoint.Y).ToArray();
+            Output = Output.OrderBy(o => o.CenterPoint.Y).ToArray();
         }
 
         public void Sort_H()
         {
-            Output = _input.OrderBy(o => o.CenterPoint.X).ToArray();
+            Output = Output.OrderBy(o => o.CenterPoint.X).ToArray();
         }
     }
 }

@@ -14,8 +14,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             lock (_dxAreas)
             {
-                if (!_dxAreas.Contains(area))
-                    _dxAreas.Add(area);
+                _dxAreas.Add(area);
             }
         }
 
