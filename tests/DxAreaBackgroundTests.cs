@@ -204,6 +204,42 @@ namespace Telvato.Tests
         }
 
         [Fact]
+        public void ACadDrawingJoinsItsPolylinesTakesTheExtentsOfItsLinesAndABinaryFileIsRefused()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dxf");
+            try
+            {
+                using (var area = new dxArea())
+                {
+                    // A closed green triangle, and no extents in a header.
+                    File.WriteAllText(file, string.Join("\n",
+                        "0", "SECTION", "2", "ENTITIES",
+                        "0", "LWPOLYLINE", "8", "0", "62", "3", "70", "1", "10", "-10", "20", "5", "10", "30", "20", "5", "10", "0", "20", "45",
+                        "0", "ENDSEC", "0", "EOF", ""));
+                    var r = new BinaryReader(new MemoryStream(area.ConvertAutocad(file, out SharpDX.RectangleF rect)));
+                    Assert.Equal(new SharpDX.RectangleF(-10, 5, 40, 40), rect);
+                    Assert.Equal(3, r.ReadInt32());
+                    r.ReadBytes(16);
+                    var ends = new List<float[]>();
+                    for (int i = 0; i < 3; i++)
+                    {
+                        Assert.Equal(new byte[] { 255, 0, 255, 0 }, r.ReadBytes(4));
+                        ends.Add(new[] { r.ReadSingle(), r.ReadSingle(), r.ReadSingle(), r.ReadSingle() });
+                    }
+                    Assert.Equal(new[] { -10f, 5f, 30f, 5f }, ends[0]);
+                    Assert.Equal(new[] { 0f, 45f, -10f, 5f }, ends[2]);
+
+                    File.WriteAllBytes(file, new byte[] { 0x41, 0x43, 0x31, 0x30, 0x33, 0x32, 0, 0, 0, 0 });
+                    Assert.Throws<NotSupportedException>(() => area.ConvertAutocad(file, out rect));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheWaitSpinnerTurnsAtTheCentreBetweenShowWaitAndHideWait()
         {
             using (var host = new DxAreaHost())
