@@ -44,14 +44,12 @@ namespace TormeTixServerStandIn
             var service = new TormeTixCommunicationService(settings, users);
             var host = new ServiceHost(service);
             var binding = new NetTcpBinding(SecurityMode.None);
-            binding.MaxReceivedMessageSize = int.MaxValue;
             host.AddServiceEndpoint(typeof(ITormeTixCommunicationService), binding, "net.tcp://" + address + ":" + port + "/TormeTixServer");
             host.Open();
 
             var snapshotHost = new ServiceHost(new TormeTixSnapshotCommunicationService(snapshots));
             var snapshotBinding = new NetTcpBinding(SecurityMode.None);
             snapshotBinding.TransferMode = TransferMode.Streamed;
-            snapshotBinding.MaxReceivedMessageSize = int.MaxValue;
             snapshotHost.AddServiceEndpoint(typeof(ITormeTixSnapshotCommunicationService), snapshotBinding, "net.tcp://" + address + ":" + snapshotPort + "/TormeTixServer/SnapshotService");
             snapshotHost.Open();
 
