@@ -99,10 +99,9 @@ namespace Infragistics.Win.AppStyling.Runtime
     {
         internal static ApplicationStyleLibrary Library { get; set; } = new ApplicationStyleLibrary();
 
-        /// <summary>Reads the library stream and starts again from an empty library.</summary>
+        /// <summary>Starts again from an empty library; the stream's styles are not read.</summary>
         public static void Load(Stream stream, bool raiseEvents, string fileName)
         {
-            stream.CopyTo(Stream.Null);
             Library = new ApplicationStyleLibrary();
         }
     }

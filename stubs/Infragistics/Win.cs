@@ -26,16 +26,10 @@ namespace Infragistics.Win
     /// <summary>Filters the drawing of UI elements; kept by the message box manager.</summary>
     public interface IUIElementDrawFilter { }
 
+    /// <summary>The margins of a stretched background image; nothing draws it here.</summary>
     public struct ImageBackgroundStretchMargins
     {
-        public ImageBackgroundStretchMargins(int left, int top, int right, int bottom)
-        {
-            Left = left; Top = top; Right = right; Bottom = bottom;
-        }
-        internal int Left { get; }
-        internal int Top { get; }
-        internal int Right { get; }
-        internal int Bottom { get; }
+        public ImageBackgroundStretchMargins(int left, int top, int right, int bottom) { }
     }
 
     public class FontData
@@ -95,7 +89,7 @@ namespace Infragistics.Win
         }
     }
 
-    /// <summary>The check box glyphs of each state, in the order the constructor takes them.</summary>
+    /// <summary>The check box glyphs of each state, which the style library holds; nothing draws them here.</summary>
     public class CheckBoxImageGlyphInfo
     {
         public CheckBoxImageGlyphInfo(Size glyphSize, Image disabledUnchecked, Image disabledChecked, Image disabledIndeterminate,
@@ -103,31 +97,16 @@ namespace Infragistics.Win
             Image pressedUnchecked, Image pressedChecked, Image pressedIndeterminate, Image hotPressedUnchecked, Image hotPressedChecked,
             Image hotPressedIndeterminate, string name)
         {
-            GlyphSize = glyphSize;
-            Name = name;
-            Images = new[] { disabledUnchecked, disabledChecked, disabledIndeterminate, normalUnchecked, normalChecked, normalIndeterminate,
-                hotUnchecked, hotChecked, hotIndeterminate, pressedUnchecked, pressedChecked, pressedIndeterminate,
-                hotPressedUnchecked, hotPressedChecked, hotPressedIndeterminate };
         }
-        internal Size GlyphSize { get; }
-        internal string Name { get; }
-        internal Image[] Images { get; }
     }
 
-    /// <summary>The radio button glyphs of each state, in the order the constructor takes them.</summary>
+    /// <summary>The radio button glyphs of each state, which the style library holds; nothing draws them here.</summary>
     public class RadioButtonImageGlyphInfo
     {
         public RadioButtonImageGlyphInfo(Size glyphSize, Image disabledUnchecked, Image disabledChecked, Image normalUnchecked, Image normalChecked,
             Image hotUnchecked, Image hotChecked, Image pressedUnchecked, Image pressedChecked, Image hotPressedUnchecked, Image hotPressedChecked,
             string name)
         {
-            GlyphSize = glyphSize;
-            Name = name;
-            Images = new[] { disabledUnchecked, disabledChecked, normalUnchecked, normalChecked, hotUnchecked, hotChecked,
-                pressedUnchecked, pressedChecked, hotPressedUnchecked, hotPressedChecked };
         }
-        internal Size GlyphSize { get; }
-        internal string Name { get; }
-        internal Image[] Images { get; }
     }
 }
