@@ -186,14 +186,14 @@ namespace Infragistics.Documents.Excel
 
         public WorkbookFont Font { get; }
 
-        public CellFill Fill
+        public CellFillPattern Fill
         {
             set => value.ApplyTo(_style.Fill);
         }
 
         public HorizontalCellAlignment Alignment
         {
-            set => _style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
+            set => _style.Alignment.Horizontal = (XLAlignmentHorizontalValues)Enum.Parse(typeof(XLAlignmentHorizontalValues), value.ToString());
         }
     }
 
@@ -242,29 +242,26 @@ namespace Infragistics.Documents.Excel
             Color = color;
         }
 
-        public Color Color { get; }
-    }
-
-    public abstract class CellFill
-    {
-        internal abstract void ApplyTo(IXLFill fill);
+        internal Color Color { get; }
     }
 
     /// <summary>
     /// A solid fill shows the first colour; the pattern colour only matters for other patterns.
     /// </summary>
-    public class CellFillPattern : CellFill
+    public class CellFillPattern
     {
         readonly WorkbookColorInfo _background;
+        readonly FillPatternStyle _patternStyle;
 
         public CellFillPattern(WorkbookColorInfo backgroundColorInfo, WorkbookColorInfo patternColorInfo, FillPatternStyle patternStyle)
         {
             _background = backgroundColorInfo;
+            _patternStyle = patternStyle;
         }
 
-        internal override void ApplyTo(IXLFill fill)
+        internal void ApplyTo(IXLFill fill)
         {
-            fill.PatternType = XLFillPatternValues.Solid;
+            fill.PatternType = (XLFillPatternValues)Enum.Parse(typeof(XLFillPatternValues), _patternStyle.ToString());
             fill.BackgroundColor = XLColor.FromColor(_background.Color);
         }
     }
