@@ -2,7 +2,6 @@ namespace TormeTix.Commons.Data
 {
     using System.Data.Entity.Core.EntityClient;
     using System.Data.SQLite;
-    using System.Diagnostics;
 
     /// <summary>
     /// Hands out new contexts on the database that the host names; each caller disposes its own.
@@ -24,14 +23,12 @@ namespace TormeTix.Commons.Data
         }
 
         /// <summary>
-        /// A context with lazy loading that writes its SQL to the debug output when logQuery is set.
+        /// The same context as GetNewDbeLv (every caller passes false); Entities.LogQuery is what
+        /// turns on query logging.
         /// </summary>
         public static Entities GetNewDbe(bool logQuery)
         {
-            var dbe = new Entities(EntityConnectionString());
-            if (logQuery)
-                dbe.Database.Log = s => Debug.WriteLine(s);
-            return dbe;
+            return GetNewDbeLv();
         }
 
         /// <summary>
