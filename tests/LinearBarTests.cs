@@ -9,7 +9,7 @@ namespace Telvato.Tests
 {
     public class LinearBarTests
     {
-        static void Pump(int ms)
+        internal static void Pump(int ms)
         {
             var sw = Stopwatch.StartNew();
             while (sw.ElapsedMilliseconds < ms) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }

@@ -1,23 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Telvato.CommonControls.ModelForms;
 using Xunit;
+using static Telvato.Tests.LinearBarTests;
 
 namespace Telvato.Tests
 {
     public class ModelFormsTests
     {
-        static void Pump(int ms)
-        {
-            var sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < ms) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
-        }
-
         /// <summary>Runs act on the first open form that matches, once the modal loop shows it.</summary>
         static void WhenShown(Func<Form, bool> match, Action<Form> act)
         {
