@@ -19,12 +19,11 @@ namespace Telvato.Tests
     {
         public static readonly Guid PanelUuid = new Guid("5d0b7c3e-2f4a-4e8b-9a61-0c7d2b9e4f10");
         public static readonly string Built = Path.Combine(Path.GetDirectoryName(typeof(SamplePlugins).Assembly.Location), "SamplePlugins");
-        public static readonly string Root = Path.Combine(Path.GetDirectoryName(typeof(SamplePlugins).Assembly.Location), "PluginFolders");
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "tormetix-plugins-" + Guid.NewGuid().ToString("N"));
         public static string DriverFolder => Path.Combine(Root, "Drivers", "SamplePanel");
 
         static SamplePlugins()
         {
-            if (Directory.Exists(Root)) Directory.Delete(Root, true);
             Directory.CreateDirectory(DriverFolder);
             Directory.CreateDirectory(Path.Combine(Root, "Commands"));
             File.Copy(Path.Combine(Built, "PluginSamplePanel.dll"), Path.Combine(DriverFolder, "PluginSamplePanel.dll"));
