@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -59,11 +58,7 @@ namespace Telvato.Tests
             return sensor;
         }
 
-        public static void Pump(int ms)
-        {
-            var sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < ms) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
-        }
+        public static void Pump(int ms) => LinearBarTests.Pump(ms);
 
         public void Dispose() => Form.Dispose();
     }
