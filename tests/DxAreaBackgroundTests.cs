@@ -204,6 +204,28 @@ namespace Telvato.Tests
         }
 
         [Fact]
+        public void ACadLineKeepsItsColourInTheVertexBuffer()
+        {
+            var file = WriteDxf();
+            try
+            {
+                using (var host = new DxAreaHost())
+                {
+                    var area = host.Area;
+                    area.set_Data(new MemoryStream(area.ConvertAutocad(file, out SharpDX.RectangleF rect)));
+                    var buffers = (List<VertexBuffer>)typeof(dxArea).GetField("_vbVertices", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(area);
+                    var stream = buffers[0].Lock(0, 0, LockFlags.Discard);
+                    // A vertex's diffuse colour packs as 0xAARRGGBB, as System.Drawing does: the red diagonal, then a white side.
+                    Assert.Equal(new[] { Color.Red.ToArgb(), Color.Red.ToArgb(), Color.White.ToArgb() }, new[] { stream.Read<Vertex>().Color, stream.Read<Vertex>().Color, stream.Read<Vertex>().Color });
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void ACadDrawingJoinsItsPolylinesTakesTheExtentsOfItsLinesAndABinaryFileIsRefused()
         {
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dxf");

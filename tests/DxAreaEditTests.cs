@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using SharpDX;
@@ -112,6 +113,54 @@ namespace Telvato.Tests
                 Assert.True(polygon.Closed);
                 Assert.False(polygon.Editing);
                 Assert.Same(polygon, added.Single());
+            }
+        }
+
+        [Fact]
+        public void OnAMapWithABackgroundGroupNodesLandWhereClickedAndAClickOnTheFirstClosesThePolygon()
+        {
+            var file = DxAreaBackgroundTests.WriteDxf();
+            try
+            {
+                using (var host = new DxAreaHost())
+                {
+                    var area = host.Area;
+                    area.set_Data(new MemoryStream(area.ConvertAutocad(file, out SharpDX.RectangleF rect)));
+                    area.ZoomToPointImmediately(new Vector3(0, 0, 300));
+                    DxAreaHost.Pump(50);
+                    Assert.Equal(new Vector3(-50, -25, 0), area.GetWorldTranslate());
+                    var added = new List<GenericObject>();
+                    area.ItemAdded += (s, o, t) => { added.Add(o); return Guid.NewGuid(); };
+
+                    area.AddObjectType = ObjectType.SensorGroupArea;
+                    var clicks = new[] { new SharpDX.Point(100, 80), new SharpDX.Point(330, 90), new SharpDX.Point(220, 280) };
+                    foreach (var c in clicks)
+                    {
+                        host.Click(c.X, c.Y);
+                        DxAreaHost.Pump(50);
+                    }
+                    var polygon = Assert.IsType<SensorGroupArea>(Assert.Single(area.GetObjectList()));
+                    var nodes = polygon.GetNodes();
+                    for (int i = 0; i < clicks.Length; i++)
+                    {
+                        SameSpot(area.Point2Space(clicks[i]), nodes[i].CenterPoint);
+                        Assert.InRange(Math.Abs(nodes[i].CenterPoint2d.X - clicks[i].X) + Math.Abs(nodes[i].CenterPoint2d.Y - clicks[i].Y), 0, 2);
+                    }
+
+                    host.Click(clicks[0].X + 4, clicks[0].Y - 3);
+                    Assert.True(polygon.Closed);
+                    // The closing click snaps onto the first node.
+                    Assert.Equal(nodes[0].CenterPoint, nodes.Last().CenterPoint);
+                    Assert.Same(polygon, added.Single());
+                    // The centre, which ZoomToItem and the XML use, is the middle of the nodes' box.
+                    DxAreaHost.Pump(100);
+                    Assert.InRange(Math.Abs(polygon.CenterPoint.X - (nodes.Min(n => n.CenterPoint.X) + nodes.Max(n => n.CenterPoint.X)) / 2), 0, 1.5);
+                    Assert.InRange(Math.Abs(polygon.CenterPoint.Y - (nodes.Min(n => n.CenterPoint.Y) + nodes.Max(n => n.CenterPoint.Y)) / 2), 0, 1.5);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 
@@ -325,6 +374,19 @@ namespace Telvato.Tests
                 sensors[0].CenterPoint = new Vector3(40, 0, 0);
                 area.UniformaSpaziatura(dxArea.DirectionType.Horizontal);
                 Assert.Equal(new float[] { 40, 0, 20 }, sensors.Select(o => o.CenterPoint.X));
+            }
+        }
+
+        [Fact]
+        public void ANeverSetClipboardIsEmptyAndPastesNothing()
+        {
+            using (var host = new DxAreaHost())
+            {
+                var area = host.Area;
+                host.Sensor(100, 100);
+                Assert.True(area.IsClipboardEmpty());
+                area.PasteItems(enumClipboardMode.Copy);
+                Assert.Single(area.GetObjectList());
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using Color = System.Drawing.Color;
 using System.Linq;
+using System.Reflection;
 using SharpDX;
 using Telvato.CommonControls.DxAreaSharp;
 using Telvato.CommonControls.DxAreaSharp.Classes;
@@ -62,6 +63,8 @@ namespace Telvato.Tests
                 area.SetSensorGroupObjectState(4, GroupObject.enumGroupObjectStatus.Alarm, true, Color.Purple);
                 Assert.True(group.ShowWarning);
                 Assert.Equal(Color.Orange, group.BaseColor);
+                Assert.Equal(GroupObject.enumGroupObjectStatus.Alarm, group.Status);
+                Assert.Equal(GroupObject.enumGroupObjectStatus.Alarm, groupArea.Status);
                 Assert.Equal("Hall", group.TooltipText);
                 Assert.Equal(Color.Purple, groupArea.BaseColor);
                 Assert.Equal("Yard", groupArea.TooltipText);
@@ -123,6 +126,30 @@ namespace Telvato.Tests
                 Assert.False(area.GetObjectList().Any(o => o.Animated));
                 area.SetObjectAnimated(true, 1, ObjectType.Sensor);
                 Assert.True(a.Animated);
+            }
+        }
+
+        [Fact]
+        public void AZoneMarkerDrawsTheIconOfItsStatus()
+        {
+            using (var host = new DxAreaHost())
+            {
+                var area = host.Area;
+                var panel = new PanelAreaObject(area.getDevice(), new Vector3(), area);
+                // The three icons are made 16, 24 and 40 pixels wide; Draw centres the one it draws.
+                foreach (var icon in new[] { Tuple.Create("_tOff", 16), Tuple.Create("_tOn", 24), Tuple.Create("_tTempOn", 40) })
+                    typeof(PanelAreaObject).GetField(icon.Item1, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(panel, dxArea.Bitmap2Texture(new System.Drawing.Bitmap(icon.Item2, icon.Item2), area.getDevice()));
+                Func<PanelAreaObject.enumAreaStatus, float> left = status =>
+                {
+                    panel.AreaStatus = status;
+                    panel.Draw(panel.CenterPoint);
+                    return area.StaticSprite.Transform.M41;
+                };
+                var centre = left(PanelAreaObject.enumAreaStatus.Off) + 8;
+
+                Assert.Equal(new float[] { 12, 20, 8 }, new[] { PanelAreaObject.enumAreaStatus.On, PanelAreaObject.enumAreaStatus.TempOn,
+                    PanelAreaObject.enumAreaStatus.Unknown }.Select(s => centre - left(s)));
             }
         }
 

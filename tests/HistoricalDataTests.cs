@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using SharpDX;
 using Telvato.CommonControls.DxAreaSharp.Classes;
+using Color = System.Drawing.Color;
 using Xunit;
 
 namespace Telvato.Tests
@@ -49,6 +51,34 @@ namespace Telvato.Tests
             Assert.True(RedNear(graph, 65, 36));
             Assert.True(RedNear(graph, 90, 31));
             Assert.False(RedNear(graph, 90, 47));
+        }
+
+        [Fact]
+        public void EachGaugesHistoryGraphShowsItsValuesBetweenItsLimits()
+        {
+            using (var host = new DxAreaHost())
+            {
+                var area = host.Area;
+                var linear = new GaugeLinearObject(area.getDevice(), new Vector3(), area);
+                var vertical = new GaugeVerticalObject(area.getDevice(), new Vector3(), area);
+                var numeric = new GaugeNumericObject(area.getDevice(), new Vector3(), area);
+                linear.Minimum = vertical.Minimum = numeric.Minimum = 0;
+                linear.Maximum = vertical.Maximum = numeric.Maximum = 100;
+                foreach (var history in new[] { linear.HistoricalDataManager, vertical.HistoricalDataManager, numeric.HistoricalDataManager })
+                {
+                    history.LineColor = Color.Red;
+                    history.GridColor = Color.Transparent;
+                }
+                linear.Value = vertical.Value = numeric.Value = 30;
+
+                // The line climbs from 0 on the bottom row to 30 of 0-100, 44 rows down the 64-row graph.
+                foreach (var history in new[] { linear.HistoricalDataManager, vertical.HistoricalDataManager, numeric.HistoricalDataManager })
+                {
+                    var graph = history.GetBitmap(ContentAlignment.MiddleRight);
+                    Assert.True(RedNear(graph, 60, 62));
+                    Assert.Contains(Enumerable.Range(0, graph.Width), x => RedNear(graph, x, 44));
+                }
+            }
         }
     }
 }

@@ -90,6 +90,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                     o = _mapObjectsList[k];
                     o.ShowWarning = ShowWarning;
                     o.BaseColor = baseColor;
+                    if (o is GroupObject) { ((GroupObject)o).Status = NewState; }
+                    if (o is SensorGroupArea) { ((SensorGroupArea)o).Status = NewState; }
                     SetGroupObjectTooltip(o);
 
                     return;

@@ -74,7 +74,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         #region var declaration
         public SharpDX.Direct3D9.Font _fontCommandButton2D;
-        public List<strucSelection> _objectsInClipboard;
+        public List<strucSelection> _objectsInClipboard = new List<strucSelection>();
         public bool _shiftPressed;
         public SharpDX.Direct3D9.Device _device;
         internal SharpDX.Point CurrentMouseLocation;

@@ -246,9 +246,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                             }
                             SelectObject(m_ObjectActive);
                         }
-                        // The world translation is added so the node is stored in map coordinates
-                        // rather than view coordinates.
-                        point = point + m_WorldTranslate;
                         ((PolygonArea)m_ObjectActive).AddNode(point);
 
                         break;

@@ -859,13 +859,11 @@ namespace Telvato.CommonControls.DxAreaSharp
             return value / 255f;
         }
         /// <summary>
-        /// The two getColorInt overloads use different packing calls, ToRgba here and ToArgb for
-        /// System.Drawing.Color. Their integers are only comparable if those calls order the
-        /// channels the same way.
+        /// Both getColorInt overloads pack as 0xAARRGGBB, the order of a vertex's diffuse colour.
         /// </summary>
         public static int getColorInt(SharpDX.ColorBGRA color)
         {
-            return color.ToRgba();
+            return color.ToBgra();
         }
         public static int getColorInt(Color color)
         {

@@ -372,6 +372,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             set
             {
                 this._minimum = value;
+                HistoricalDataManager.MinY = value;
                 UpdateTextures();
             }
         }
@@ -386,6 +387,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             set
             {
                 this._maximum = value;
+                HistoricalDataManager.MaxY = value;
                 UpdateTextures();
             }
         }

@@ -99,6 +99,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             set
             {
                 this._minimum = value;
+                HistoricalDataManager.MinY = value;
                 UpdateTextures();
             }
         }
@@ -230,6 +231,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             set
             {
                 this._maximum = value;
+                HistoricalDataManager.MaxY = value;
                 UpdateTextures();
             }
         }

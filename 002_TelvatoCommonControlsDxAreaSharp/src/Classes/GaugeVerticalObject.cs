@@ -278,6 +278,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             set
             {
                 _minimum = value;
+                HistoricalDataManager.MinY = value;
                 UpdateTextures();
             }
         }
@@ -286,6 +287,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             set
             {
                 _maximum = value;
+                HistoricalDataManager.MaxY = value;
                 UpdateTextures();
             }
         }

@@ -7,7 +7,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 {
     /// <summary>
     /// Map marker for a zone; AreaId links it to its zone and AreaStatus holds the zone state.
-    /// Drawing always uses the "DZone" texture, whatever the status.
+    /// Drawing uses the texture of the status: "ZoneOn", "ZoneTempOn", else "DZone".
     /// </summary>
     [Serializable]
     public class PanelAreaObject : GenericObject
@@ -134,6 +134,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             base.Draw(overrideCenterPoint);
             System.Drawing.Color baserColor = this.BaseColor;
             Texture texture = this._tOff;
+            if (AreaStatus == enumAreaStatus.On) texture = this._tOn;
+            else if (AreaStatus == enumAreaStatus.TempOn) texture = this._tTempOn;
             if (ContainerDxArea != null)
             {
                 Sprite protectedStaticSprite = ContainerDxArea.StaticSprite;

@@ -487,12 +487,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     sprite.Draw(_shapeTexture, myGraphics.getBGRA(alpha, clr));
                 }
 
-                // The zone's center point is recomputed from the screen bounds each frame and has
-                // the world translation removed, so it is stored in untranslated space for ToXml.
+                // The zone's center point is recomputed from the screen bounds each frame, in map
+                // coordinates like its nodes, for ToXml.
                 Point pp = new Point(Convert.ToInt32(Bounds2D.Left + (Bounds2D.Width / 2)), Convert.ToInt32(Bounds2D.Top + (Bounds2D.Height / 2)));
                 Vector3 CCenterPoint = ContainerDxArea.Point2Space(pp);
-                CCenterPoint.X -= ContainerDxArea.GetWorldTranslate().X;
-                CCenterPoint.Y -= ContainerDxArea.GetWorldTranslate().Y;
                 CenterPoint = CCenterPoint;
 
 
@@ -824,7 +822,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                             {
 
                                 PolygonNode newNode = new PolygonNode();
-                                newNode.CenterPoint = ContainerDxArea.Point2Space(node.CenterPoint2d) + ContainerDxArea.GetWorldTranslate();
+                                newNode.CenterPoint = ContainerDxArea.Point2Space(node.CenterPoint2d);
                                 newNode.Dragging = true;
                                 // adding to process of moving
                                 _nodes.Insert(_virtualNodes.IndexOf(node) + 1, newNode);
