@@ -124,6 +124,48 @@ namespace Telvato.Tests
         }
 
         [Fact]
+        public void ARasterPlanFitsTheOutputWithTheSensorsWhereDxAreaPutThem()
+        {
+            using (var host = new DxAreaHost())
+            {
+                foreach (var plan in new[] { new Size(300, 200), new Size(200, 300), new Size(384, 128) })
+                {
+                    byte[] tiles = host.Area.ConvertBitmap(DxAreaBackgroundTests.Halves(plan.Width, plan.Height));
+                    Assert.True(host.Area.Init(host.Form));
+                    host.Area.ResumeRefresh();
+                    host.Area.CenterView(true);
+                    host.Area.Render();
+                    // dxArea shows the plan's middle at the middle of its view.
+                    var sensor = host.Sensor(host.Area.Width / 2, host.Area.Height / 2);
+                    var objects = new List<MapObjectDataInfo> { new MapObjectDataInfo { ObjectType = "SensorObject", XmlData = sensor.ToXml() } };
+                    var gdi = NewGdi(host.Form);
+                    gdi.OpenMap(new MemoryStream(tiles), objects, dxArea.FileType.Raster, 0, 0, 0, Output);
+
+                    // The 128 px tiles fit the output, and the plan keeps its proportions around the middle.
+                    float scale = Math.Min(Output.Width / (128 * (float)Math.Ceiling(plan.Width / 128f)), Output.Height / (128 * (float)Math.Ceiling(plan.Height / 128f)));
+                    int w = (int)(plan.Width * scale / 2) - 4, h = (int)(plan.Height * scale / 2) - 4;
+                    var bmp = gdi.getBitmap(Output);
+                    DxAreaBackgroundTests.AssertNear(Color.Red, bmp.GetPixel(200 - w, 150 - h));
+                    DxAreaBackgroundTests.AssertNear(Color.Red, bmp.GetPixel(200 - w, 150 + h));
+                    DxAreaBackgroundTests.AssertNear(Color.Blue, bmp.GetPixel(200 + w, 150 - h));
+                    DxAreaBackgroundTests.AssertNear(Color.Blue, bmp.GetPixel(200 + w, 150 + h));
+                    Assert.True(bmp.GetPixel(200 + w, 150 - h - 8).B < 100 && bmp.GetPixel(200 - w, 150 + h + 8).R < 100);
+                    var centre = Centre(gdi.getObjects(Output).Single());
+                    Assert.InRange(centre.X, 199, 201);
+                    Assert.InRange(centre.Y, 149, 151);
+
+                    var mddi = gdi.getMapDataInfo();
+                    foreach (var p in new[] { new System.Drawing.Point(0, 0), new System.Drawing.Point(plan.Width, -plan.Height) })
+                    {
+                        var back = mddi.Point2Space(mddi.Space2Point(p.X, p.Y));
+                        Assert.InRange(back.X, p.X - 1, p.X + 1);
+                        Assert.InRange(back.Y, p.Y - 1, p.Y + 1);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void ACadMapDrawsItsLinesUnderTheVeilAndNumbersSensorsGroupsAndPerimeters()
         {
             var file = DxAreaBackgroundTests.WriteDxf();

@@ -156,9 +156,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                             {
                                 direction = 1;
                             }
-                            direction = 1;
                             int xAdj = (int)((-_mddi.Bounds.Left) - ((_mddi.Bounds.Right - (_mddi.Bounds.Left)) / 2f));
-                            int yAdj = (int)((-_mddi.Bounds.Top) + (direction * ((_mddi.Bounds.Top - _mddi.Bounds.Bottom) / 2f)));
+                            int yAdj = (int)(direction * (_mddi.Bounds.Top - ((_mddi.Bounds.Top - _mddi.Bounds.Bottom) / 2f)));
 
 
                             var p1 = _mddi.Point2Space(_rectSelectionArea.Location);
@@ -585,18 +584,18 @@ namespace Telvato.CommonControls.DxAreaSharp
                 _mddi.InitialPoint = origin;
 
                 // Example: a 1000 × 500 image has aspectRatio 0.5, so a drawn height of 300 px
-                // gives a width of 600 px. The image keeps its proportions, and its top-left
-                // corner sits where map point (0, 0) projects.
-                float pxl2cmFactor = viewHeight / origin.Z;
+                // gives a width of 600 px. The image keeps its proportions, at the output's pixels
+                // per map unit, and its top-left corner sits where the corner of Bounds projects.
+                float pxl2cmFactor = outputSize.Height / _mddi.VisibleBounds.Height;
 
                 var aspectRatio = (float)bgImage.Height / bgImage.Width;
 
                 Rectangle bgRect = new Rectangle();
-                bgRect.Height = (int)(outputSize.Height * pxl2cmFactor);
+                bgRect.Height = (int)(bgImage.Height * pxl2cmFactor);
                 bgRect.Width = (int)(bgRect.Height / aspectRatio);
 
 
-                Point zeroCoord = _mddi.Space2Point(0, 0);
+                Point zeroCoord = _mddi.Space2Point(_mddi.Bounds.Left, -_mddi.Bounds.Top);
                 bgRect.Location = zeroCoord;
 
                 graphics.DrawImage(bgImage, bgRect);

@@ -555,8 +555,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             double offsetY = -(cameraHeigth * Location.Y / this.OutputSize.Height - cameraHeigth / 2) + this.InitialPoint.Y;
             double offsetX = visibleWidth * Location.X / this.OutputSize.Width - visibleWidth / 2 + this.InitialPoint.X;
             int x = (int)(-Bounds.Left - Bounds.Width / 2);
-            // The Y offset is always negated here, whatever FileType is, unlike in Space2Point.
-            int y = -(int)(Bounds.Top + Bounds.Height / 2);
+            // The Y offset takes the same sign as in Space2Point.
+            int y = (this.FileType == dxArea.FileType.DwgCad ? -1 : 1) * (int)(Bounds.Top + Bounds.Height / 2);
             return new System.Drawing.Point((int)(offsetX - x), (int)(offsetY - y));
         }
 
@@ -766,12 +766,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             int blocksX = 0;
             BinaryReader bReaderBg = new BinaryReader(stream);
             stream.Position = 0;
-            // The header is blocksX, blocksY and two Int32 values that are read and skipped. That
-            // keeps the stream positioned at the first block length.
+            // The header is blocksX, blocksY and the left and top borders that centre the plan in
+            // the tiles.
             blocksX = bReaderBg.ReadInt32();
             blocksY = bReaderBg.ReadInt32();
-            bReaderBg.ReadInt32();
-            bReaderBg.ReadInt32();
+            int leftborder = bReaderBg.ReadInt32();
+            int topborder = bReaderBg.ReadInt32();
             // Every block carries at least an 8-byte length prefix, so blocksX * blocksY * 8 bytes
             // must remain. The product is computed in long to avoid overflow.
             if (blocksX < 0 || blocksY < 0 || (long)blocksX * blocksY * sizeof(long) > stream.Length - stream.Position)
@@ -824,7 +824,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 g.DrawImage(c.bmp, c.col * cc, c.row * cc);
             }
             data.Background = image;
-            data.Bounds = new RectangleF(0, 0, image.Width, image.Height);
+            // Bounds are in plan pixels, so the tiles start the borders before the plan's corner.
+            data.Bounds = new RectangleF(-leftborder, -topborder, image.Width, image.Height);
             // The view starts centred on the image. The Z value is taken from the image height,
             // and setting InitialPoint recomputes VisibleBounds from it.
             data.InitialPoint = new Vector3(image.Width / 2, image.Height / 2, dxAreaGdi.getZ(image.Height));
