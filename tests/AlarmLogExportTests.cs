@@ -33,18 +33,18 @@ namespace Telvato.Tests
 
         /// <summary>
         /// Two entries in the range (the older with two operations, one of them with a note) and
-        /// one before it.
+        /// one before it, and any more entries given.
         /// </summary>
-        void FillDatabase()
+        void FillDatabase(params ALARMLOG[] more)
         {
             // Mono's WCF client (the server tests) can leave an ambient transaction on this thread;
             // the connections would enlist in it and keep the database locked.
             using (new TransactionScope(TransactionScopeOption.Suppress))
-                FillTables();
+                FillTables(more);
             SamplePlugins.Load();
         }
 
-        void FillTables()
+        void FillTables(ALARMLOG[] more)
         {
             Directory.CreateDirectory(_folder);
             DataManager.ConnectionString = "Data Source=" + Path.Combine(_folder, "alarms.db");
@@ -69,16 +69,17 @@ namespace Telvato.Tests
                 dbe.ALARMLOG.Add(intrusion);
                 dbe.ALARMLOG.Add(new ALARMLOG { ALARMLOGID = Guid.NewGuid(), LOGDATE = From.AddDays(1).AddHours(9.5), ALARMTYPE = 1, ALARMEVENTCODE = 2, ALARMSUBTYPECODE = "999-ZoneTamper", SENSORTEXT = "Window", SENSORNUMBER = "0" });
                 dbe.ALARMLOG.Add(new ALARMLOG { ALARMLOGID = Guid.NewGuid(), LOGDATE = From.AddDays(-1), ALARMTYPE = 0, ALARMEVENTCODE = 0, SENSORTEXT = "Before the range" });
+                dbe.ALARMLOG.AddRange(more);
                 dbe.SaveChanges();
             }
         }
 
-        async Task<XLWorkbook> Export(bool includeAlarmOperations, bool includeAnnotations)
+        async Task<XLWorkbook> Export(bool includeAlarmOperations, bool includeAnnotations, int entries = 2)
         {
             string file = Path.Combine(_folder, Guid.NewGuid().ToString("N") + ".xlsx");
             var generator = new clsExcelGenerator();
             await generator.ExportAlarmLogEntity(From, To, file, null, CancellationToken.None, includeAlarmOperations, includeAnnotations, "it");
-            Assert.Equal(2, generator.AlarmLogRowsCount);
+            Assert.Equal(entries, generator.AlarmLogRowsCount);
             return new XLWorkbook(file);
         }
 
@@ -140,6 +141,24 @@ namespace Telvato.Tests
                 var ws = book.Worksheet("AlarmLog");
                 Assert.Equal("Front door", ws.Cell("C7").GetString());
                 Assert.True(ws.Row(8).IsEmpty());
+            }
+        }
+
+        [SqliteFact]
+        public async Task ExportGivesAnEntryThatFailsMidwayItsOwnRow()
+        {
+            var cellar = new ALARMLOG { ALARMLOGID = Guid.NewGuid(), LOGDATE = From.AddDays(1), ALARMTYPE = 0, ALARMEVENTCODE = 0, SENSORTEXT = "Cellar" };
+            cellar.ALARMOPERATIONLOG.Add(new ALARMOPERATIONLOG { ALARMOPERATIONLOGID = Guid.NewGuid(), ALARMOPERATIONID = Guid.NewGuid(), PRIORITY = 1 });
+            FillDatabase(cellar, new ALARMLOG { ALARMLOGID = Guid.NewGuid(), LOGDATE = From.AddDays(1).AddHours(12), ALARMTYPE = 0, ALARMEVENTCODE = 0,
+                ALARMSUBTYPECODE = "999", SENSORTEXT = "Roof hatch", SENSORNUMBER = "55", ACKDATE = From.AddDays(1).AddHours(13) });
+            using (var book = await Export(true, false, 4))
+            {
+                // Roof hatch's subtype code and Cellar's operation fail after some of their cells
+                // are written; each keeps its own row.
+                var ws = book.Worksheet("AlarmLog");
+                Assert.Equal(new[] { "Roof hatch", "Window", "Cellar", "", "Front door" }, ws.Range("C6:C10").Cells().Select(o => o.GetString()));
+                Assert.Equal("", ws.Cell("D7").GetString() + ws.Cell("I7").GetString());
+                Assert.NotEqual("Wingdings", ws.Cell("A10").Style.Font.FontName);
             }
         }
 

@@ -227,8 +227,9 @@ namespace TormeTix.Commons.Classes
                           // Each log row is written inside its own try block. A row that throws,
                           // for example on a null LOGDATE, ALARMTYPE or ALARMEVENTCODE, a missing
                           // operation text or a malformed subtype code, keeps whatever cells were
-                          // already written. The export then goes on, and the row still counts in
-                          // iterations.
+                          // already written, and the catch moves past that row so the next log row
+                          // starts on a fresh one. The export then goes on, and the row still counts
+                          // in iterations.
                           try
                           {
                               // Write progress in percent. For example, 37 of 200 rows reports 18.
@@ -348,6 +349,7 @@ namespace TormeTix.Commons.Classes
                           }
                           catch (Exception)
                           {
+                              currRow++;
                           }
                           iterations++;
                       }
@@ -590,6 +592,7 @@ namespace TormeTix.Commons.Classes
                         }
                         catch (Exception)
                         {
+                            currRow++;
                         }
                         iterations++;
                     }
