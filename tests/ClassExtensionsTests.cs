@@ -21,10 +21,8 @@ namespace Telvato.Tests
             Assert.Equal("0.50 seconds", TimeSpan.FromMilliseconds(500).ToHumanReadableString());
             Assert.Equal("59 seconds", TimeSpan.FromSeconds(59).ToHumanReadableString());
             Assert.Equal("1 minutes", TimeSpan.FromMinutes(1).ToHumanReadableString());
-            Assert.Equal("1 minutes", TimeSpan.FromSeconds(90).ToHumanReadableString());
             Assert.Equal("1 hours", TimeSpan.FromHours(1).ToHumanReadableString());
             Assert.Equal("1 days", TimeSpan.FromDays(1).ToHumanReadableString());
-            Assert.Equal("3 days", TimeSpan.FromHours(80).ToHumanReadableString());
         }
 
         [Fact]

@@ -198,22 +198,7 @@ namespace Telvato.Tests
         }
 
         /// <summary>Answers the next message box with the named button.</summary>
-        static void Answer(DxAreaHost host, string button)
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f != host.Form);
-                var target = box == null ? null : All(box).OfType<Button>().FirstOrDefault(c => c.Text == button);
-                if (target == null) return;
-                timer.Stop();
-                timer.Dispose();
-                target.PerformClick();
-            };
-            timer.Start();
-        }
-
-        static IEnumerable<Control> All(Control root) => root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        static void Answer(DxAreaHost host, string button) => ModelFormsTests.WhenShown(f => f != host.Form, f => ModelFormsTests.Shown(f, button).PerformClick());
 
         [Fact]
         public void DeletingTheSelectionAsksFirst()

@@ -27,8 +27,7 @@ namespace Telvato.Tests
         static void Mouse(dxAreaGdi gdi, string what, int x, int y)
         {
             var picArea = (Control)typeof(dxAreaGdi).GetField("picArea", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gdi);
-            typeof(Control).GetMethod("OnMouse" + what, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(picArea, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            DxAreaHost.Raise(picArea, "OnMouse" + what, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
 
         static void Drag(dxAreaGdi gdi, System.Drawing.Point from, System.Drawing.Point to)

@@ -28,7 +28,7 @@ namespace Telvato.Tests
 
         Control Canvas => Area.Controls["pictureBox1"];
 
-        void Raise(Control target, string method, EventArgs e)
+        internal static void Raise(Control target, string method, EventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
                 .Invoke(target, new object[] { e });

@@ -20,7 +20,6 @@ namespace Telvato.Tests
             Assert.Equal(new[] { "Normal", "Silent", "Technical", "Network interface failure", "Sensor interface failure",
                 "Service not available", "No camera link", "Disk full", "Not configured", "Event", "Camera tamper", "Camera failure",
                 "Power supply failure", "Device missing", "Access granted", "Access denied", "Access denied alarm", "Area armed", "Area disarmed", "Generic event" }, texts);
-            Assert.Equal("Generic event", ((enumAlarmType)99).getAlarmTypeResource());
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Telvato.Extensibility.DeviceCommands;
 using Telvato.Extensibility.Ui;
 using Xunit;
 

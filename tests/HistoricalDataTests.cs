@@ -64,7 +64,8 @@ namespace Telvato.Tests
                 var numeric = new GaugeNumericObject(area.getDevice(), new Vector3(), area);
                 linear.Minimum = vertical.Minimum = numeric.Minimum = 0;
                 linear.Maximum = vertical.Maximum = numeric.Maximum = 100;
-                foreach (var history in new[] { linear.HistoricalDataManager, vertical.HistoricalDataManager, numeric.HistoricalDataManager })
+                var histories = new[] { linear.HistoricalDataManager, vertical.HistoricalDataManager, numeric.HistoricalDataManager };
+                foreach (var history in histories)
                 {
                     history.LineColor = Color.Red;
                     history.GridColor = Color.Transparent;
@@ -72,7 +73,7 @@ namespace Telvato.Tests
                 linear.Value = vertical.Value = numeric.Value = 30;
 
                 // The line climbs from 0 on the bottom row to 30 of 0-100, 44 rows down the 64-row graph.
-                foreach (var history in new[] { linear.HistoricalDataManager, vertical.HistoricalDataManager, numeric.HistoricalDataManager })
+                foreach (var history in histories)
                 {
                     var graph = history.GetBitmap(ContentAlignment.MiddleRight);
                     Assert.True(RedNear(graph, 60, 62));

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
-using System.Windows.Forms;
 using SharpDX;
-using Telvato.CommonControls.DxAreaSharp;
 using Telvato.CommonControls.DxAreaSharp.Classes;
 using Xunit;
 using Color = System.Drawing.Color;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Telvato.CommonControls.ModelForms;
 using Xunit;
@@ -13,7 +12,7 @@ namespace Telvato.Tests
     public class ModelFormsTests
     {
         /// <summary>Runs act on the first open form that matches, once the modal loop shows it.</summary>
-        static void WhenShown(Func<Form, bool> match, Action<Form> act)
+        internal static void WhenShown(Func<Form, bool> match, Action<Form> act)
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -27,7 +26,7 @@ namespace Telvato.Tests
             timer.Start();
         }
 
-        static IEnumerable<Control> All(Control root)
+        internal static IEnumerable<Control> All(Control root)
         {
             foreach (Control c in root.Controls)
             {
@@ -41,7 +40,7 @@ namespace Telvato.Tests
             return All(root).OfType<T>().FirstOrDefault(match);
         }
 
-        static Button Shown(Control root, string text)
+        internal static Button Shown(Control root, string text)
         {
             return Find<Button>(root, b => b.Text == text && b.Visible);
         }
@@ -209,8 +208,7 @@ namespace Telvato.Tests
                 Assert.True(clear.Visible);
                 Assert.Empty(requests);
                 // Enter as the text box receives it (Xvfb has no window manager to give the form the keyboard).
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+                DxAreaHost.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
                 search.PerformClick();
                 clear.PerformClick();
                 Assert.Equal(new[] { "door", "door", "" }, requests);

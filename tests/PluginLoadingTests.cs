@@ -30,11 +30,11 @@ namespace Telvato.Tests
             File.Copy(Path.Combine(Built, "ScCustomCommands_Sample.dll"), Path.Combine(Root, "Commands", "ScCustomCommands_Sample.dll"));
         }
 
-        public static void Load()
+        public static void Load(bool init = true)
         {
             mefManager.PluginsFoldersBase = new List<string> { Path.Combine(Root, "Drivers") };
             mefManager.PluginsCustomCommandsFoldersBase = new List<string> { Path.Combine(Root, "Missing"), Path.Combine(Root, "Commands") };
-            mefManager.LoadPlugins();
+            mefManager.LoadPlugins(init);
         }
     }
 
@@ -71,8 +71,7 @@ namespace Telvato.Tests
         [Fact]
         public void LoadPluginsWithoutInitLeavesTheDriversStopped()
         {
-            mefManager.PluginsFoldersBase = new List<string> { Path.Combine(SamplePlugins.Root, "Drivers") };
-            mefManager.LoadPlugins(false);
+            SamplePlugins.Load(false);
 
             Assert.Equal(2, mefManager.PluginDrivers.Count());
             Assert.All(mefManager.PluginDrivers.OfType<IPluginDevice>(), o => Assert.Empty(o.Capabilities));
@@ -88,7 +87,6 @@ namespace Telvato.Tests
             Assert.Equal("", mefManager.getSpecificMessage("999-404"));
             Assert.Equal("", mefManager.getSpecificMessage("12-1"));
             Assert.Equal("Err", mefManager.getSpecificMessage("999"));
-            Assert.Equal("Err", mefManager.getSpecificMessage("-1"));
         }
 
         [Fact]

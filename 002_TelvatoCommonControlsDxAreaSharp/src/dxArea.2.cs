@@ -83,15 +83,21 @@ namespace Telvato.CommonControls.DxAreaSharp
             GenericObject o;
             for(int k = 0; k < _mapObjectsList.Count; k++)
             {
-                // Groups are matched by UniqueID, and the tooltip is rebuilt so that it reflects
-                // the new warning flag and colour.
+                // Groups are matched by UniqueID and take the new status, and the tooltip is
+                // rebuilt so that it reflects the new warning flag and colour.
                 if(_mapObjectsList[k] is ISensorGroup && _mapObjectsList[k].UniqueID == GroupId)
                 {
                     o = _mapObjectsList[k];
                     o.ShowWarning = ShowWarning;
                     o.BaseColor = baseColor;
-                    if (o is GroupObject) { ((GroupObject)o).Status = NewState; }
-                    if (o is SensorGroupArea) { ((SensorGroupArea)o).Status = NewState; }
+                    if(o is GroupObject)
+                    {
+                        ((GroupObject)o).Status = NewState;
+                    }
+                    if(o is SensorGroupArea)
+                    {
+                        ((SensorGroupArea)o).Status = NewState;
+                    }
                     SetGroupObjectTooltip(o);
 
                     return;

@@ -297,9 +297,9 @@ namespace Telvato.CommonControls.DxAreaSharp
         }
 
         /// <summary>
-        /// Draws a gray frame 6 pixels outside the bounds. In pointer mode it also draws eight
+        /// Draws a gray frame 6 pixels outside the bounds. In design mode it also draws eight
         /// 8-pixel handles 10 pixels out from the corners and edge midpoints. The returned
-        /// rectangle is inflated by 6 only when not in pointer mode.
+        /// rectangle is inflated by 6 only when not in design mode.
         /// </summary>
         private RectangleF DrawSelBoundsDesignMode(RectangleF bounds2d, int alpha = 255)
         {

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Telvato.CommonControls.ProgressRings;
@@ -14,7 +13,6 @@ namespace Telvato.CommonControls.ModelForms
     {
         private ProgressBar _bar;
         private LinearBar _dots;
-        private bool _canCancel;
 
         public frmWait()
         {
@@ -34,7 +32,6 @@ namespace Telvato.CommonControls.ModelForms
             Header_Caption = "";
             Header_SubCaption = "";
             DialogButtons = enumDialogButtons.Close;
-            CanCancel = true;
 
             Shown += (s, e) => _dots.Start();
             FormClosed += (s, e) => _dots.Stop();
@@ -45,12 +42,8 @@ namespace Telvato.CommonControls.ModelForms
         /// </summary>
         public bool CanCancel
         {
-            get { return _canCancel; }
-            set
-            {
-                _canCancel = value;
-                BottomVisible = value;
-            }
+            get { return BottomVisible; }
+            set { BottomVisible = value; }
         }
 
         /// <summary>

@@ -5,16 +5,17 @@ using System.IO;
 
 namespace Infragistics.Win.AppStyling
 {
-    public enum RoleState { Normal, Active, Focused, HotTracked, Pressed, Selected, Disabled }
+    public enum RoleState { Normal, Active, Focused, HotTracked, Pressed }
 
     /// <summary>Named entries; the indexer creates a missing entry, as the callers index without checking.</summary>
-    public class NamedCollection<T> where T : new()
+    public class NamedCollection<TKey, T> where T : new()
     {
-        private readonly Dictionary<string, T> _items = new Dictionary<string, T>();
+        private readonly Dictionary<TKey, T> _items = new Dictionary<TKey, T>();
 
-        public T this[string name] { get { return Exists(name) ? _items[name] : Add(name); } }
-        public bool Exists(string name) { return _items.ContainsKey(name); }
-        public T Add(string name) { return _items[name] = new T(); }
+        public T this[TKey name] { get { return Exists(name) ? _items[name] : Add(name); } }
+        public bool Exists(TKey name) { return _items.ContainsKey(name); }
+        public T Add(TKey name) { return _items[name] = new T(); }
+        internal void Clear() { _items.Clear(); }
     }
 
     public class AppearanceSettings
@@ -22,19 +23,9 @@ namespace Infragistics.Win.AppStyling
         public Appearance Appearance { get; } = new Appearance();
     }
 
-    public class StateCollection
-    {
-        private readonly Dictionary<RoleState, AppearanceSettings> _states = new Dictionary<RoleState, AppearanceSettings>();
-
-        public AppearanceSettings this[RoleState state] { get { return Exists(state) ? _states[state] : Add(state); } }
-        public bool Exists(RoleState state) { return _states.ContainsKey(state); }
-        public AppearanceSettings Add(RoleState state) { return _states[state] = new AppearanceSettings(); }
-        internal void Clear() { _states.Clear(); }
-    }
-
     public class RoleStyleSettings
     {
-        public StateCollection States { get; } = new StateCollection();
+        public NamedCollection<RoleState, AppearanceSettings> States { get; } = new NamedCollection<RoleState, AppearanceSettings>();
         /// <summary>A role holds only its states here, so a reset drops them.</summary>
         public void Reset() { States.Clear(); }
         public void ResetStates() { States.Clear(); }
@@ -55,8 +46,8 @@ namespace Infragistics.Win.AppStyling
 
     public class StyleSetSettings
     {
-        public NamedCollection<RoleStyleSettings> RoleStyles { get; } = new NamedCollection<RoleStyleSettings>();
-        public NamedCollection<ComponentStyleSettings> ComponentStyles { get; } = new NamedCollection<ComponentStyleSettings>();
+        public NamedCollection<string, RoleStyleSettings> RoleStyles { get; } = new NamedCollection<string, RoleStyleSettings>();
+        public NamedCollection<string, ComponentStyleSettings> ComponentStyles { get; } = new NamedCollection<string, ComponentStyleSettings>();
         public ViewStyle ViewStyle { get; set; }
     }
 
@@ -66,8 +57,8 @@ namespace Infragistics.Win.AppStyling
     /// </summary>
     public class ApplicationStyleLibrary
     {
-        public NamedCollection<AppearanceSettings> Resources { get; private set; } = new NamedCollection<AppearanceSettings>();
-        public NamedCollection<StyleSetSettings> StyleSets { get; private set; } = new NamedCollection<StyleSetSettings>();
+        public NamedCollection<string, AppearanceSettings> Resources { get; private set; } = new NamedCollection<string, AppearanceSettings>();
+        public NamedCollection<string, StyleSetSettings> StyleSets { get; private set; } = new NamedCollection<string, StyleSetSettings>();
 
         public void LoadFromStyleManager()
         {

@@ -13,7 +13,7 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class EditorButtonEventArgs : EventArgs
     {
-        public EditorButtonEventArgs(EditorButtonBase button) { Button = button; }
+        internal EditorButtonEventArgs(EditorButtonBase button) { Button = button; }
         public EditorButtonBase Button { get; }
     }
 

@@ -6,13 +6,11 @@ namespace Infragistics.Win.UltraWinExplorerBar
 {
     public class UltraExplorerBarItem
     {
-        public UltraExplorerBarItem(string key) { Key = key; }
         public string Key { get; }
     }
 
     public class ItemEventArgs : EventArgs
     {
-        public ItemEventArgs(UltraExplorerBarItem item) { Item = item; }
         public UltraExplorerBarItem Item { get; }
     }
 }

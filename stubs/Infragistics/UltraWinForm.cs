@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace Infragistics.Win.UltraWinForm
 {
     public enum DockedPosition { Left, Right, Top, Bottom }
-    public enum UltraFormStyle { Default, Office2007, Office2010, Office2013, VisualStudio2005, Standard }
+    public enum UltraFormStyle { }
 
     public class UltraFormStyleSettings
     {

@@ -11,14 +11,14 @@ using System.Windows.Forms;
 namespace Infragistics.Win.UltraWinToolbars
 {
     public enum DockedPosition { Left, Right, Top, Bottom }
-    public enum GrabHandleStyle { Default, None, Office2000, Office2003, VisualStudio2005 }
-    public enum ToolDisplayStyle { Default, TextOnlyAlways, TextOnlyInMenus, ImageOnlyOnToolbars, ImageAndText, DefaultForToolType }
+    public enum GrabHandleStyle { None }
+    public enum ToolDisplayStyle { ImageAndText }
 
     public delegate void ToolClickEventHandler(object sender, ToolClickEventArgs e);
 
     public class ToolClickEventArgs : EventArgs
     {
-        public ToolClickEventArgs(ToolBase tool) { Tool = tool; }
+        internal ToolClickEventArgs(ToolBase tool) { Tool = tool; }
         public ToolBase Tool { get; }
     }
 

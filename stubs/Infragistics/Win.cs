@@ -6,18 +6,18 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-    public enum Alpha { Default, Opaque, Transparent, UseAlphaLevel }
-    public enum DefaultableBoolean { Default, True, False }
-    public enum EditCheckStyle { Default, Check, Button, Custom }
-    public enum EmbeddableElementDisplayStyle { Default, Standard, Office2007, Office2010, Office2013 }
-    public enum HAlign { Default, Left, Center, Right }
-    public enum VAlign { Default, Top, Middle, Bottom }
-    public enum ImageBackgroundOrigin { Client, Container, Form, BorderArea }
-    public enum ImageBackgroundStyle { Default, Centered, Tiled, Stretched, ScaledOnly }
-    public enum ViewStyle { Default, Standard, Office2003, VisualStudio2005, Office2007, Office2010, Office2013 }
-    public enum Office2007ColorScheme { Blue, Black, Silver }
-    public enum Office2010ColorScheme { Blue, Black, Silver }
-    public enum Office2013ColorScheme { White, LightGray, DarkGray }
+    public enum Alpha { Transparent }
+    public enum DefaultableBoolean { True, False }
+    public enum EditCheckStyle { Default, Button }
+    public enum EmbeddableElementDisplayStyle { Office2013 }
+    public enum HAlign { Center }
+    public enum VAlign { Middle, Bottom }
+    public enum ImageBackgroundOrigin { BorderArea }
+    public enum ImageBackgroundStyle { Stretched, ScaledOnly }
+    public enum ViewStyle { Default, Office2003, VisualStudio2005 }
+    public enum Office2007ColorScheme { Black }
+    public enum Office2010ColorScheme { Black }
+    public enum Office2013ColorScheme { DarkGray }
 
     public static class Office2007ColorTable { public static Office2007ColorScheme ColorScheme { get; set; } }
     public static class Office2010ColorTable { public static Office2010ColorScheme ColorScheme { get; set; } }

@@ -6,9 +6,7 @@ using System.Drawing.Drawing2D;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
 using Matrix = SharpDX.Matrix;
-using Point = System.Drawing.Point;
 using Rectangle = System.Drawing.Rectangle;
-using RectangleF = System.Drawing.RectangleF;
 
 namespace Telvato.CommonControls.DxAreaSharp.Classes
 {

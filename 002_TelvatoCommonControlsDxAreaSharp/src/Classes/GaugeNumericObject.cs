@@ -7,7 +7,6 @@ using System.Linq;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
 using Matrix = SharpDX.Matrix;
-using Point = System.Drawing.Point;
 using Rectangle = System.Drawing.Rectangle;
 using RectangleF = System.Drawing.RectangleF;
 

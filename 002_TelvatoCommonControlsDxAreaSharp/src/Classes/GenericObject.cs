@@ -754,8 +754,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		public void SetXDocument_Commons(System.Xml.Linq.XDocument doc)
 		{
 			int docVersion;
-			if ((doc.Root.Attribute("version") != null)) {
-				docVersion = XmlConvert.ToInt32(doc.Root.Attribute("version").Value);
+			if ((doc.Root.Attribute("Version") != null)) {
+				docVersion = XmlConvert.ToInt32(doc.Root.Attribute("Version").Value);
 			}
 			if ((doc.Root.Element("Aspect") != null)) {
 				if ((doc.Root.Element("Aspect").Attribute("Description") != null)) {

@@ -7,7 +7,7 @@ using System.Xml.Linq;
 namespace Telvato.CommonControls.DxAreaSharp.Classes
 {
     /// <summary>
-    /// Pin-shaped sensor that, while animated or in engineering mode, draws four arrows pulsing and
+    /// Pin-shaped sensor that, while animated or in design mode, draws four arrows pulsing and
     /// rotating around its centre.
     /// </summary>
     [Serializable()]
@@ -91,7 +91,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             else
                 FrameColor = this.BaseColor;
 
-            // Outside engineering mode the object is only shown while animated; otherwise it is
+            // Outside design mode the object is only shown while animated; otherwise it is
             // hidden and cannot show a focus rectangle.
             if (Animated || ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
             {                                                
@@ -134,7 +134,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 // Arrows are positioned about p, the same point the pin is centred on.
                 m = Matrix.Translation(new Vector3(p.X, p.Y, 0));
                 Color SensorColor;
-                // Gray in engineering mode; otherwise a visible halo colour wins over the base
+                // Gray in design mode; otherwise a visible halo colour wins over the base
                 // colour.
                 if (this.ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
                     SensorColor = Color.Gray;

@@ -24,11 +24,17 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             ObjectSprite = new Sprite(device);
         }
 
-        public override void Draw(Vector3 ScaleVector)
+        /// <summary>
+        /// The icon takes the view scale set by the area, as the other objects do.
+        /// </summary>
+        public override void Draw()
         {
-            // The base Draw() passes Vector3.Zero; the icon then takes the view scale set by the
-            // area, as the other objects do.
-            Draw(ScaleVector == Vector3.Zero ? new Vector3(Scale, Scale, 1) : ScaleVector, false);            
+            Draw(new Vector3(Scale, Scale, 1), false);
+        }
+
+        public void Draw(Vector3 ScaleVector)
+        {
+            Draw(ScaleVector, false);            
         }
         public void Draw(Vector3 ScaleVector, bool EditMode)
         {                        

@@ -134,8 +134,14 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             base.Draw(overrideCenterPoint);
             System.Drawing.Color baserColor = this.BaseColor;
             Texture texture = this._tOff;
-            if (AreaStatus == enumAreaStatus.On) texture = this._tOn;
-            else if (AreaStatus == enumAreaStatus.TempOn) texture = this._tTempOn;
+            if (this.AreaStatus == enumAreaStatus.On)
+            {
+                texture = this._tOn;
+            }
+            else if (this.AreaStatus == enumAreaStatus.TempOn)
+            {
+                texture = this._tTempOn;
+            }
             if (ContainerDxArea != null)
             {
                 Sprite protectedStaticSprite = ContainerDxArea.StaticSprite;

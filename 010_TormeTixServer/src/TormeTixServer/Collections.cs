@@ -1,12 +1,12 @@
 namespace TormeTixServer
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    [System.Runtime.Serialization.CollectionDataContractAttribute(Name="ArrayOfint", Namespace="http://schemas.datacontract.org/2004/07/TormeTixServer", ItemName="int")]
+    [System.Runtime.Serialization.CollectionDataContractAttribute(Name="ArrayOfint", Namespace="http://schemas.microsoft.com/2003/10/Serialization/Arrays", ItemName="int")]
     public class IntCollection : System.Collections.Generic.List<int> {
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    [System.Runtime.Serialization.CollectionDataContractAttribute(Name="ArrayOfguid", Namespace="http://schemas.datacontract.org/2004/07/TormeTixServer", ItemName="guid")]
+    [System.Runtime.Serialization.CollectionDataContractAttribute(Name="ArrayOfguid", Namespace="http://schemas.microsoft.com/2003/10/Serialization/Arrays", ItemName="guid")]
     public class GuidCollection : System.Collections.Generic.List<System.Guid> {
     }
     
