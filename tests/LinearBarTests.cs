@@ -23,7 +23,7 @@ namespace Telvato.Tests
         }
 
         [Fact]
-        public void StartSweepsTheDotsAndStopEndsIt()
+        public void StartSweepsTheDotsAndStopOrDisposeEndsIt()
         {
             using (var form = new Form { Width = 400, Height = 150 })
             {
@@ -48,6 +48,13 @@ namespace Telvato.Tests
                 var stopped = bar.BackgroundImage;
                 Pump(200);
                 Assert.Same(stopped, bar.BackgroundImage);
+
+                bar.Start();
+                Pump(50);
+                bar.Dispose();
+                var disposed = bar.BackgroundImage;
+                Pump(200);
+                Assert.Same(disposed, bar.BackgroundImage);
             }
         }
     }

@@ -2,10 +2,12 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IdentityModel.Selectors;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using SCCommonData;
 using TormeTixServer;
@@ -400,6 +402,17 @@ namespace Telvato.Tests
                 client.Connect(site.Address);
                 Assert.True(client.ValidateUser("admin", "secret"));
             }
+        }
+
+        /// <summary>
+        /// A self-signed certificate for the server's identity name that no store trusts.
+        /// </summary>
+        [Fact]
+        public void TheServerCertificateValidatorRefusesAnUntrustedSelfSignedCertificate()
+        {
+            var certificate = new X509Certificate2(Convert.FromBase64String("MIIBITCBzAIBATANBgkqhkiG9w0BAQsFADAbMRkwFwYDVQQDDBBUZWx2YXRvIFRvcm1lVGl4MCAXDTI2MTIxNDE1MTE1NFoYDzIxMjYxMTIwMTUxMTU0WjAbMRkwFwYDVQQDDBBUZWx2YXRvIFRvcm1lVGl4MFwwDQYJKoZIhvcNAQEBBQADSwAwSAJBANg+NyJok6nHbBdSZJF5gBHYRUmVR6IEksmUb3t99FGufNdSNNd4PyUOlimmfgGfaL2v1pMFtezEVb2QMW4zoy8CAwEAATANBgkqhkiG9w0BAQsFAANBAKbLE1WHzK8cYI9q5J7pX+xeDR/a/W+tv9n7mCUsd8Su90GGLSj4qhwxqrKifzc3FA+aBun+cI2S2xcQrzi/lr4="));
+            var validator = (X509CertificateValidator)Activator.CreateInstance(typeof(TormeTixClient).Assembly.GetType("SCClient.MyX509CertificateValidator"), true);
+            Assert.ThrowsAny<Exception>(() => validator.Validate(certificate));
         }
 
         [Fact]

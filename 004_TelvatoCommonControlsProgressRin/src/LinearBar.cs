@@ -69,6 +69,7 @@ namespace Telvato.CommonControls.ProgressRings
             g.FillEllipse(b, new Rectangle((int)getX(_angle, 30), (int)(Height / 2f) - 3, 6, 6));
 
             this.BackgroundImage = bmp;
+            b.Dispose();
             g.Dispose();
         }
         /// <summary>
@@ -111,6 +112,10 @@ namespace Telvato.CommonControls.ProgressRings
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                _tRender.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -5,10 +5,10 @@ namespace Telvato.Extensibility.PluginCommands
     /// </summary>
     public class UserData
     {
-        private string Username { get; set; }
-        private string UserFullname { get; set; }
-        private bool IsAdministrator { get; set; }
-        private string XmlPolicies { get; set; }
-        private string XmlData { get; set; }
+        public string Username { get; set; }
+        public string UserFullname { get; set; }
+        public bool IsAdministrator { get; set; }
+        public string XmlPolicies { get; set; }
+        public string XmlData { get; set; }
     }
 }

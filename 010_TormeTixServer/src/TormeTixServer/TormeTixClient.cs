@@ -121,13 +121,15 @@ namespace TormeTixServer
 
             try
             {
-                // On failure SCClient is set back to null, so every later call becomes a no-op
-                // that returns its default, and the exception is rethrown to the caller.
+                // On failure the channel is aborted and SCClient is set back to null, so every later
+                // call becomes a no-op that returns its default, and the exception is rethrown to the
+                // caller.
                 SCClient.Connect();
             }
             catch (Exception e)
             {
                 Logger.Error("Connection error:", e);
+                SCClient.Abort();
                 SCClient = null;
                 throw e;
             }
@@ -282,14 +284,22 @@ namespace TormeTixServer
 
         /// <summary>
         /// Tells the server the session is ending, then closes the channel. If Disconnect throws,
-        /// the exception propagates and SCClient stays set. If Close throws, it is logged and
-        /// SCClient is also left set. Unlike Close(), this method does not stop the dispatcher.
+        /// the channel is aborted and the exception propagates. If Close throws, it is logged and
+        /// the channel is aborted. Unlike Close(), this method does not stop the dispatcher.
         /// </summary>
         public void Disconnect()
         {
             if (SCClient != null)
             {
-                SCClient.Disconnect();
+                try
+                {
+                    SCClient.Disconnect();
+                }
+                catch
+                {
+                    Abort();
+                    throw;
+                }
 
                 try
                 {
@@ -299,6 +309,7 @@ namespace TormeTixServer
                 catch (Exception exc)
                 {
                     Logger.Warn("Error on closing client: ", exc);
+                    Abort();
                 }
             }
         }
@@ -776,6 +787,7 @@ namespace TormeTixServer
                 catch (Exception exc)
                 {
                     Logger.Warn("Error on closing client: ", exc);
+                    Abort();
                 }
             }
             StopDispatcher();

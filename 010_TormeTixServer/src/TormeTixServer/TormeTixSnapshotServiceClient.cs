@@ -23,8 +23,8 @@ namespace TormeTixServer
             myBinding.MaxReceivedMessageSize = 2147483647;
             myBinding.MaxBufferSize = int.MaxValue;
             myBinding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
-            // Streamed mode lets a large image arrive without buffering it whole; the size limits
-            // above are raised to the int maximum so a big snapshot is not rejected.
+            // Streamed mode lets a large image arrive as a stream rather than one buffered message;
+            // the size limits above are raised to the int maximum so a big snapshot is not rejected.
             myBinding.TransferMode = TransferMode.Streamed;
             AddressHeader telvato = AddressHeader.CreateAddressHeader("Telvato TormeTix", "net.tcp://" + ServerAddress + "/TormeTixServer/SnapshotService", 1);
             AddressHeader[] headers = new AddressHeader[1] { telvato };
@@ -34,14 +34,27 @@ namespace TormeTixServer
             EndpointAddress endpointaddress = new EndpointAddress(new Uri("net.tcp://" + ServerAddress + "/TormeTixServer/SnapshotService"), id, headers);
             TormeTixSnapshotCommunicationServiceClient client = new TormeTixSnapshotCommunicationServiceClient(myBinding, endpointaddress);
             client.ClientCredentials.ServiceCertificate.Authentication.CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.Custom;
-            // Certificate checking is delegated entirely to this validator instead of the
-            // machine's chain trust.
+            // Certificate checking is delegated to this validator, which trusts a certificate
+            // that chains to a trusted root or sits in the trusted people store.
             client.ClientCredentials.ServiceCertificate.Authentication.CustomCertificateValidator = new SCClient.MyX509CertificateValidator();
 
-            System.IO.Stream Response = client.GetSnapshot(snapshotId);
-            // Closing before the caller reads the returned stream relies on WCF letting a streamed
-            // reply finish reading; reading after Close may fail if that does not hold.
+            // The reply is read whole before the channel is closed, so the returned stream stays
+            // readable after this method returns; a failed call aborts the channel.
+            System.IO.Stream Response = new System.IO.MemoryStream();
+            try
+            {
+                using (System.IO.Stream reply = client.GetSnapshot(snapshotId))
+                {
+                    reply.CopyTo(Response);
+                }
+            }
+            catch
+            {
+                client.Abort();
+                throw;
+            }
             client.Close();
+            Response.Position = 0;
             return Response;
         }
 
