@@ -129,7 +129,7 @@ namespace TormeTixServer
             catch (Exception e)
             {
                 Logger.Error("Connection error:", e);
-                SCClient.Abort();
+                Abort();
                 SCClient = null;
                 throw e;
             }
