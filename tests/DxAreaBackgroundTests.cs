@@ -142,6 +142,22 @@ namespace Telvato.Tests
         }
 
         [Fact]
+        public void ABrokenTileStreamFailsTheLoadAndDrawingGoesOn()
+        {
+            using (var host = new DxAreaHost())
+            {
+                var area = host.Area;
+                var context = new PumpedContext();
+                SynchronizationContext.SetSynchronizationContext(context);
+                var tiles = area.ConvertBitmap(Halves(300, 200));
+                var load = area.set_TextureDataAsync(new MemoryStream(tiles, 0, tiles.Length / 2));
+                context.PumpUntil(() => load.IsCompleted);
+                Assert.True(load.IsFaulted);
+                Assert.False(area.DxAreaSuspended);
+            }
+        }
+
+        [Fact]
         public void ACadDrawingBecomesALineStreamThatLoadsBackAsTheBackground()
         {
             var file = WriteDxf();
@@ -276,6 +292,18 @@ namespace Telvato.Tests
                 var middle = Vector3.TransformCoordinate(new Vector3(32, 32, 0), osd.Transform);
                 Assert.Equal(area.Width / 2, middle.X, 3);
                 Assert.Equal(area.Height / 2, middle.Y, 3);
+
+                // Over two seconds the spinner goes all the way round, past half a turn.
+                double furthest = 0;
+                var sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 2100)
+                {
+                    area.Render();
+                    var turn = Vector3.TransformNormal(Vector3.UnitX, osd.Transform);
+                    furthest = Math.Max(furthest, (360 - Math.Atan2(turn.Y, turn.X) * 180 / Math.PI) % 360);
+                    Thread.Sleep(15);
+                }
+                Assert.InRange(furthest, 300, 360);
 
                 // An overlay drawn earlier in each frame leaves the sprite at Identity.
                 area.HideWait();

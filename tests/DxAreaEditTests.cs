@@ -369,6 +369,10 @@ namespace Telvato.Tests
             {
                 var area = host.Area;
                 host.Sensor(100, 100);
+                // Cutting with nothing selected does nothing.
+                area.AllowCutPasteObjects = true;
+                area.SetClipboard(enumClipboardMode.Move);
+                Assert.NotEqual(ObjectType.MoveItems, area.AddObjectType);
                 Assert.True(area.IsClipboardEmpty());
                 area.PasteItems(enumClipboardMode.Copy);
                 Assert.Single(area.GetObjectList());

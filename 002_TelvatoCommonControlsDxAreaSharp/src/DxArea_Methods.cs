@@ -882,6 +882,13 @@ namespace Telvato.CommonControls.DxAreaSharp
         private void bwLoadBmp_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             pbLoading.Hide();
+            // A failed conversion is logged and not reported as a loaded file.
+            if (e.Error != null)
+            {
+                log.Error("Error loading background", e.Error);
+                DxAreaSuspended = false;
+                return;
+            }
             // The worker builds m_strucBgTexture, so that field is what gets serialized here on
             // the UI thread.
             var _Stream = StructBgTexture2Stream(m_strucBgTexture);
@@ -926,6 +933,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     // d1.Length is a long, so each count is written as eight bytes.
                     out1.Write(d1.Length);
                     out1.Write(_b);
+                    d1.Dispose();
                 }
             }
             // The data is copied into a second stream because closing the writer also closes

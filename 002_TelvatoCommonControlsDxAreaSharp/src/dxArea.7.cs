@@ -222,6 +222,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 					DeselectAllObjects();
 					foreach (var item in _mapObjectsList)
 						SelectObject(item);
+					return;
 				}
 			}
 			if (ks.IsPressed(Key.LeftControl) || ks.IsPressed(Key.RightControl))
@@ -315,7 +316,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
 			if (ks.IsPressed(Key.Return) || ks.IsPressed(Key.NumberPadEnter))
 			{
-				if (_lockedKeys.Contains(Key.Return) == false || _lockedKeys.Contains(Key.NumberPadEnter))
+				if (_lockedKeys.Contains(Key.Return) == false && _lockedKeys.Contains(Key.NumberPadEnter) == false)
 				{
 					if (m_ObjectActive is PolygonArea && ((PolygonArea)m_ObjectActive).Editing == true)
 						StopPolygon();

@@ -485,7 +485,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 _spriteOsd.Begin(SpriteFlags.AlphaBlend);
                 float WaitCounter = (float)(((m_AlarmCounter * 6) * System.Math.PI) / 180.0);
                 // Moves texture point (32, 32) to the origin, rotates it by 6° per counter step (a
-                // full turn per second), then moves it to the control's centre.
+                // full turn every two seconds), then moves it to the control's centre.
                 _spriteOsd.Transform = SharpDX.Matrix.Translation(-32, -32, 0) * SharpDX.Matrix.RotationZ(-WaitCounter) * SharpDX.Matrix.Translation(this.Width / 2, this.Height / 2, 0);
                 _spriteOsd.Draw(_textureLoading, myGraphics.getBGRA(Color.FromArgb(100, 255, 255, 255)));
                 _spriteOsd.End();
@@ -570,10 +570,11 @@ namespace Telvato.CommonControls.DxAreaSharp
             float alfa2 = (float)((1 - Math.Cos(miangulo2)) / 2);
             Matrix Pulse2 = Matrix.Scaling((m_AlarmCounter2 / 20f), (m_AlarmCounter2 / 20f), 1);
 
-            // Milliseconds runs 0..999, so the counter stays in 0..29 and wraps every second, e.g.
-            // 500 ms * 60 / 2000 = 15. The pulse and alpha values above were computed from the
-            // previous call's counter, so a new value takes effect on the next frame.
-            m_AlarmCounter = _stopwatch.Elapsed.Milliseconds * 60 / 2000;
+            // The elapsed time wraps every two seconds, so the counter runs 0..59, a full turn of
+            // 6° steps, e.g. 500 ms * 60 / 2000 = 15. The pulse and alpha values above were
+            // computed from the previous call's counter, so a new value takes effect on the next
+            // frame.
+            m_AlarmCounter = (int)(_stopwatch.ElapsedMilliseconds % 2000) * 60 / 2000;
             GenericObject.setAnimationParameters(Pulse, Pulse2, alfa, alfa2, m_AlarmCounter);
 
 
@@ -701,13 +702,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                     break;
 
                 case HorizontalAlignment.Right:
-                    // Right alignment measures the logo's top surface level so its right edge sits
+                    // Right alignment measures the logo's top level so its right edge sits
                     // at the margin.
-                    clientX = this.Width - Tlogo.GetSurfaceLevel(0).Description.Width - OsdLogos.Margin.Right;
+                    clientX = this.Width - Tlogo.GetLevelDescription(0).Width - OsdLogos.Margin.Right;
                     break;
 
                 case HorizontalAlignment.Center:
-                    clientX = this.Width / 2f - ((Tlogo.GetSurfaceLevel(0).Description.Width - OsdLogos.Margin.Right + OsdLogos.Margin.Left) / 2f);
+                    clientX = this.Width / 2f - ((Tlogo.GetLevelDescription(0).Width - OsdLogos.Margin.Left + OsdLogos.Margin.Right) / 2f);
                     break;
             }
 
@@ -717,12 +718,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                     clientY = OsdLogos.Margin.Top;
                     break;
                 case System.Windows.Forms.VisualStyles.VerticalAlignment.Bottom:
-                    clientY = this.Height - Tlogo.GetSurfaceLevel(0).Description.Height - OsdLogos.Margin.Bottom;
+                    clientY = this.Height - Tlogo.GetLevelDescription(0).Height - OsdLogos.Margin.Bottom;
                     break;
                 case System.Windows.Forms.VisualStyles.VerticalAlignment.Center:
                     // Vertical centring subtracts the top margin and adds the bottom one to the
                     // logo height before halving.
-                    clientY = (this.Height - (Tlogo.GetSurfaceLevel(0).Description.Height - OsdLogos.Margin.Top + OsdLogos.Margin.Bottom)) / 2f;
+                    clientY = (this.Height - (Tlogo.GetLevelDescription(0).Height - OsdLogos.Margin.Top + OsdLogos.Margin.Bottom)) / 2f;
                     break;
             }
             _device.SetTransform(TransformState.World, Matrix.Translation(clientX, clientY, 0));

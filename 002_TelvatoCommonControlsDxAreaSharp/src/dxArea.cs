@@ -697,12 +697,19 @@ namespace Telvato.CommonControls.DxAreaSharp
                     pbLoading.Value = percentComplete;
                 LoadBackgroundProgress?.Invoke(this, percentComplete);
             });
-            await ElaborateDataRaster(s, progress);
-            pbLoading.Hide();
-            HideWait();
-            LoadBackgroundEnd?.Invoke(this);
-            _isLoadingMap = false;
-            ResumeRefresh();
+            try
+            {
+                await ElaborateDataRaster(s, progress);
+            }
+            finally
+            {
+                // A broken tile stream still ends the load, so drawing resumes.
+                pbLoading.Hide();
+                HideWait();
+                LoadBackgroundEnd?.Invoke(this);
+                _isLoadingMap = false;
+                ResumeRefresh();
+            }
             MapLoaded?.Invoke(this, new EventArgs());
             MapBackgrounLoaded?.Invoke(this);
         }
@@ -782,6 +789,11 @@ namespace Telvato.CommonControls.DxAreaSharp
                     break;
             }
 
+            // With nothing passed and nothing selected there is nothing to copy or move.
+            if ((items ?? m_SelectedObjectsList).Count == 0)
+            {
+                return;
+            }
             // Items passed in replace the clipboard as they are and are not merged with the
             // selection.
             if (items != null)
@@ -817,8 +829,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             _cursorPositionStartCopyItems = Point2Space(CurrentMouseLocation);
 
-            // These Max calls throw when the clipboard is empty; their results are then
-            // overwritten by the loop below.
+            // The clipboard is not empty here; these Max results are overwritten by the loop
+            // below.
             var _minX = _objectsInClipboard.Max(o => o.Item.Bounds2D.Left);
             var _maxX = _objectsInClipboard.Max(o => o.Item.Bounds2D.Right);
             var _minY = _objectsInClipboard.Max(o => o.Item.Bounds2D.Top);
