@@ -1,5 +1,7 @@
+using System;
 using System.Windows.Forms;
 using SharpDX;
+using SharpDX.Direct3D9;
 using Telvato.CommonControls.DxAreaSharp;
 using Telvato.CommonControls.DxAreaSharp.Classes;
 using Xunit;
@@ -26,6 +28,22 @@ namespace Telvato.Tests
                 Assert.Same(sensor, area.GetItem(dxArea.ObjectType.Sensor, sensor.UniqueID));
                 // The hit box is the built-in sensor image plus a margin of 10.
                 Assert.Equal(new Size2F(42, 42), sensor.Size);
+            }
+        }
+
+        [Fact]
+        public void TexturesAskedForOnAnotherDeviceAreRebuiltOnItOnce()
+        {
+            using (var host = new DxAreaHost())
+            using (var other = new Device(new Direct3D(), 0, DeviceType.Hardware, IntPtr.Zero, CreateFlags.None, new PresentParameters()))
+            {
+                var textures = host.Area.TexturesManager;
+                var first = textures.getTexture("DZone", host.Area.getDevice());
+                var zone = textures.getTexture("DZone", other);
+                // The cache moves to the other device once, releasing the first device's textures.
+                Assert.Same(other, zone.Device);
+                Assert.Same(zone, textures.getTexture("DZone", other));
+                Assert.True(first.IsDisposed);
             }
         }
     }

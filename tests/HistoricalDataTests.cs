@@ -54,6 +54,17 @@ namespace Telvato.Tests
         }
 
         [Fact]
+        public void ValuesAddedWithinOneClockTickKeepTheLatest()
+        {
+            // A short view field keeps the history small, so the values come faster than the clock
+            // ticks.
+            var history = new clsHistoricalDataManager { ViewField = TimeSpan.FromTicks(1) };
+            for (int i = 1; i <= 1000; i++)
+                history.AddValue(i);
+            Assert.Equal(1000, history.GetLastValue());
+        }
+
+        [Fact]
         public void EachGaugesHistoryGraphShowsItsValuesBetweenItsLimits()
         {
             using (var host = new DxAreaHost())

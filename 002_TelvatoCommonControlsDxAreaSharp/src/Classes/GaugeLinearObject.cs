@@ -161,8 +161,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             // Maps Value from [Minimum, Maximum] onto the usable width (bitmap width minus both
             // 5-pixel margins). Example: width 128, range 0..100, value 50 gives (50 * 118) / 100
             // = 59. Values outside the range give a bar shorter than zero or longer than the
-            // track.
-            var w = (int)(((this.Value - this.Minimum) * (bmp.Width - 10)) / (this.Maximum - this.Minimum));
+            // track. If Maximum equals Minimum there is no range and no bar.
+            var w = this.Maximum == this.Minimum ? 0 : (int)(((this.Value - this.Minimum) * (bmp.Width - 10)) / (this.Maximum - this.Minimum));
             Rectangle rect = new Rectangle(5, 3, w, 5);
             g.FillRectangle(Brushes.White, rect);
 
@@ -265,6 +265,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             f4.Dispose();
             f2.Dispose();
             f3.Dispose();
+            stft.Dispose();
             bmpText.Dispose();
             gpsText.Dispose();
             return t;

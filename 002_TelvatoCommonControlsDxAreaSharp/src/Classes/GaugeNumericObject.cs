@@ -53,8 +53,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             this.CanShowFocusRect = true;
             this.BaseColor = Color.White;
             HistoricalDataManager = new clsHistoricalDataManager();
-            // Each of these setters rebuilds the texture. MoltiplierFactor is still zero here, so
-            // the first readout shows zero until the factor is set.
+            // Each of these setters rebuilds the texture.
             this.Maximum = 100;
             this.Minimum = 0;
             this.Value = 0;
@@ -154,6 +153,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             szfDescription += correctSz;
 
             bmp1.Dispose();
+            g.Dispose();
             // The value box is as wide as the wider of value and caption, so both right-align on
             // the same edge.
             Rectangle recValue = new Rectangle(0, 0, (int)Math.Max(szfValue.Width, szfDescription.Width) + 0, (int)szfValue.Height );
@@ -213,9 +213,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             Size = new Size2F(totalSizeOriginal.Width, totalSizeOriginal.Height);
 
 
-            // f1 is never disposed in this method.
+            f1.Dispose();
             f4.Dispose();
             f2.Dispose();
+            sf.Dispose();
             bmp1.Dispose();
             g.Dispose();
         }
@@ -272,8 +273,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             this.UpdateTextures();
         }
         /// <summary>
-        /// Rebuilds only the badge texture; the readout text is scaled by this factor but is not
-        /// redrawn until the next change.
+        /// Rebuilds the badge texture and the readout, which shows the value scaled by this factor.
         /// </summary>
         public double MoltiplierFactor
         {
@@ -289,6 +289,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     _tMoltiplier.Dispose();
                 }
                 _tMoltiplier = GetMoltiplierTexture(value);
+                UpdateTextures();
             }
         }
 
@@ -310,6 +311,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             rf.Size = GenericObject.CorrectTextureSize(rf.Size);
 
             bm.Dispose();
+            g.Dispose();
             bm = new Bitmap((int)rf.Width, (int)rf.Height);
             g = Graphics.FromImage(bm);
 
@@ -320,6 +322,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             Texture res = dxArea.Bitmap2Texture(bm, device);
             f.Dispose();
+            fmat.Dispose();
             g.Dispose();
             bm.Dispose();
 

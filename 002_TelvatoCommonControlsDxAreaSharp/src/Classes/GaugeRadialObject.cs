@@ -80,9 +80,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             Rotation = 0;
             CanShowFocusRect = true;
             BaseColor = System.Drawing.Color.White;
-            // Setting the scale factor here already builds the textures and fonts, so the InitFont
-            // and InitTexture calls below replace them.
+            // Setting the scale factor here already builds the textures and fonts, so the fonts are
+            // released before InitFont and InitTexture below replace them.
             SizeScaleFactor = 1;
+            DisposeFont();
             InitFont();
             InitTexture();
             // Maximum, Minimum and Value below all touch HistoricalDataManager, so it must exist
@@ -129,8 +130,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             bitmap.Dispose();
 
             // Percent of the range. For example, Min 0, Max 200, Value 50 gives 25%, which is a 45
-            // degree sweep. If Minimum equals Maximum the division has no finite result.
-            var levelP = (float)((_value - Minimum) * 100 / (Maximum - Minimum));
+            // degree sweep. If Minimum equals Maximum there is no range and the arc is empty.
+            var levelP = Maximum == Minimum ? 0 : (float)((_value - Minimum) * 100 / (Maximum - Minimum));
             var angle = (float)180 * levelP / 100;
             // Values outside the range are clamped to an empty or full arc.
             if (angle > 180) angle = 180;
@@ -231,6 +232,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             var size = Math.Max(_b.Size.Width, _b.Size.Height);
             var _gEllipse = new RectangleF(0, 0, size, size);
             var path = new GraphicsPath();
+            path.Dispose();
             path = new GraphicsPath();
             var thickness = thicknessMax * thicknessPercent * SizeScaleFactor;
             // Insets a thinner band so it stays centered within the full-thickness track. For

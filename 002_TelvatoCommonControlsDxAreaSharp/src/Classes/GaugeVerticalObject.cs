@@ -344,8 +344,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             if (Value < Minimum) vMax = Minimum;
             if (Value > Maximum) vMax = Maximum;
             // Pixel height of the fill. For example, Min 0, Max 100, Value 25 over a 112 px track
-            // gives 28 px. If Maximum equals Minimum the division has no finite result.
-            int mVal = (int)(((vMax - Minimum) * (_b.Height - (_padding_Y * 2))) / (Maximum - Minimum));
+            // gives 28 px. If Maximum equals Minimum there is no range and no fill.
+            int mVal = Maximum == Minimum ? 0 : (int)(((vMax - Minimum) * (_b.Height - (_padding_Y * 2))) / (Maximum - Minimum));
             // The fill is anchored at the bottom padding and grows upward.
             var _gRect = new Rectangle((_b.Width - STROKE) / 2, _b.Height - _padding_Y - mVal, STROKE, mVal);
             g.FillRectangle(System.Drawing.Brushes.White, _gRect);
@@ -394,6 +394,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             _gFontMinMax.Dispose();
             _gFontDescr.Dispose();
             _gFontUM.Dispose();
+            _gStringFormat.Dispose();
             _b.Dispose();
             g.Dispose();
             return _tResult;

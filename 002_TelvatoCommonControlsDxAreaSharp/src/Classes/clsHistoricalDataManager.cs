@@ -94,9 +94,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		{
 			lock (_lockValues)
 			{
-				// Dictionary.Add throws if a value with the same DateTime.Now timestamp already
-				// exists; the timed overload skips duplicates instead.
-				_values.Add(DateTime.Now, value);
+				// A later value with the same DateTime.Now timestamp replaces the earlier one; the
+				// timed overload skips duplicates instead.
+				_values[DateTime.Now] = value;
 				ClearOldValues();
 			}
 		}
@@ -271,6 +271,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				}
 
 				_g.Dispose();
+				_graph2.Dispose();
 				return _graph;
 			}
 
@@ -333,6 +334,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 }
 
                 StaticSprite.Draw(_tGraph, myGraphics.getBGRA(Color.White));
+                _map.Dispose();
             }
 		}
 

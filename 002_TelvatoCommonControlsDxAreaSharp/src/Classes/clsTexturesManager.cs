@@ -100,11 +100,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         {
             if (_textures.ContainsKey(key))
             {
-                // If the cached texture belongs to another device, the cache is reloaded on the
-                // stored _device before the lookup is repeated.
+                // If the cached texture belongs to another device, the old textures are released
+                // and the cache is reloaded on that device before the lookup is repeated.
                 if (_textures[key].Device.NativePointer != device.NativePointer)
                 {
-                    _textures = new Dictionary<string, Texture>();
+                    _device = device;
+                    DisposeTextures();
                     PreloadFixedTextures();
                     PreloadDynamicTextures();
                 }
