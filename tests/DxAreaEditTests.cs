@@ -359,6 +359,11 @@ namespace Telvato.Tests
                 sensors[0].CenterPoint = new Vector3(40, 0, 0);
                 area.UniformaSpaziatura(dxArea.DirectionType.Horizontal);
                 Assert.Equal(new float[] { 40, 0, 20 }, sensors.Select(o => o.CenterPoint.X));
+
+                // A single selected object stays where it is.
+                area.SelectItem(sensors[2].Name);
+                area.UniformaSpaziatura(dxArea.DirectionType.Horizontal);
+                Assert.Equal(new Vector3(20, 0, 0), sensors[2].CenterPoint);
             }
         }
 

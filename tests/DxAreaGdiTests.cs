@@ -94,6 +94,9 @@ namespace Telvato.Tests
                 Assert.Equal(new PointF(275, 225), Centre(shown[1]));
                 AssertMarker(bmp, Centre(shown[0]));
                 AssertMarker(bmp, Centre(shown[1]));
+                gdi.RenderLive();
+                DxAreaBackgroundTests.AssertNear(Color.Red, gdi.getCurrentBitmap().GetPixel(60, 150));
+                AssertMarker(gdi.getCurrentBitmap(), Centre(shown[1]));
                 Assert.Single(gdi.getObjects(new Size(200, 150)));
                 Assert.IsType<MapBmpDataInfo>(gdi.getMapDataInfo());
                 Assert.Equal(new SharpDX.RectangleF(0, 0, 256, 256), gdi.getMapDataInfo().Bounds);
@@ -223,6 +226,22 @@ namespace Telvato.Tests
                     Assert.Equal(Color.Gray.ToArgb(), gdi.getCurrentBitmap().GetPixel(200, 250).ToArgb());
                     AssertMarker(gdi.getCurrentBitmap(), Centre(shown[1]));
                     Assert.False(File.Exists(@"c:\Users\demo\Desktop\Pippo.png"));
+
+                    // Every tenth line comes in the last pass: six more along the bottom, then one upright at x = 25.
+                    var ten = new MemoryStream();
+                    var w = new BinaryWriter(ten);
+                    w.Write(10);
+                    w.Write(lines, 4, lines.Length - 4);
+                    for (int i = 4; i <= 10; i++)
+                    {
+                        w.Write(new byte[] { 255, 255, 255, 255 });
+                        foreach (float f in i < 10 ? new[] { 0f, 0, 100, 0 } : new[] { 25f, 0, 25, 50 })
+                            w.Write(f);
+                    }
+                    var live = NewGdi(host.Form);
+                    live.OpenMap(new MemoryStream(ten.ToArray()), objects, dxArea.FileType.DwgCad, 0, 0, 0, Output);
+                    live.RenderLive();
+                    Assert.Equal(Color.Gray.ToArgb(), live.getCurrentBitmap().GetPixel(100, 80).ToArgb());
 
                     // The veil lightens the drawing but not the markers.
                     gdi.Contrast = 200;

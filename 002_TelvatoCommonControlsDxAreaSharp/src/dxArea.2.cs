@@ -465,8 +465,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             // The sorted objects are spread evenly between the outer two, which keep their places.
             // For example, with a min of 0, a max of 9 and 4 objects, the step is 3, giving 0, 3,
-            // 6 and 9.
-            float DeltaV = (maxV - minV) / (m_OrderList.Length - 1);
+            // 6 and 9. A single object has no step and stays where it is.
+            float DeltaV = m_OrderList.Length > 1 ? (maxV - minV) / (m_OrderList.Length - 1) : 0;
             i = 0;
             foreach(GenericObject o in objQuick.Output)
             {
@@ -823,7 +823,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 int newWidth = (int)(maxW / 2);
                 int newHeight = (int)(maxH / 2);
-                Bitmap tmp2 = new Bitmap(newHeight, newWidth);
+                Bitmap tmp2 = new Bitmap(newWidth, newHeight);
                 using(Graphics g3 = Graphics.FromImage(tmp2))
                 {
                     g3.DrawImage(Source, 0, 0, newWidth, newHeight);

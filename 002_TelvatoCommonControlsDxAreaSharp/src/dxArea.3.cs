@@ -385,7 +385,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             float Handlesize = (z * 5) / fScale;
 
             // Objects without screen bounds get eight handles at the corners and edge midpoints,
-            // or a square outline otherwise.
+            // or an outline of the object's size otherwise.
             if (O.Bounds2D == new RectangleF())
             {
                 if (m_ActiveMode == ActiveMode.DesignMode)
@@ -401,8 +401,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 }
                 else
                 {
-                    // Both sides use w, so the outline is square even when the object is not.
-                    myGraphics.DrawRect(_device, System.Drawing.Color.FromArgb(255, 255, 255, 255), P, w + (z * 10), w + (z * 10));
+                    myGraphics.DrawRect(_device, System.Drawing.Color.FromArgb(255, 255, 255, 255), P, w + (z * 10), h + (z * 10));
                 }
             }
             else

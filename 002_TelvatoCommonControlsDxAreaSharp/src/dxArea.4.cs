@@ -72,11 +72,10 @@ namespace Telvato.CommonControls.DxAreaSharp
                     float xmax = points.OrderByDescending(O => O.X).First().X;
                     float ymin = points.OrderBy(O => O.Y).First().Y;
                     float ymax = points.OrderByDescending(O => O.Y).First().Y;
-                    // The corner pairing here (xmin with ymax) differs from the track branch below
-                    // (xmin with ymin). The width and height computed next depend on which corner
-                    // lands where on screen.
-                    Vector2 xmaxdym = Space2Point(new Vector3(xmin, ymax, 0) + vr + PositionFinal);
-                    Vector2 xmindymax = Space2Point(new Vector3(xmax, ymin, 0) + vr + PositionFinal);
+                    // As in the track branch below, (xmin,ymin) projects to the bottom-left corner
+                    // on screen and (xmax,ymax) to the top-right one.
+                    Vector2 xmaxdym = Space2Point(new Vector3(xmin, ymin, 0) + vr + PositionFinal);
+                    Vector2 xmindymax = Space2Point(new Vector3(xmax, ymax, 0) + vr + PositionFinal);
                     // Each corner is pushed 10 pixels outward so the preview box does not touch
                     // the geometry.
                     xmindymax.Y = xmindymax.Y - 10;

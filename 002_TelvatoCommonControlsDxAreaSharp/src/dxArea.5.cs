@@ -144,8 +144,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                             if (_mapObjectsList[i].ObjectType == ObjectType.PerimeterTrack || _mapObjectsList[i].ObjectType == ObjectType.GeoZonePerimeter)
                             {
                                 // For perimeter tracks and geo zones the nodes are hit-tested, not
-                                // the track center; the track's Selected flag ends up reflecting
-                                // only its last node.
+                                // the track center; the track is selected when any of its nodes is.
                                 foreach (PerimeterNodeObject nodeLoop in ((PerimeterTrackObject)_mapObjectsList[i]).Nodes)
                                 {
                                     if (selectionRectangle.Contains(new Vector2(nodeLoop.CenterPoint.X, nodeLoop.CenterPoint.Y)) == true)
@@ -163,7 +162,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     }
                                     else
                                     {
-                                        _mapObjectsList[i].Selected = false;
+                                        nodeLoop.Selected = false;
                                     }
                                 }
                             }

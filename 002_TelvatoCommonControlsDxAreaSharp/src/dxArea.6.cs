@@ -215,7 +215,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         public void Raise_ItemRightMouseUp(Point p)
         {
-            Item_RightMouseUp?.Invoke(this, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+            Item_RightMouseUp?.Invoke(this, new MouseEventArgs(MouseButtons.Right, 1, p.X, p.Y, 0));
         }
 
         private void pictureBox1_MouseWheel(object sender, MouseEventArgs e)

@@ -433,6 +433,11 @@ namespace Telvato.CommonControls.DxAreaSharp
                 {
                     _lvlBackground = null;
                     _lvlBackground = RenderLvlBackground(outputSize, 10);
+                    // The layers just built are stacked as Render stacks them.
+                    using (Bitmap layers = Render(outputSize, false, false, false, false))
+                    {
+                        graphics.DrawImage(layers, 0, 0);
+                    }
                 }
 
             }
@@ -543,7 +548,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 {
                     count += 1;
                     Math.DivRem(count, 10, out int c);
-                    if (c == kFactor || kFactor == 0)
+                    if (c == kFactor % 10 || kFactor == 0)
                     {
 
 

@@ -492,9 +492,19 @@ namespace Telvato.CommonControls.DxAreaSharp
                         later2 = (float)Math.Atan2(a, b);
 
 
-                        // Half the turn between the two bearings gives the bisector. On a straight
-                        // run the bearings differ by π, so the half-angle is ±π/2 and sin = ±1.
+                        // Half the turn between the two bearings gives the bisector. The difference
+                        // is wrapped into (-π, π], so a path doubling back across the ±π bearing
+                        // still gives a small half-angle. On a straight run the bearings differ by
+                        // π, so the half-angle is ±π/2 and sin = ±1.
                         angle = later1 - later2;
+                        if (angle > PI)
+                        {
+                            angle -= (float)(2 * PI);
+                        }
+                        else if (angle <= -PI)
+                        {
+                            angle += (float)(2 * PI);
+                        }
                         angle = (float)(angle / 2);
 
                         // Half-angle above 0.5 rad (about 28.6°): a normal corner, offset along
