@@ -12,7 +12,7 @@ namespace Telvato.Tests
         [Fact]
         public void EncapsuleStyleWrapsTheEscapedTextInAColouredSpan()
         {
-            Assert.Equal("<span style = 'color: Magenta; font - weight:normal; ' >R&amp;D</span>", "R&D".EncapsuleStyle("Magenta"));
+            Assert.Equal("<span style = 'color: Magenta; font-weight:normal; ' >R&amp;D</span>", "R&D".EncapsuleStyle("Magenta"));
         }
 
         [Fact]

@@ -93,6 +93,25 @@ namespace Telvato.Tests
         }
 
         [Fact]
+        public void InputTextNotRequiredClosesOnBlankText()
+        {
+            using (var frm = new frmInputText { Required = false })
+            {
+                bool stayedOpen = false;
+                WhenShown(f => f == frm, f =>
+                {
+                    Shown(f, "OK").PerformClick();
+                    Pump(100);
+                    stayedOpen = f.Visible;
+                    if (stayedOpen) Shown(f, "Cancel").PerformClick();
+                });
+                var result = frm.ShowDialog(null, "");
+                Assert.False(stayedOpen, "OK on blank text kept an optional dialog open");
+                Assert.Equal(DialogResult.OK, result);
+            }
+        }
+
+        [Fact]
         public void SecondaryFormHostsContentAndRaisesOkBeforeClosing()
         {
             using (var frm = new frmSecondaryForm())
@@ -130,6 +149,22 @@ namespace Telvato.Tests
                 });
                 Assert.Equal(DialogResult.OK, frm.ShowDialog());
                 Assert.Equal(1, cancels);
+            }
+        }
+
+        [Fact]
+        public void SecondaryFormKeepsAHiddenBottomHiddenWhenShown()
+        {
+            using (var frm = new frmSecondaryForm { BottomVisible = false })
+            {
+                Button ok = null;
+                WhenShown(f => f == frm, f =>
+                {
+                    ok = Shown(f, "OK");
+                    f.Close();
+                });
+                frm.ShowDialog();
+                Assert.Null(ok);
             }
         }
 
@@ -214,6 +249,12 @@ namespace Telvato.Tests
                 Assert.Equal(new[] { "door", "door", "" }, requests);
                 Assert.Equal("", frm.SearchText);
                 Assert.False(clear.Visible);
+
+                // Typing raises the request once the text has rested for about half a second.
+                requests.Clear();
+                box.Text = "gate";
+                Pump(700);
+                Assert.Equal(new[] { "gate" }, requests);
                 frm.Close();
             }
         }

@@ -5,10 +5,11 @@ using System.Windows.Forms;
 namespace Telvato.CommonControls.ModelForms {
     public static partial class MyMessageBox {
         /// <summary>
-        /// Shows the message box modally and returns the button that the user pressed.
+        /// Shows the message box modally with the given manager, then disposes it, and returns the
+        /// button that the user pressed.
         /// </summary>
-        private static DialogResult ShowMessage(UltraMessageBoxInfo messageDialog) {
-            using (UltraMessageBoxManager manager = new UltraMessageBoxManager()) {
+        private static DialogResult ShowMessage(UltraMessageBoxManager manager, UltraMessageBoxInfo messageDialog) {
+            using (manager) {
                 return manager.ShowMessageBox(messageDialog);
             }
         }

@@ -41,7 +41,7 @@ namespace Telvato.CommonControls.ModelForms {
             //eliminate the focus rectangle drawn around the buttons
             ultraManager.DrawFilter = new NoFocusRect();
 
-            return ShowMessage(messageDialog);
+            return ShowMessage(ultraManager, messageDialog);
         }
     }
 

@@ -50,7 +50,7 @@ namespace Telvato.CommonControls.ModelForms
             // click and reaches txtSearch_KeyDown.
             AcceptButton = null;
 
-            _tSearch = new System.Windows.Forms.Timer();
+            _tSearch = new System.Windows.Forms.Timer(components);
             _tSearch.Interval = 50;
             _tSearch.Tick += _tSearch_Tick;
 
@@ -302,6 +302,10 @@ namespace Telvato.CommonControls.ModelForms
         {
             // Clear is shown only while there is text to clear.
             this.txtSearch.ButtonsRight["Clear"].Visible = this.txtSearch.Text != "";
+            // Each change restarts the count, so SearchRequest follows about 500 ms after the
+            // last change.
+            _searchCont = 0;
+            _tSearch.Start();
         }
 
         private void _tSearch_Tick(object sender, EventArgs e)
@@ -319,7 +323,7 @@ namespace Telvato.CommonControls.ModelForms
         }
 
         /// <summary>
-        /// Setting this updates the Clear button through TextChanged but does not raise
+        /// Setting this updates the Clear button through TextChanged, which also raises the delayed
         /// SearchRequest.
         /// </summary>
         public string SearchText

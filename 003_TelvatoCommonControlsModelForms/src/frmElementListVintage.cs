@@ -120,6 +120,7 @@ namespace Telvato.CommonControls.ModelForms
             UltraButton btPedersonalizado = new UltraButton();
             btPedersonalizado.Text = Text;
             btPedersonalizado.Tag = Key;
+            btPedersonalizado.Appearance.Image = Icon;
             btPedersonalizado.Dock = System.Windows.Forms.DockStyle.Left;
             btPedersonalizado.Click+=new EventHandler(tool_Click);
             pnlBottomCustomButtonArea.Controls.Add(btPedersonalizado);

@@ -7,10 +7,10 @@ namespace Telvato.CommonControls.ModelForms
     {
         #region Properties
 
-        public bool Required { set; get; }
+        public bool Required { set; get; } = true;
 
         /// <summary>
-        /// Set by the last OK or Cancel click; while true, FormClosing keeps the dialog open.
+        /// Set by OK on empty text when Required; FormClosing then keeps the dialog open once.
         /// </summary>
         private bool _cancel;
 
@@ -35,13 +35,14 @@ namespace Telvato.CommonControls.ModelForms
 
         private void FrmInputText_OkClick(object sender, EventArgs e)
         {
-            // Whitespace-only text counts as empty, so OK cannot close the dialog with it.
-            this._cancel = txtText.Text.Trim() == "";
+            // Whitespace-only text counts as empty, so OK cannot close a Required dialog with it.
+            this._cancel = Required && txtText.Text.Trim() == "";
         }
 
         private void FrmInputText_FormClosing(object sender, FormClosingEventArgs e)
         {
             e.Cancel = (this._cancel);
+            this._cancel = false;
         }
 
         #endregion Events

@@ -102,14 +102,14 @@ namespace Telvato.CommonControls.ModelForms
                     this.cmdOk.Hide();
                     this.cmdCancel.Hide();
                     this.cmdClose.Show();
-                    this.pnlBottom.Show();
+                    this.pnlBottom.Visible = this._bottomVisible;
                     break;
                 case enumDialogButtons.OkCancel:
                 default:
                     this.cmdClose.Hide();
                     this.cmdOk.Show();
                     this.cmdCancel.Show();
-                    this.pnlBottom.Show();
+                    this.pnlBottom.Visible = this._bottomVisible;
                     break;
             }
         }

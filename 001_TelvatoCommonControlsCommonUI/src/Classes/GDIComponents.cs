@@ -163,6 +163,7 @@ namespace Telvato.CommonControls.CommonUI.Classes
             SolidBrush accentBrush = new SolidBrush(accentColor);
             Graphics g = Graphics.FromImage(imgBase);
             g.FillRectangle(accentBrush, 0, 17, 1, 3);
+            accentBrush.Dispose();
             g.Dispose();
             return imgBase;
         }
@@ -290,23 +291,27 @@ namespace Telvato.CommonControls.CommonUI.Classes
             g.SmoothingMode = SmoothingMode.AntiAlias;
             Rectangle r = new Rectangle(0, 3, 14, 14);
             SolidBrush b = new SolidBrush(Color.Transparent);
-            // Each branch replaces the transparent brush, so the one created first is not the one
-            // disposed later. An unlisted state paints a transparent circle.
+            // Each branch disposes the transparent brush before replacing it. An unlisted state
+            // paints a transparent circle.
             switch (roleState)
             {
                 case enumRoleState.Normal:
+                    b.Dispose();
                     b = new SolidBrush(accentColor);
                     break;
                 case enumRoleState.MouseOver:
                     // Hover is lightened instead of darkened, the opposite of the check and radio
                     // glyphs.
+                    b.Dispose();
                     b = new SolidBrush(ControlPaint.Light(accentColor, 0.7f));
                     break;
                 case enumRoleState.MouseDown:
                 case enumRoleState.MouseDownAndOver:
+                    b.Dispose();
                     b = new SolidBrush(accentColor);
                     break;
                 case enumRoleState.Disabled:
+                    b.Dispose();
                     b = new SolidBrush(Color.Gray);
                     break;
             }
@@ -375,6 +380,7 @@ namespace Telvato.CommonControls.CommonUI.Classes
             }
 
             gbBrush.Dispose();
+            gp.Dispose();
             gr.Dispose();
             return imgBase;
         }

@@ -219,12 +219,13 @@ namespace TormeTix.Commons.Classes
             var container = new CompositionContainer(catalog);
             try
             {
-                // Composition errors are swallowed, so _mf can stay null and Mf then returns null.
+                // A composition error is written to debug output; _mf then stays null and Mf
+                // returns null.
                 container.ComposeParts(this);
             }
             catch (Exception ex)
             {
-                // ignored
+                Debug.WriteLine(ex.Message);
             }
         }
     }
@@ -404,7 +405,7 @@ namespace TormeTix.Commons.Classes
             }
             catch (Exception ex)
             {
-                Debug.WriteLine("Error loading plugins {0}", ex.Message);
+                Debug.WriteLine(string.Format("Error loading plugins {0}", ex.Message));
             }
 
 

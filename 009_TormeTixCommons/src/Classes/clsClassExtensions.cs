@@ -12,7 +12,7 @@ namespace TormeTix.Commons.Classes
         {
             text = text.Replace("&", "&amp;");
             
-            string returnText = "<span style = 'color: " + color + "; font - weight:normal; ' >" + text + "</span>";
+            string returnText = "<span style = 'color: " + color + "; font-weight:normal; ' >" + text + "</span>";
             text = returnText;
             return text;
         }
