@@ -149,8 +149,8 @@ namespace Telvato.Tests
 
                     host.Click(clicks[0].X + 4, clicks[0].Y - 3);
                     Assert.True(polygon.Closed);
-                    // The closing click snaps onto the first node.
-                    Assert.Equal(nodes[0].CenterPoint, nodes.Last().CenterPoint);
+                    // The closing click snaps onto the first node, which it does not add again.
+                    Assert.Equal(clicks.Length, nodes.Count);
                     Assert.Same(polygon, added.Single());
                     // The centre, which ZoomToItem and the XML use, is the middle of the nodes' box.
                     DxAreaHost.Pump(100);

@@ -72,6 +72,9 @@ namespace Telvato.Tests
                 Assert.Equal(new SharpDX.RectangleF(0, 0, 256, 256), info.Bounds);
                 DxAreaBackgroundTests.AssertNear(Color.Red, info.Background.GetPixel(60, 200));
                 DxAreaBackgroundTests.AssertNear(Color.Blue, info.Background.GetPixel(200, 60));
+                info.Dispose();
+                Assert.Throws<ArgumentException>(() => info.Background.Width);
+                Assert.Throws<ArgumentException>(() => info.Blocks[0].bmp.Width);
 
                 // Raster maps run downwards from y = 0.
                 var objects = new List<MapObjectDataInfo>

@@ -26,6 +26,11 @@ namespace Telvato.Tests
                 Assert.Same(sensor, area.GetItem(dxArea.ObjectType.Sensor, sensor.UniqueID));
                 // The hit box is the built-in sensor image plus a margin of 10.
                 Assert.Equal(new Size2F(42, 42), sensor.Size);
+
+                // A sensor made with only a device takes its textures once it is on the area.
+                var bare = new SensorObject(area.getDevice()) { ContainerDxArea = area };
+                bare.InitTexture();
+                Assert.Equal(new Size2F(42, 42), bare.Size);
             }
         }
     }

@@ -97,12 +97,21 @@ namespace Telvato.Tests
                     loaded.ParseXml(xml);
 
                     Assert.Equal(o.ObjectType, loaded.ObjectType);
+                    // The sensor kinds keep the common settings.
+                    if (o is SensorObject)
+                        Assert.Equal(o.AccentColor.ToArgb(), loaded.AccentColor.ToArgb());
                     // Whether a kind rotates is not saved, and only a rotating object writes its
                     // rotation.
                     loaded.CanRotate = o.CanRotate;
                     Assert.Equal(xml.Replace(">1500.5<", ">1501<"), loaded.ToXml());
                 }
             }
+        }
+
+        [Fact]
+        public void ALinkNotYetOnAMapDrawsNothing()
+        {
+            new LinkObject().Draw(Vector3.Zero);
         }
     }
 }

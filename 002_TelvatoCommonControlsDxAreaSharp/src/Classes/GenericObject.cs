@@ -38,13 +38,15 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		public dxArea ContainerDxArea
 		{
 			// The area's AccentColor replaces this object's own on assignment, so a different
-			// accent must be set after attaching. A null area cannot be assigned, because its
-			// colour is read.
+			// accent must be set after attaching. A null area (an object not yet on a map) leaves
+			// the accent as it is.
 			get { return _containerDxArea; }
 			set 
 			{ 
 				_containerDxArea = value;
-				this.AccentColor = value.AccentColor;
+				if (value != null) {
+					this.AccentColor = value.AccentColor;
+				}
 			}
 		}
 		public bool CanInteract { get; set; }
@@ -632,8 +634,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				System.IO.Path.GetExtension(this.Path_MainTexture);
 			string fileNameWithoutExt = System.IO.Path.GetFileNameWithoutExtension(path);
 			string newFileName = fileNameWithoutExt + "_fg" + System.IO.Path.GetExtension(path);
-			int index1 = path.IndexOf(fileNameWithoutExt);
-			return (path.Substring(0, path.IndexOf(fileNameWithoutExt)) + newFileName);
+			int index1 = path.Length - System.IO.Path.GetFileName(path).Length;
+			return (path.Substring(0, index1) + newFileName);
 		}
 		
 		/// <summary>
@@ -653,8 +655,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				System.IO.Path.GetExtension(this.Path_MainTexture);
 			string fileNameWithoutExt = System.IO.Path.GetFileNameWithoutExtension(path);
 			string newFileName = fileNameWithoutExt + "_bg" + System.IO.Path.GetExtension(path);
-			int index1 = path.IndexOf(fileNameWithoutExt);
-			return (path.Substring(0, path.IndexOf(fileNameWithoutExt)) + newFileName);
+			int index1 = path.Length - System.IO.Path.GetFileName(path).Length;
+			return (path.Substring(0, index1) + newFileName);
 		}
 		[System.ComponentModel.Browsable(false)]
 		public clsExtensibilitiInfo ExtensibilityInfo { get; set; }

@@ -54,18 +54,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         }
 
         /// <summary>
-        /// Writes only Description, CenterPoint X/Y and the image path; CenterPoint uses XmlConvert
-        /// so the numbers read back the same under any culture.
+        /// Writes the common settings that the base reads back, and the image path.
         /// </summary>
         public override string ToXml()
         {
-            XDocument doc = new XDocument();
-            doc.Add(new XElement("GeoZoneSensorObject"));
-            doc.Root.Add(new XElement("Aspect"));
-            doc.Root.Element("Aspect").Add(new XElement("Description", Description));
-            doc.Root.Element("Aspect").Add(new XElement("CenterPoint"));
-            doc.Root.Element("Aspect").Element("CenterPoint").Add(new XAttribute("X", System.Xml.XmlConvert.ToString(CenterPoint.X)));
-            doc.Root.Element("Aspect").Element("CenterPoint").Add(new XAttribute("Y", System.Xml.XmlConvert.ToString(CenterPoint.Y)));
+            XDocument doc = GetXDocument_Commons();
 
             doc.Root.Element("Aspect").Add(new XElement("Image"));
 

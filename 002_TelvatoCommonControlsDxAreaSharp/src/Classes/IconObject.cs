@@ -32,6 +32,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             Draw(new Vector3(Scale, Scale, 1), false);
         }
 
+        public override void DisposeDxObjects()
+        {
+            base.DisposeDxObjects();
+            ObjectSprite.Dispose();
+        }
+
         public void Draw(Vector3 ScaleVector)
         {
             Draw(ScaleVector, false);            

@@ -159,7 +159,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
         /// <summary>
         /// If the same point arrives twice in a row, the second add is ignored so a double click
-        /// does not make a duplicate node; in that case the method returns null.
+        /// does not make a duplicate node; in that case, and when the click closes the zone, the
+        /// method returns null.
         /// </summary>
         public PolygonNode AddNode(Vector3 centerPoint)
         {
@@ -197,6 +198,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     Close();
                     ContainerDxArea.RaiseItemAdded(this, dxArea.ObjectType.SensorGroupArea);                   
+                    // The first node already ends the outline, so it is not added again.
+                    if (Closed)
+                    {
+                        return null;
+                    }
                 }
             }
 
@@ -780,6 +786,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     if (_nearestNode.CenterPoint == firstNode.CenterPoint)
                     {
                         Closing = true;
+                    }
+                    else
+                    {
+                        Closing = false;
                     }
                 }
                 else

@@ -45,6 +45,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
         public override void InitTexture()
         {
+            // Without a container there is no texture manager yet; dxArea calls this again when it
+            // takes the object in.
+            if (ContainerDxArea == null)
+            {
+                return;
+            }
             base.InitTexture();
             // Custom textures are loaded after the base ones, so they need the device and the
             // container's texture manager to be ready.

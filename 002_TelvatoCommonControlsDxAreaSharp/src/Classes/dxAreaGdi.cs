@@ -76,12 +76,14 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             {
                 point3d = overrideCenterPoint;
             }
-            if (ContainerDxArea != null)
+            // Without a container there is nothing to draw on.
+            if (ContainerDxArea == null)
             {
-                p = (Vector2)(ContainerDxArea.Space2Point(point3d));
-                Vector2 p2 = (Vector2)(ContainerDxArea.Space2Point(this.CenterPoint));
-                this.Bounds2D = new RectangleF(p2.X - (Size.Width / 2), p2.Y - (Size.Height / 2), Size.Width, Size.Height);
+                return;
             }
+            p = (Vector2)(ContainerDxArea.Space2Point(point3d));
+            Vector2 p2 = (Vector2)(ContainerDxArea.Space2Point(this.CenterPoint));
+            this.Bounds2D = new RectangleF(p2.X - (Size.Width / 2), p2.Y - (Size.Height / 2), Size.Width, Size.Height);
             // The focus rectangle is shown only while the container is in DesignMode.
             if (ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
             {
@@ -752,6 +754,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         }
         public override void Dispose()
         {
+            Background?.Dispose();
+            foreach (var block in Blocks)
+            {
+                block.bmp?.Dispose();
+                block.ms?.Dispose();
+            }
             base.Dispose();
         }
         public static MapBmpDataInfo FromStream(MemoryStream stream)
