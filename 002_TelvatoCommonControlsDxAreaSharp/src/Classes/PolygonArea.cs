@@ -197,10 +197,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 if (firstNode != null && gNode.CenterPoint == firstNode.CenterPoint)
                 {
                     Close();
-                    ContainerDxArea.RaiseItemAdded(this, dxArea.ObjectType.SensorGroupArea);                   
                     // The first node already ends the outline, so it is not added again.
                     if (Closed)
                     {
+                        ContainerDxArea.RaiseItemAdded(this, dxArea.ObjectType.SensorGroupArea);
                         return null;
                     }
                 }
