@@ -385,8 +385,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
             // This is the centre of the bounding box, not the mean of the nodes. Example: nodes at
             // X 2, 4 and 10 give 2 + 8/2 = 6.
-            float xCenter = minX + (((float)(maxX - minX)) / 2);
-            float yCenter = minY + (((float)(maxY - minY)) / 2);
+            float xCenter = minX + ((maxX - minX) / 2);
+            float yCenter = minY + ((maxY - minY) / 2);
             // The perimeter takes the Z of its first node.
             float z = Item.Nodes[0].CenterPoint.Z;
 

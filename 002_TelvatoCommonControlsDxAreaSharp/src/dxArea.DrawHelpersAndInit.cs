@@ -62,8 +62,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         // the paste scale, before its screen extent is taken.
                         Vector3 _itemVector = item01.CenterPoint - item.InitialLocation;
                         _itemVector = _itemVector * SF;
-                        Vector3 _itemNew = new Vector3();
-                        _itemNew = item.Item.CenterPoint + _itemVector;
+                        Vector3 _itemNew = item.Item.CenterPoint + _itemVector;
                         points.Add(_itemNew);
                     }
                     // Sorting four times finds the extents. The node list must not be empty, or
@@ -82,16 +81,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                     xmaxdym.Y = xmaxdym.Y + 10;
                     xmindymax.X = xmindymax.X + 10;
                     xmaxdym.X = xmaxdym.X - 10;
-                    float Width = item.Item.Bounds2D.Width;
-                    float Height = item.Item.Bounds2D.Height;
-
-                    RectangleF SelRect = new RectangleF();
-                    SelRect.Size = new Size2F(xmindymax.X - xmaxdym.X, xmaxdym.Y - xmindymax.Y);
-                    SelRect.Location = xmaxdym;
-
                     Point x1 = Space2Point(Position);
                     // Only the width and height of the projected extents are kept. The box is
-                    // re-centred on the pasted position, so SelRect, Width and Height go unused.
+                    // re-centred on the pasted position.
                     RectangleF gt01 = new RectangleF(x1.X, x1.Y, xmindymax.X - xmaxdym.X, xmaxdym.Y - xmindymax.Y);
                     gt01.Location = new Vector2(gt01.Location.X - gt01.Size.Width / 2, gt01.Location.Y - gt01.Size.Height / 2);
                     DrawSelBoundsDesignMode(gt01, 80);
@@ -103,8 +95,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     {
                         Vector3 _itemVector = item01.CenterPoint - item.InitialLocation;
                         _itemVector = _itemVector * SF;
-                        Vector3 _itemNew = new Vector3();
-                        _itemNew = item.Item.CenterPoint + _itemVector;
+                        Vector3 _itemNew = item.Item.CenterPoint + _itemVector;
                         points.Add(_itemNew);
                     }
                     float xmin = points.OrderBy(O => O.X).First().X;
@@ -119,13 +110,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                     xmaxdym.Y = xmaxdym.Y + 10;
                     xmindymax.X = xmindymax.X + 10;
                     xmaxdym.X = xmaxdym.X - 10;
-
-                    float Width = item.Item.Bounds2D.Width;
-                    float Height = item.Item.Bounds2D.Height;
-
-                    RectangleF SelRect = new RectangleF();
-                    SelRect.Size = new Size2F(xmindymax.X - xmaxdym.X, xmaxdym.Y - xmindymax.Y);
-                    SelRect.Location = xmaxdym;
 
                     Point x1 = Space2Point(Position);
                     RectangleF gt01 = new RectangleF(x1.X, x1.Y, xmindymax.X - xmaxdym.X, xmaxdym.Y - xmindymax.Y);
@@ -439,10 +423,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                 int pbottom = Math.Max(_viewBeginPoint2D.Y, _viewEndPoint2D.Y);
                 int pleft = Math.Min(_viewBeginPoint2D.X, _viewEndPoint2D.X);
                 int pright = Math.Max(_viewBeginPoint2D.X, _viewEndPoint2D.X);
-                // Height is ptop - pbottom, which is zero or negative because top is the smaller
-                // screen Y. ViewBounds is not read later in this method.
-                Rectangle ViewBounds = new Rectangle(pleft, ptop, pright - pleft, ptop - pbottom);
-
                 // Screen corners are converted before the world translation is added, so the
                 // centre and bounds raised below are in translated space.
                 Vector3 UpLeft = Point2Space(new Point(pleft, ptop));
@@ -503,8 +483,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void HighlightNearNode()
         {
-            Point n = CurrentMouseLocation;
-            Vector3 zr = Point2Space(n);
+            Vector3 zr = Point2Space(CurrentMouseLocation);
 
             // The pick box grows with zoom distance, so at zTrasl 1330 nodes are hit at their own
             // size, and at 2660 at double.
@@ -533,7 +512,6 @@ namespace Telvato.CommonControls.DxAreaSharp
             // Holding Left Shift suppresses highlighting and clears NodeToSnap.
             if ((-1 < NodeToHL) && (!ks.IsPressed(Key.LeftShift)))
             {
-                Vector3 HiLiteNodeLoc = new Vector3(_mapObjectsList[NodeToHL].CenterPoint.X, _mapObjectsList[NodeToHL].CenterPoint.Y, 5);
                 // The highlight square is sized from zoom (zTrasl/50), so it keeps a constant
                 // on-screen size.
                 DrawSquare(_mapObjectsList[NodeToHL].CenterPoint, zTrasl / 50, false);

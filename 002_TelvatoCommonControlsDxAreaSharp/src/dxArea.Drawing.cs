@@ -158,7 +158,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     vertex[3].Position = new Vector3(vNew.X, vNew.Y + traslado, cursorDistance);
                     for (int i = 0; i < 4; i++)
                     {
-                        vertex[i].Color = ((int)Color.White.ToArgb());
+                        vertex[i].Color = Color.White.ToArgb();
                     }
                     _device.DrawUserPrimitives(Direct3D9.PrimitiveType.LineList, 0, 2, vertex);
 
@@ -172,7 +172,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     vertex[4].Position = vertex[0].Position;
                     for (int i = 0; i < 5; i++)
                     {
-                        vertex[i].Color = ((int)Color.White.ToArgb());
+                        vertex[i].Color = Color.White.ToArgb();
                     }
                     _device.DrawUserPrimitives(Direct3D9.PrimitiveType.LineStrip, 0, 4, vertex);
 
@@ -543,7 +543,6 @@ namespace Telvato.CommonControls.DxAreaSharp
             factorZscale /= factorScale;
 
             List<PerimeterNodeObject> listNodes = new List<PerimeterNodeObject>();
-            listNodes.Clear();
 
             List<GenericObject> sortedMapObjects = GetSortedMapObjects();
 
@@ -586,7 +585,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 // Forces every object onto the object drawing plane, whatever Z it had before.
                 o.CenterPoint = new Vector3(o.CenterPoint.X, o.CenterPoint.Y, z_objects);
                 bool vSeleccionado = true;
-                o.EditModeArea = (m_ActiveMode != ActiveMode.RunMode) ? true : false;
+                o.EditModeArea = m_ActiveMode != ActiveMode.RunMode;
                 if (o.Visible || m_ActiveMode == ActiveMode.DesignMode || o.Animated)
                 {
                     switch (o.ObjectType)

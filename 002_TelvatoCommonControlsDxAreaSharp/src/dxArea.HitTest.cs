@@ -82,8 +82,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     // its centre point and scaled size instead.
                     if (OC.Bounds2D != bmpContainer)
                     {
-                        var rr = (RectangleF)OC.Bounds2D;
-                        if (rr.Contains(Location))
+                        if (OC.Bounds2D.Contains(Location))
                             return OC;
                     }
                     else
@@ -406,8 +405,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
             else
             {
-                RectangleF tmpRectangle = O.Bounds2D;
-                tmpRectangle = DrawSelBoundsDesignMode(tmpRectangle, 255);
+                DrawSelBoundsDesignMode(O.Bounds2D, 255);
             }
             myGraphics.EndAlphaBlending(_device);
         }
@@ -491,16 +489,14 @@ namespace Telvato.CommonControls.DxAreaSharp
                 v[0].Color = System.Drawing.Color.Red.ToArgb();
             }
             double TWO_PI = 0;
-            double PI = Math.PI;
             double X;
             double Y;
-            double radius = Radius;
             for (int EachVertex = 0; EachVertex <= SIDES; EachVertex++)
             {
-                TWO_PI = 2 * PI / SIDES * EachVertex;
-                Y = radius * (Math.Sin(TWO_PI));
-                X = radius * (Math.Cos(TWO_PI));
-                v[EachVertex + 1].Position = new Vector3((float)(CenterPoint.X + X), (float)(CenterPoint.Y + Y), (float)CenterPoint.Z);
+                TWO_PI = 2 * Math.PI / SIDES * EachVertex;
+                Y = Radius * (Math.Sin(TWO_PI));
+                X = Radius * (Math.Cos(TWO_PI));
+                v[EachVertex + 1].Position = new Vector3((float)(CenterPoint.X + X), (float)(CenterPoint.Y + Y), CenterPoint.Z);
 
                 v[EachVertex + 1].Color = RGB;
             }

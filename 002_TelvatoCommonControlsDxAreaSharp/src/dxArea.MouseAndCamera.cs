@@ -485,9 +485,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void SetVertex(Vertex[] VertexList, long index, float X, float Y, float Z, ColorBGRA color)
         {
-            int colorValue = myGraphics.getColorInt(color);
             VertexList[index].Position = new Vector3(X, Y, Z);
-            VertexList[index].Color = colorValue;
+            VertexList[index].Color = myGraphics.getColorInt(color);
         }
 
         private void tAperturaPorta_Tick(object sender, EventArgs e)

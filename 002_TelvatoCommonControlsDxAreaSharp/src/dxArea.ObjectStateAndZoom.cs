@@ -880,7 +880,6 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             Vertex v = default(Vertex);
             double a = 0;
-            double d = Math.PI;
             // This holds a centre vertex plus 17 rim vertices for a triangle fan. The step is
             // 2π/16, so the last rim point passes angle 0 and overlaps the first, which closes the
             // ring.
@@ -892,7 +891,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             ret[0] = v;
             for(int i = 1; i <= 17; i++)
             {
-                a = 2 * d / 16 * i;
+                a = 2 * Math.PI / 16 * i;
                 v.Position = new Vector3((float)(Location.X + size * Math.Cos(a)),
                     (float)(Location.Y + size * Math.Sin(a)), Location.Z);
                 v.Color = Color.FromArgb(40, 220, 20, 60).ToArgb();

@@ -98,7 +98,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         // below by the rectangle center, which DrawRect uses as its anchor.
                         Vector3 pointBottomLeft = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
                         Vector3 pointTopLeft = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
-                        Vector3 pointBottomRight = Point2Space(new SharpDX.Point(CurrentMouseLocation.X, CurrentMouseLocation.Y));
+                        Vector3 pointBottomRight = Point2Space(CurrentMouseLocation);
 
                         float width = (pointBottomRight.X - pointTopLeft.X);
                         // World Y grows upward, so height is start Y minus current Y; dragging

@@ -522,14 +522,12 @@ namespace Telvato.CommonControls.DxAreaSharp
 			if (value == "")
 				return 0;
 
-			var invariantCulture = CultureInfo.InvariantCulture;
-			return float.Parse(value, invariantCulture);
+			return float.Parse(value, CultureInfo.InvariantCulture);
 		}
 
 		public static string toStringInvariantCulture(float value)
 		{
-			var invariantCulture = CultureInfo.InvariantCulture;
-			return value.ToString(invariantCulture);
+			return value.ToString(CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

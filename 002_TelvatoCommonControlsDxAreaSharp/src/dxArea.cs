@@ -94,8 +94,6 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             Graphics myGraphics_bg = Graphics.FromImage(myBmp);
             Rectangle myDest = new Rectangle(0, 0, SizeMap, SizeMap);
-            int TextureSize = SizeMap;
-            int countOfTexture = 1;
             m_FileType = FileType.Raster;
             int AccumulateOfTexture = 0;
             int totalTexture = h*w;
@@ -107,8 +105,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                     // The source rectangle is shifted back by the borders, so the first column and
                     // row of tiles start at a negative offset and the part outside the bitmap
                     // stays black from the Clear.
-                    Rectangle mySrc = new Rectangle(j * (TextureSize) - extraleft,
-                            i * (TextureSize) - extratop, TextureSize, TextureSize);
+                    Rectangle mySrc = new Rectangle(j * (SizeMap) - extraleft,
+                            i * (SizeMap) - extratop, SizeMap, SizeMap);
                     // The scratch bitmap is reused for every tile, so it must be cleared first or
                     // the previous tile would show through where the source lies outside the
                     // bitmap.
@@ -118,7 +116,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                     // Tiles are added row by row, left to right, so the index of tile (i, j) is i
                     // * w + j.
                     stb.textureList.Add(curTexture);
-                    countOfTexture++;
                     AccumulateOfTexture++;
                     // Percentage of tiles converted so far; the last tile reports exactly 100.
                     int progr = 100 * AccumulateOfTexture / totalTexture;
@@ -156,13 +153,10 @@ namespace Telvato.CommonControls.DxAreaSharp
                 // around the centre of the view.
                 double yCalc = -(zCalc * Location.Y / this.Height - zCalc / 2) + yTrasl;
                 double XSpace = xCalc * Location.X / this.Width - xCalc / 2 + xTrasl;
-                float XCalc = (float)(XSpace);
-                float YCalc = (float)(yCalc);
-                float ZCalc = 0;
                 // The world translation is subtracted so the result is in map coordinates rather
                 // than view coordinates.
                 Matrix m = _device.GetTransform(TransformState.World);
-                vectMap = new Vector3((float)XSpace - m.M41, (float)yCalc - m.M42, ZCalc);
+                vectMap = new Vector3((float)XSpace - m.M41, (float)yCalc - m.M42, 0);
             }
             catch (System.Exception ex)
             {
@@ -183,11 +177,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             double xCalc = zCalc * this.Width / this.Height;
             double yCalc = -(zCalc * Location.Y / this.Height - zCalc / 2) + yTrasl;
             double XSpace = xCalc * Location.X / this.Width - xCalc / 2 + xTrasl;
-            float XCalc = (float)(XSpace);
-            float YCalc = (float)(yCalc);
-            float ZCalc = 0;
             Matrix m = _device.GetTransform(TransformState.World);
-            return new Vector3((float)XSpace - m.M41, (float)yCalc - m.M42, ZCalc);
+            return new Vector3((float)XSpace - m.M41, (float)yCalc - m.M42, 0);
         }
         /// <summary>
         /// Stores the current positions of the selected items as the starting point of a drag,
@@ -379,7 +370,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                   List<sLine> lineList = mddi.LineList;
                   _dwgVertexDataLenght = lineList.Count * 2;
                   float preUnit = 1f;
-                  List<Vertex[]> verticesList = new List<Vertex[]>();
                   float left = mddi.Bounds.Left;
                   float top = mddi.Bounds.Top;
                   float width = mddi.Size.Width;
@@ -476,8 +466,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         private async Task set_DataAsync(MapDwgDataInfo mddi)
         {
-            int max = 0;
-            max = mddi.LineList.Count;
+            int lineCount = mddi.LineList.Count;
             pbLoading.Show();
             LoadBackgroundStart?.Invoke(this, 100);
             _isLoadingMap = true;
@@ -485,7 +474,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             var progress = new Progress<int>(percentComplete => {
                 // The progress value is a line index; it becomes a percentage of the total line
                 // count stored before the load.
-                int displayProgress = Helper.ToPercent(percentComplete, max);
+                int displayProgress = Helper.ToPercent(percentComplete, lineCount);
                 if (displayProgress != pbLoading.Value)
                     pbLoading.Value = displayProgress;
                 LoadBackgroundProgress?.Invoke(this, displayProgress);
@@ -521,7 +510,6 @@ namespace Telvato.CommonControls.DxAreaSharp
             List<sLine> lineList = mddi.LineList;
             _dwgVertexDataLenght = lineList.Count * 2;
             float preUnit = 1f;
-            List<Vertex[]> verticesList = new List<Vertex[]>();
             float left = mddi.Bounds.Left;
             float top = mddi.Bounds.Top;
             float width = mddi.Size.Width;
@@ -600,7 +588,6 @@ namespace Telvato.CommonControls.DxAreaSharp
         private async Task ElaborateDataRaster(MemoryStream Stream, IProgress<int> progress = null)
         {
             if (Stream == null) return;
-            var dts = DateTime.Now;
             await Task.Run(() =>
             {
                 m_Stream = Stream;
@@ -631,7 +618,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                     }
                     if (ManualGcCollect) GC.Collect();
                 }
-                var dte = DateTime.Now;
                 m_strucBgTexture.textureList = new List<Texture>();
                 m_strucBgTexture.h = h;
                 m_strucBgTexture.w = w;
@@ -682,7 +668,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                     }
                 }
                 m_FileType = FileType.Raster;
-                var dtee = DateTime.Now;
             });
         }
         public async Task set_TextureDataAsync(MemoryStream s)
@@ -829,17 +814,10 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             _cursorPositionStartCopyItems = Point2Space(CurrentMouseLocation);
 
-            // The clipboard is not empty here; these Max results are overwritten by the loop
-            // below.
-            var _minX = _objectsInClipboard.Max(o => o.Item.Bounds2D.Left);
-            var _maxX = _objectsInClipboard.Max(o => o.Item.Bounds2D.Right);
-            var _minY = _objectsInClipboard.Max(o => o.Item.Bounds2D.Top);
-            var _maxY = _objectsInClipboard.Max(o => o.Item.Bounds2D.Bottom);
-
-            _minX = float.MaxValue;
-            _maxX = float.MinValue;
-            _minY = float.MaxValue;
-            _maxY = float.MinValue;
+            var _minX = float.MaxValue;
+            var _maxX = float.MinValue;
+            var _minY = float.MaxValue;
+            var _maxY = float.MinValue;
             foreach (var itemClip in _objectsInClipboard)
             {
                 if (itemClip.Item.Bounds2D.Left < _minX)
