@@ -550,8 +550,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             var _Stream = Lines2Stream(lines,boundaries);
             if (FileLoaded != null)
             {
-                // The file type passed for CAD drawings is 1, while bitmaps pass m_FileType.
-                FileLoaded(this, _Stream.ToArray(), CM.GetFilename(),1);
+                // CAD drawings always pass DwgCad, while bitmaps pass m_FileType.
+                FileLoaded(this, _Stream.ToArray(), CM.GetFilename(),(int)FileType.DwgCad);
             }
             _Stream.Close();
             _Stream.Dispose();

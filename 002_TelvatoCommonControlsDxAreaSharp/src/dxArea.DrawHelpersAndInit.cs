@@ -437,7 +437,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 // Perspective depth: with a 45° vertical field of view the half-angle is 22.5°, so
                 // z = (height/2)·cos/sin = (height/2)/tan(22.5°). For a 100-unit tall rectangle
                 // that is 50/0.4142 ≈ 120.7, which fits the whole selection vertically.
-                float z = ((float)(height / 2 / Math.Sin(22.5 * (Math.PI / 180)) * Math.Cos(22.5 * (Math.PI / 180))));
+                float z = ((float)(height / 2 / Math.Sin(deg * (Math.PI / 180)) * Math.Cos(deg * (Math.PI / 180))));
 
                 _viewCenterPoint = new Vector3((DownRigth.X + UpLeft.X) / 2, (DownRigth.Y + UpLeft.Y) / 2, z);
 

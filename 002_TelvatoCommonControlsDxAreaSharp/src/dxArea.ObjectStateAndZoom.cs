@@ -216,8 +216,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             // tan(22.5°), so the projection assumes a 45° vertical field of view. For example, a
             // distance of 10 gives a height of about 8.28, and an 800x600 control gives a width of
             // about 11.05.
-            double trX = (zTrasl - z_cursor) / Math.Cos(22.5 * Math.PI / 180) *
-                         Math.Sin(22.5 * Math.PI / 180) * 2;
+            double trX = (zTrasl - z_cursor) / Math.Cos(deg * Math.PI / 180) *
+                         Math.Sin(deg * Math.PI / 180) * 2;
             double wX = trX * (double)this.Width / this.Height;
             Matrix matrix1 = _device.GetTransform(TransformState.World);
             // The world matrix offset and the camera translation are both applied, so the result
@@ -236,8 +236,8 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             // This uses the same projection as Space2Point but keeps sub-pixel precision. Keep
             // both methods in step if the field of view changes.
-            double trX = (zTrasl - z_cursor) / Math.Cos(22.5 * Math.PI / 180) *
-                         Math.Sin(22.5 * Math.PI / 180) * 2;
+            double trX = (zTrasl - z_cursor) / Math.Cos(deg * Math.PI / 180) *
+                         Math.Sin(deg * Math.PI / 180) * 2;
             double wX = trX * (double)this.Width / this.Height;
             Matrix matrix1 = _device.GetTransform(TransformState.World);
             float x = (float)((SpaceLocation.X + matrix1.M41 + wX / 2

@@ -174,7 +174,8 @@ namespace Telvato.CommonControls.DxAreaSharp
         private float CameraAperture = 1.0f;
 
         /// <summary>
-        /// Half the vertical field of view, in degrees, that Point2Space projects with.
+        /// Half the vertical field of view, in degrees, that Point2Space and Space2Point project
+        /// with.
         /// </summary>
         private double deg = 22.5;
 
@@ -1093,7 +1094,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 int code = _device.TestCooperativeLevel().Code;
                 log.Error("Error resetting DirectX device", ex);
                 // Il device deve essere reinizializzato (D3DERR_DEVICENOTRESET)
-                if (code == -2005530519)
+                if (code == SharpDX.Direct3D9.ResultCode.DeviceNotReset.Code)
                 {
                     ManageDeviceNotReset();
                 }
