@@ -296,12 +296,12 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
 
             //if object center point visible then 
-            Vector2 pp = new Vector2(obj.CenterPoint.X, obj.CenterPoint.Y);
-            pp.X = m_WorldTranslate.X + pp.X;
-            pp.Y = m_WorldTranslate.Y + pp.Y;
+            Vector2 objectPoint = new Vector2(obj.CenterPoint.X, obj.CenterPoint.Y);
+            objectPoint.X = m_WorldTranslate.X + objectPoint.X;
+            objectPoint.Y = m_WorldTranslate.Y + objectPoint.Y;
 
-            RectangleF rf;
-            List<MapView> Views = new List<MapView>();
+            RectangleF viewRect;
+            List<MapView> matchingViews = new List<MapView>();
             {
                 foreach (MapView mapView in MapViews)
                 {
@@ -309,32 +309,32 @@ namespace Telvato.CommonControls.DxAreaSharp
                     // Example: Top 100 and Height -40 become Top 60 and Height 40.
                     if (mapView.Bounds.Height < 0)
                     {
-                        rf = new RectangleF((float)mapView.Bounds.Left, (float)(mapView.Bounds.Top + mapView.Bounds.Height),
+                        viewRect = new RectangleF((float)mapView.Bounds.Left, (float)(mapView.Bounds.Top + mapView.Bounds.Height),
                             (float)mapView.Bounds.Width, (float)(-mapView.Bounds.Height));
                     }
                     else
                     {
-                        rf = myGraphics.ToRectangleF(mapView.Bounds);
+                        viewRect = myGraphics.ToRectangleF(mapView.Bounds);
                     }
 
-                    if (rf.Contains(pp))
+                    if (viewRect.Contains(objectPoint))
                     {
-                        Views.Add(mapView);
+                        matchingViews.Add(mapView);
                     }
                 }
             }
             // Null means the object is missing or lies outside every saved view.
-            if (Views.Count == 0)
+            if (matchingViews.Count == 0)
             {
                 return null;
             }
-            if (Views.Count == 1)
+            if (matchingViews.Count == 1)
             {
-                return Views.First();
+                return matchingViews.First();
             }
 
             // When several views contain the point, the one with the lowest centre Z is chosen.
-            return Views.OrderBy(o => o.CenterPoint.Z).First();
+            return matchingViews.OrderBy(o => o.CenterPoint.Z).First();
         }
 
         public ObservableCollection<GenericObject> GetObjectList()
@@ -547,14 +547,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             // ExtMin.
             var boundaries = new RectangleF(CM.GetExtMin().X, CM.GetExtMin().Y, (CM.GetExtMax().X - CM.GetExtMin().X),
                 (CM.GetExtMax().Y - CM.GetExtMin().Y));
-            var _Stream = Lines2Stream(lines,boundaries);
+            var stream = Lines2Stream(lines,boundaries);
             if (FileLoaded != null)
             {
                 // CAD drawings always pass DwgCad, while bitmaps pass m_FileType.
-                FileLoaded(this, _Stream.ToArray(), CM.GetFilename(),(int)FileType.DwgCad);
+                FileLoaded(this, stream.ToArray(), CM.GetFilename(),(int)FileType.DwgCad);
             }
-            _Stream.Close();
-            _Stream.Dispose();
+            stream.Close();
+            stream.Dispose();
         }
 
 
@@ -863,14 +863,14 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             var newBkgTexture = LoadBackgroundTexture();
             
-            var _Stream = StructBgTexture2Stream(newBkgTexture);
+            var stream = StructBgTexture2Stream(newBkgTexture);
 
-            var _bytes = _Stream.ToArray();
-            _Stream.Close();
-            _Stream.Dispose();
+            var bytes = stream.ToArray();
+            stream.Close();
+            stream.Dispose();
             // Clears the suspended flag so drawing resumes after a synchronous conversion.
             DxAreaSuspended = false;
-            return _bytes;
+            return bytes;
         }
 
         private void bwLoadBmp_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -891,14 +891,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
             // The worker builds m_strucBgTexture, so that field is what gets serialized here on
             // the UI thread.
-            var _Stream = StructBgTexture2Stream(m_strucBgTexture);
+            var stream = StructBgTexture2Stream(m_strucBgTexture);
             if (FileLoaded != null)
             {
-                FileLoaded(this, _Stream.ToArray(), _filename, (int) m_FileType);
+                FileLoaded(this, stream.ToArray(), _filename, (int) m_FileType);
             }
 
-            _Stream.Close();
-            _Stream.Dispose();
+            stream.Close();
+            stream.Dispose();
             // Drawing resumes only after the async conversion has been serialized and reported.
             DxAreaSuspended = false;
         }
@@ -916,37 +916,37 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         private MemoryStream StructBgTexture2Stream(strucBgTexture TextureData)
         {
-            MemoryStream _Stream = new MemoryStream();
-            var out1 = new BinaryWriter(_Stream);
-            out1.Write(TextureData.w);
-            out1.Write(TextureData.h);
-            out1.Write(TextureData.leftborder);
-            out1.Write(TextureData.topborder);
+            MemoryStream stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(TextureData.w);
+            writer.Write(TextureData.h);
+            writer.Write(TextureData.leftborder);
+            writer.Write(TextureData.topborder);
 
             if (TextureData.textureList != null)
             {
                 foreach (var item in TextureData.textureList)
                 {
-                    var d1 = Texture.ToStream(item, ImageFileFormat.Jpg);
-                    byte[] _b = new byte[d1.Length];
-                    d1.Read(_b, 0, (int) d1.Length);
-                    // d1.Length is a long, so each count is written as eight bytes.
-                    out1.Write(d1.Length);
-                    out1.Write(_b);
-                    d1.Dispose();
+                    var jpegStream = Texture.ToStream(item, ImageFileFormat.Jpg);
+                    byte[] jpegBytes = new byte[jpegStream.Length];
+                    jpegStream.Read(jpegBytes, 0, (int) jpegStream.Length);
+                    // jpegStream.Length is a long, so each count is written as eight bytes.
+                    writer.Write(jpegStream.Length);
+                    writer.Write(jpegBytes);
+                    jpegStream.Dispose();
                 }
             }
             // The data is copied into a second stream because closing the writer also closes
-            // _Stream. The returned stream is left positioned at its end, so callers read it with
+            // stream. The returned stream is left positioned at its end, so callers read it with
             // ToArray.
-            MemoryStream mss = new MemoryStream();
-            _Stream.Position = 0;
-            _Stream.CopyTo(mss);
+            MemoryStream copy = new MemoryStream();
+            stream.Position = 0;
+            stream.CopyTo(copy);
             
-            out1.Close();
-            _Stream.Close();
+            writer.Close();
+            stream.Close();
            
-            return mss;
+            return copy;
         }
     }
 }

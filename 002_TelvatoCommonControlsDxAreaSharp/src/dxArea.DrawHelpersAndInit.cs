@@ -34,36 +34,36 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 return;
             }
-            float SF = _scaleFactorPasteItemsBounds;
+            float scaleFactor = _scaleFactorPasteItemsBounds;
             foreach (strucSelection item in _objectsInClipboard)
             {
-                // Each item keeps its offset from the copy anchor, scaled by SF, and is placed
-                // relative to the current mouse position. For example, an offset of (10,4) with SF
-                // 2 gives (20,8) from the cursor. Z is forced to 1.
-                Vector3 vr = item.InitialLocation - PositionInitial;
-                vr = new Vector3(vr.X * SF, vr.Y * SF, 1);
-                Vector3 Position = PositionFinal + vr;
+                // Each item keeps its offset from the copy anchor, scaled by scaleFactor, and is
+                // placed relative to the current mouse position. For example, an offset of (10,4)
+                // with scaleFactor 2 gives (20,8) from the cursor. Z is forced to 1.
+                Vector3 offset = item.InitialLocation - PositionInitial;
+                offset = new Vector3(offset.X * scaleFactor, offset.Y * scaleFactor, 1);
+                Vector3 Position = PositionFinal + offset;
                 // Ordinary objects use their own 2D bounds size, centred on the projected
                 // position. Nodes, tracks and polygons are sized from their geometry instead.
                 if (!(item.Item is PerimeterNodeObject) && !(item.Item is PerimeterTrackObject) && !(item.Item is PolygonArea))
                 {
-                    Point x1 = Space2Point(Position);
-                    RectangleF gt01 = new RectangleF(x1.X, x1.Y, item.Item.Bounds2D.Size.Width, item.Item.Bounds2D.Size.Height);
-                    gt01.Location = new Vector2(gt01.Location.X - gt01.Size.Width / 2, gt01.Location.Y - gt01.Size.Height / 2);
-                    DrawSelBoundsDesignMode(gt01, 80);
+                    Point screenPosition = Space2Point(Position);
+                    RectangleF previewBounds = new RectangleF(screenPosition.X, screenPosition.Y, item.Item.Bounds2D.Size.Width, item.Item.Bounds2D.Size.Height);
+                    previewBounds.Location = new Vector2(previewBounds.Location.X - previewBounds.Size.Width / 2, previewBounds.Location.Y - previewBounds.Size.Height / 2);
+                    DrawSelBoundsDesignMode(previewBounds, 80);
                 }
                 if (item.Item is PolygonArea)
                 {
                     List<Vector3> points = new List<Vector3>();
-                    foreach (PolygonArea.PolygonNode item01 in (item.Item as PolygonArea).GetNodes())
+                    foreach (PolygonArea.PolygonNode node in (item.Item as PolygonArea).GetNodes())
                     {
                         // Each node's offset from the item's initial location is scaled and
                         // re-applied to the item's current centre. That gives the node layout at
                         // the paste scale, before its screen extent is taken.
-                        Vector3 _itemVector = item01.CenterPoint - item.InitialLocation;
-                        _itemVector = _itemVector * SF;
-                        Vector3 _itemNew = item.Item.CenterPoint + _itemVector;
-                        points.Add(_itemNew);
+                        Vector3 nodeOffset = node.CenterPoint - item.InitialLocation;
+                        nodeOffset = nodeOffset * scaleFactor;
+                        Vector3 nodePosition = item.Item.CenterPoint + nodeOffset;
+                        points.Add(nodePosition);
                     }
                     // Sorting four times finds the extents. The node list must not be empty, or
                     // First() throws.
@@ -73,30 +73,30 @@ namespace Telvato.CommonControls.DxAreaSharp
                     float ymax = points.OrderByDescending(O => O.Y).First().Y;
                     // As in the track branch below, (xmin,ymin) projects to the bottom-left corner
                     // on screen and (xmax,ymax) to the top-right one.
-                    Vector2 xmaxdym = Space2Point(new Vector3(xmin, ymin, 0) + vr + PositionFinal);
-                    Vector2 xmindymax = Space2Point(new Vector3(xmax, ymax, 0) + vr + PositionFinal);
+                    Vector2 bottomLeft = Space2Point(new Vector3(xmin, ymin, 0) + offset + PositionFinal);
+                    Vector2 topRight = Space2Point(new Vector3(xmax, ymax, 0) + offset + PositionFinal);
                     // Each corner is pushed 10 pixels outward so the preview box does not touch
                     // the geometry.
-                    xmindymax.Y = xmindymax.Y - 10;
-                    xmaxdym.Y = xmaxdym.Y + 10;
-                    xmindymax.X = xmindymax.X + 10;
-                    xmaxdym.X = xmaxdym.X - 10;
-                    Point x1 = Space2Point(Position);
+                    topRight.Y = topRight.Y - 10;
+                    bottomLeft.Y = bottomLeft.Y + 10;
+                    topRight.X = topRight.X + 10;
+                    bottomLeft.X = bottomLeft.X - 10;
+                    Point screenPosition = Space2Point(Position);
                     // Only the width and height of the projected extents are kept. The box is
                     // re-centred on the pasted position.
-                    RectangleF gt01 = new RectangleF(x1.X, x1.Y, xmindymax.X - xmaxdym.X, xmaxdym.Y - xmindymax.Y);
-                    gt01.Location = new Vector2(gt01.Location.X - gt01.Size.Width / 2, gt01.Location.Y - gt01.Size.Height / 2);
-                    DrawSelBoundsDesignMode(gt01, 80);
+                    RectangleF previewBounds = new RectangleF(screenPosition.X, screenPosition.Y, topRight.X - bottomLeft.X, bottomLeft.Y - topRight.Y);
+                    previewBounds.Location = new Vector2(previewBounds.Location.X - previewBounds.Size.Width / 2, previewBounds.Location.Y - previewBounds.Size.Height / 2);
+                    DrawSelBoundsDesignMode(previewBounds, 80);
                 }
                 if (item.Item is PerimeterTrackObject)
                 {
                     List<Vector3> points = new List<Vector3>();
-                    foreach (PerimeterNodeObject item01 in (item.Item as PerimeterTrackObject).Nodes)
+                    foreach (PerimeterNodeObject node in (item.Item as PerimeterTrackObject).Nodes)
                     {
-                        Vector3 _itemVector = item01.CenterPoint - item.InitialLocation;
-                        _itemVector = _itemVector * SF;
-                        Vector3 _itemNew = item.Item.CenterPoint + _itemVector;
-                        points.Add(_itemNew);
+                        Vector3 nodeOffset = node.CenterPoint - item.InitialLocation;
+                        nodeOffset = nodeOffset * scaleFactor;
+                        Vector3 nodePosition = item.Item.CenterPoint + nodeOffset;
+                        points.Add(nodePosition);
                     }
                     float xmin = points.OrderBy(O => O.X).First().X;
                     float xmax = points.OrderByDescending(O => O.X).First().X;
@@ -104,17 +104,17 @@ namespace Telvato.CommonControls.DxAreaSharp
                     float ymax = points.OrderByDescending(O => O.Y).First().Y;
                     // The track preview uses the (xmin,ymin) to (xmax,ymax) corners. It otherwise
                     // follows the same padding and centring as the polygon branch.
-                    Vector2 xmaxdym = Space2Point(new Vector3(xmin, ymin, 0) + vr + PositionFinal);
-                    Vector2 xmindymax = Space2Point(new Vector3(xmax, ymax, 0) + vr + PositionFinal);
-                    xmindymax.Y = xmindymax.Y - 10;
-                    xmaxdym.Y = xmaxdym.Y + 10;
-                    xmindymax.X = xmindymax.X + 10;
-                    xmaxdym.X = xmaxdym.X - 10;
+                    Vector2 bottomLeft = Space2Point(new Vector3(xmin, ymin, 0) + offset + PositionFinal);
+                    Vector2 topRight = Space2Point(new Vector3(xmax, ymax, 0) + offset + PositionFinal);
+                    topRight.Y = topRight.Y - 10;
+                    bottomLeft.Y = bottomLeft.Y + 10;
+                    topRight.X = topRight.X + 10;
+                    bottomLeft.X = bottomLeft.X - 10;
 
-                    Point x1 = Space2Point(Position);
-                    RectangleF gt01 = new RectangleF(x1.X, x1.Y, xmindymax.X - xmaxdym.X, xmaxdym.Y - xmindymax.Y);
-                    gt01.Location = new Vector2(gt01.Location.X - gt01.Size.Width / 2, gt01.Location.Y - gt01.Size.Height / 2);
-                    DrawSelBoundsDesignMode(gt01, 80);
+                    Point screenPosition = Space2Point(Position);
+                    RectangleF previewBounds = new RectangleF(screenPosition.X, screenPosition.Y, topRight.X - bottomLeft.X, bottomLeft.Y - topRight.Y);
+                    previewBounds.Location = new Vector2(previewBounds.Location.X - previewBounds.Size.Width / 2, previewBounds.Location.Y - previewBounds.Size.Height / 2);
+                    DrawSelBoundsDesignMode(previewBounds, 80);
                 }
             }
         }
@@ -223,11 +223,11 @@ namespace Telvato.CommonControls.DxAreaSharp
                 i += 2;
             }
 
-            var WM = _device.GetTransform(TransformState.World);
+            var previousWorld = _device.GetTransform(TransformState.World);
             // The previous world translation (M41, M42) is added to the centre so the cursor
             // follows the current pan. Z scale stays 1.
-            var WMT = Matrix.Scaling(Scale, Scale, 1) * Matrix.Translation(CenterPoint.X + WM.M41, CenterPoint.Y + WM.M42, 0);
-            _device.SetTransform(TransformState.World, WMT);
+            var cursorWorld = Matrix.Scaling(Scale, Scale, 1) * Matrix.Translation(CenterPoint.X + previousWorld.M41, CenterPoint.Y + previousWorld.M42, 0);
+            _device.SetTransform(TransformState.World, cursorWorld);
 
             // Drawn with subtractive blending, so white parts subtract from the background rather
             // than cover it. EndAlphaBlending must follow before the transform is restored.
@@ -276,7 +276,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             _device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, 2, lines);
             myGraphics.EndAlphaBlending(_device);
-            _device.SetTransform(TransformState.World, WM);
+            _device.SetTransform(TransformState.World, previousWorld);
         }
 
         /// <summary>
@@ -286,33 +286,33 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         private RectangleF DrawSelBoundsDesignMode(RectangleF bounds2d, int alpha = 255)
         {
-            using (Sprite _s = new Sprite(_device))
+            using (Sprite sprite = new Sprite(_device))
             {
                 int BlockWidth = 8;
                 int DistFromBlocks = 10;
-                _s.Begin(SpriteFlags.AlphaBlend);
+                sprite.Begin(SpriteFlags.AlphaBlend);
                 bounds2d.Inflate(6, 6);
-                DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left, (int)bounds2d.Top, (int)bounds2d.Width, (int)bounds2d.Height), myGraphics.getBGRA(Color.Transparent), myGraphics.getBGRA(Color.Gray));
+                DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left, (int)bounds2d.Top, (int)bounds2d.Width, (int)bounds2d.Height), myGraphics.getBGRA(Color.Transparent), myGraphics.getBGRA(Color.Gray));
                 if (m_ActiveMode == ActiveMode.DesignMode)
                 {
                     // The inflation is undone first so the handle positions are measured from the
                     // original bounds.
                     bounds2d.Inflate(-6, -6);
-                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
 
-                    DrawRectangle2d(_s, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(_s, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
 
                 }
 
-                _s.End();
+                sprite.End();
                 // Dispose here is redundant with the using block. Sprite disposal tolerates it.
-                _s.Dispose();
+                sprite.Dispose();
             }
 
             return bounds2d;
@@ -426,24 +426,24 @@ namespace Telvato.CommonControls.DxAreaSharp
                 // Screen corners are converted before the world translation is added, so the
                 // centre and bounds raised below are in translated space.
                 Vector3 UpLeft = Point2Space(new Point(pleft, ptop));
-                Vector3 DownRigth = Point2Space(new Point(pright, pbottom));
-                float height = UpLeft.Y - DownRigth.Y;
+                Vector3 DownRight = Point2Space(new Point(pright, pbottom));
+                float height = UpLeft.Y - DownRight.Y;
                 UpLeft.X = UpLeft.X + xtran;
-                DownRigth.X = DownRigth.X + xtran;
+                DownRight.X = DownRight.X + xtran;
 
                 UpLeft.Y = UpLeft.Y + ytran;
-                DownRigth.Y = DownRigth.Y + ytran;
+                DownRight.Y = DownRight.Y + ytran;
 
                 // Perspective depth: with a 45° vertical field of view the half-angle is 22.5°, so
                 // z = (height/2)·cos/sin = (height/2)/tan(22.5°). For a 100-unit tall rectangle
                 // that is 50/0.4142 ≈ 120.7, which fits the whole selection vertically.
                 float z = ((float)(height / 2 / Math.Sin(deg * (Math.PI / 180)) * Math.Cos(deg * (Math.PI / 180))));
 
-                _viewCenterPoint = new Vector3((DownRigth.X + UpLeft.X) / 2, (DownRigth.Y + UpLeft.Y) / 2, z);
+                _viewCenterPoint = new Vector3((DownRight.X + UpLeft.X) / 2, (DownRight.Y + UpLeft.Y) / 2, z);
 
                 // Space Y grows upward, so the top-left corner has the larger Y. Subtracting
-                // DownRigth.Y from UpLeft.Y gives a positive height.
-                RectangleF SpaceViewBounds = new RectangleF(UpLeft.X, UpLeft.Y, DownRigth.X - UpLeft.X, UpLeft.Y - DownRigth.Y);
+                // DownRight.Y from UpLeft.Y gives a positive height.
+                RectangleF SpaceViewBounds = new RectangleF(UpLeft.X, UpLeft.Y, DownRight.X - UpLeft.X, UpLeft.Y - DownRight.Y);
 
                 MapViewCreated(this, _viewCenterPoint, SpaceViewBounds);
             }
@@ -483,26 +483,26 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void HighlightNearNode()
         {
-            Vector3 zr = Point2Space(CurrentMouseLocation);
+            Vector3 mouseSpace = Point2Space(CurrentMouseLocation);
 
             // The pick box grows with zoom distance, so at zTrasl 1330 nodes are hit at their own
             // size, and at 2660 at double.
             float enlarge_factor = zTrasl / 1330;
-            int NodeToHL = -1;
+            int nearNodeIndex = -1;
             for (int i = 0; i < _mapObjectsList.Count; i++)
             {
                 if (_mapObjectsList[i].ObjectType == ObjectType.PerimeterNode)
                 {
                     System.Drawing.SizeF newSize = new System.Drawing.SizeF(_mapObjectsList[i].Size.Width * enlarge_factor, _mapObjectsList[i].Size.Height * enlarge_factor);
-                    RectangleF bt = new RectangleF(zr.X - newSize.Width / 2, zr.Y - newSize.Height / 2, newSize.Width, newSize.Height);
+                    RectangleF pickBox = new RectangleF(mouseSpace.X - newSize.Width / 2, mouseSpace.Y - newSize.Height / 2, newSize.Width, newSize.Height);
 
-                    if (bt.Contains(new Vector2(_mapObjectsList[i].CenterPoint.X, _mapObjectsList[i].CenterPoint.Y)))
+                    if (pickBox.Contains(new Vector2(_mapObjectsList[i].CenterPoint.X, _mapObjectsList[i].CenterPoint.Y)))
                     {
                         // The active object is skipped, so a node being dragged never snaps to
                         // itself. The first other node found wins.
                         if (_mapObjectsList[i] != m_ObjectActive)
                         {
-                            NodeToHL = i;
+                            nearNodeIndex = i;
                             break;
                         }
                     }
@@ -510,12 +510,12 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
 
             // Holding Left Shift suppresses highlighting and clears NodeToSnap.
-            if ((-1 < NodeToHL) && (!ks.IsPressed(Key.LeftShift)))
+            if ((-1 < nearNodeIndex) && (!ks.IsPressed(Key.LeftShift)))
             {
                 // The highlight square is sized from zoom (zTrasl/50), so it keeps a constant
                 // on-screen size.
-                DrawSquare(_mapObjectsList[NodeToHL].CenterPoint, zTrasl / 50, false);
-                NodeToSnap = NodeToHL;
+                DrawSquare(_mapObjectsList[nearNodeIndex].CenterPoint, zTrasl / 50, false);
+                NodeToSnap = nearNodeIndex;
             }
             else
                 NodeToSnap = -1;
@@ -585,31 +585,31 @@ namespace Telvato.CommonControls.DxAreaSharp
                 }
 
                 //FROM BYTE ARRAY
-                Stream s = new MemoryStream();
-                resTextures.WhitePixel.Save(s, System.Drawing.Imaging.ImageFormat.Png);
+                Stream whitePixelStream = new MemoryStream();
+                resTextures.WhitePixel.Save(whitePixelStream, System.Drawing.Imaging.ImageFormat.Png);
                 // The stream must be rewound after Save, or Texture.FromStream would read from the
                 // end.
-                s.Position = 0;
+                whitePixelStream.Position = 0;
 
                 if (_textureEmpty != null)
                 {
                     _textureEmpty.Dispose();
                 }
 
-                _textureEmpty = Texture.FromStream(_device, s);
-                s.Dispose();
+                _textureEmpty = Texture.FromStream(_device, whitePixelStream);
+                whitePixelStream.Dispose();
 
                 //Joystick
-                Stream s1 = new MemoryStream();
-                resTextures.GameControl16.Save(s1, System.Drawing.Imaging.ImageFormat.Png);
-                s1.Position = 0;
+                Stream joystickStream = new MemoryStream();
+                resTextures.GameControl16.Save(joystickStream, System.Drawing.Imaging.ImageFormat.Png);
+                joystickStream.Position = 0;
 
                 if (_textureJoystick != null)
                 {
                     _textureJoystick.Dispose();
                 }
-                _textureJoystick = Texture.FromStream(_device, s1);
-                s1.Dispose();
+                _textureJoystick = Texture.FromStream(_device, joystickStream);
+                joystickStream.Dispose();
 
                 //loader
                 if (_textureLoading != null)
@@ -638,10 +638,10 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void ManageCameraRotation(Vector3 Location)
         {
-            Vector3 objc = _mapObjectsList[m_RotatingObject].CenterPoint;
+            Vector3 center = _mapObjectsList[m_RotatingObject].CenterPoint;
 
-            float rx = Location.X - objc.X;
-            float ry = Location.Y - objc.Y;
+            float rx = Location.X - center.X;
+            float ry = Location.Y - center.Y;
             float m = (float)Math.Sqrt(rx * rx + ry * ry);
             float a;
 
@@ -661,11 +661,11 @@ namespace Telvato.CommonControls.DxAreaSharp
             // The mouse is moved onto a handle circle 88 units (times the object's scale) from the
             // centre, at the new angle. This keeps the cursor on the rotation ring.
             m = 88;
-            Single av = _mapObjectsList[m_RotatingObject].Scale;
-            m = m * av;
-            Vector3 coor = new Vector3(objc.X + (float)(m * Math.Cos(a)), objc.Y + (float)(m * Math.Sin(a)), z_cursor);
-            Point xx = Space2Point(coor);
-            CurrentMouseLocation = xx;
+            Single objectScale = _mapObjectsList[m_RotatingObject].Scale;
+            m = m * objectScale;
+            Vector3 coor = new Vector3(center.X + (float)(m * Math.Cos(a)), center.Y + (float)(m * Math.Sin(a)), z_cursor);
+            Point cursorPoint = Space2Point(coor);
+            CurrentMouseLocation = cursorPoint;
             m_ObjectHover = _mapObjectsList[m_RotatingObject];
         }
         /// <summary>

@@ -23,95 +23,95 @@ namespace Telvato.CommonControls.DxAreaSharp
     {
         private void drawCross(Vector3 position)
         {
-            string text = "";
-            string text2 = "";
+            string hint = "";
+            string tooltip = "";
             switch (m_AddObjectType)
             {
                 case ObjectType.AreaSummary:
-                    text = resLocalization.AddAreaSummary;
+                    hint = resLocalization.AddAreaSummary;
                     break;
-                case ObjectType.Sensor: text = resLocalization.AddSensor; break;
-                case ObjectType.Camera: text = resLocalization.AddCamera; break;
+                case ObjectType.Sensor: hint = resLocalization.AddSensor; break;
+                case ObjectType.Camera: hint = resLocalization.AddCamera; break;
                 case ObjectType.CommandButtonBiState:
-                    text = resLocalization.AddCommand;
+                    hint = resLocalization.AddCommand;
                     break;
-                case ObjectType.TextBox: text = resLocalization.AddText; break;
-                case ObjectType.Link: text = resLocalization.AddLink; break;
+                case ObjectType.TextBox: hint = resLocalization.AddText; break;
+                case ObjectType.Link: hint = resLocalization.AddLink; break;
                 case ObjectType.PerimeterNode:
                 case ObjectType.GeoZonePerimeter:
-                    string text3 = "";
+                    string snapHint = "";
                     // The snap hint is appended only while a node to snap to exists.
                     if (NodeToSnap != -1)
                     {
-                        text3 = resLocalization.DisableSnap;
+                        snapHint = resLocalization.DisableSnap;
                     }
 
                     if (NextNodeType == PerimeterNodeObject.PerimeterNodeType.TerminalFirst)
                     {
-                        text = resLocalization.PerimeterStart + text3;
+                        hint = resLocalization.PerimeterStart + snapHint;
                     }
                     else if (NextNodeType == PerimeterNodeObject.PerimeterNodeType.Internal)
                     {
-                        text = resLocalization.PerimeterContinue + text3;
+                        hint = resLocalization.PerimeterContinue + snapHint;
                     }
                     break;
                 case ObjectType.GeoZoneSensor:
-                    text = resLocalization.GeozonePoint;
+                    hint = resLocalization.GeozonePoint;
                     break;
 
                 case ObjectType.SetCoordinateA:
-                    text = resLocalization.SetCoordinateScale_FirstPoint;
+                    hint = resLocalization.SetCoordinateScale_FirstPoint;
                     break;
                 case ObjectType.SetCoordinateB:
-                    text = resLocalization.SetCoordinateScale_SecondPoint;
+                    hint = resLocalization.SetCoordinateScale_SecondPoint;
                     break;
                 case ObjectType.GroupObject:
-                    text = resLocalization.AddGroup;
+                    hint = resLocalization.AddGroup;
                     break;
                 case ObjectType.ViewStartPoint:
-                    text = resLocalization.SetView_Begin;
+                    hint = resLocalization.SetView_Begin;
                     break;
                 case ObjectType.ViewEndPoint:
-                    text = resLocalization.SetView_End;
+                    hint = resLocalization.SetView_End;
                     break;
                 case ObjectType.MoveItems:
-                    text = resLocalization.PasteSelectedObjects_Move;
+                    hint = resLocalization.PasteSelectedObjects_Move;
                     break;
                 case ObjectType.PasteItem:
-                    text = resLocalization.PasteSelectedObjects_Copy;
+                    hint = resLocalization.PasteSelectedObjects_Copy;
                     break;
                 case ObjectType.DuplicateItems:
-                    text = resLocalization.PasteSelectedObjects_Duplicate;
+                    hint = resLocalization.PasteSelectedObjects_Duplicate;
                     break;
                 case ObjectType.SensorGroupArea:
-                    var val = SelectedItems.FirstOrDefault();
-                    if (val == null)
+                    var firstSelected = SelectedItems.FirstOrDefault();
+                    if (firstSelected == null)
                     {
-                        text = resLocalization.PerimeterStart;
+                        hint = resLocalization.PerimeterStart;
                     }
-                    else if (val is PolygonArea)
+                    else if (firstSelected is PolygonArea)
                     {
-                        if (((PolygonArea)val).Editing)
+                        if (((PolygonArea)firstSelected).Editing)
                         {
                             // A polygon can be closed only once it has more than two nodes.
                             // Otherwise the hint keeps asking to continue.
-                            if (((PolygonArea)val).Closing && ((PolygonArea)val).GetNodes().Count > 2)
+                            if (((PolygonArea)firstSelected).Closing && ((PolygonArea)firstSelected).GetNodes().Count > 2)
                             {
-                                text = resLocalization.PerimeterClose;
+                                hint = resLocalization.PerimeterClose;
                             }
                             else
                             {
-                                text = resLocalization.PerimeterContinue;
+                                hint = resLocalization.PerimeterContinue;
                             }
                         }
                         else
                         {
-                            text = resLocalization.PerimeterStart;
+                            hint = resLocalization.PerimeterStart;
                         }
                     }
                     else
                     {
-                        text = resLocalization.PerimeterStart;
+                        hint = resLocalization.PerimeterStart;
                     }
                     break;
             }
@@ -178,10 +178,10 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                     // A hint appears only for placement modes that set text. It sits 10 px right
                     // of and below the mouse.
-                    if (text != "")
+                    if (hint != "")
                     {
                         _spriteOsdCursor.Begin(SpriteFlags.AlphaBlend);
-                        _fontText.DrawText(_spriteOsdCursor, text, CurrentMouseLocation.X + 10, CurrentMouseLocation.Y + 10, myGraphics.getBGRA(200, Color.Red));
+                        _fontText.DrawText(_spriteOsdCursor, hint, CurrentMouseLocation.X + 10, CurrentMouseLocation.Y + 10, myGraphics.getBGRA(200, Color.Red));
                         _spriteOsdCursor.End();
                     }
                 }
@@ -204,14 +204,14 @@ namespace Telvato.CommonControls.DxAreaSharp
                     case ObjectType.GeoZoneSensor:
                         if (((Classes.GeoZoneSensorObject)m_ObjectHover).Visible || m_ObjectHover.Animated || ActualMode == ActiveMode.DesignMode)
                         {
-                            text2 = ((Classes.GeoZoneSensorObject)m_ObjectHover).Description;
+                            tooltip = ((Classes.GeoZoneSensorObject)m_ObjectHover).Description;
                         }
                         break;
 
                     case ObjectType.GeoZonePerimeter:
                         if (((Classes.GeoZoneTrackObject)m_ObjectHover).Visible || m_ObjectHover.Animated || ActualMode == ActiveMode.DesignMode)
                         {
-                            text2 = ((Classes.GeoZoneTrackObject)m_ObjectHover).Description;
+                            tooltip = ((Classes.GeoZoneTrackObject)m_ObjectHover).Description;
                         }
                         break;
 
@@ -222,54 +222,54 @@ namespace Telvato.CommonControls.DxAreaSharp
                             // tooltip, e.g. 1.5708 rad becomes 90°. This applies only while a grab
                             // handle is hovered.
                             angulo = (float)System.Math.Round((float)((((CameraObject)m_ObjectHover).Rotation) * 180 / System.Math.PI));
-                            text2 = resLocalization.CameraRotation + angulo.ToString() + "°";
+                            tooltip = resLocalization.CameraRotation + angulo.ToString() + "°";
                         }
                         else
                         {
-                            text2 = ((CameraObject)m_ObjectHover).TooltipText;
+                            tooltip = ((CameraObject)m_ObjectHover).TooltipText;
                         }
                         break;
 
                     case ObjectType.CommandButtonBiState:
                     case ObjectType.PanelAreaObject:
                     case ObjectType.LinkToObject:
-                        text2 = m_ObjectHover.TooltipText;
+                        tooltip = m_ObjectHover.TooltipText;
                         break;
 
                     case ObjectType.GroupObject:
                         // Falls back to the description when no tooltip text is set.
                         if (((Classes.GroupObject)m_ObjectHover).TooltipText != null)
                         {
-                            text2 = ((Classes.GroupObject)m_ObjectHover).TooltipText;
+                            tooltip = ((Classes.GroupObject)m_ObjectHover).TooltipText;
                         }
                         else
                         {
-                            text2 = ((Classes.GroupObject)m_ObjectHover).Description;
+                            tooltip = ((Classes.GroupObject)m_ObjectHover).Description;
                         }
                         break;
 
                     case ObjectType.Link:
-                        text2 = ((Classes.LinkObject)m_ObjectHover).MapCaption;
+                        tooltip = ((Classes.LinkObject)m_ObjectHover).MapCaption;
                         break;
 
                     case ObjectType.Sensor:
                     case ObjectType.PerimeterTrack:
                         if (m_ObjectHover.TooltipText != null)
                         {
-                            text2 = m_ObjectHover.TooltipText;
+                            tooltip = m_ObjectHover.TooltipText;
                         }
                         else
                         {
-                            text2 = m_ObjectHover.Description;
+                            tooltip = m_ObjectHover.Description;
                         }
                         break;
 
                     case ObjectType.Pin:
-                        text2 = ((Classes.Pin)m_ObjectHover).TooltipText;
+                        tooltip = ((Classes.Pin)m_ObjectHover).TooltipText;
                         break;
                 }
 
-                if (text2 != "")
+                if (tooltip != "")
                 {
                     var forecolor = myGraphics.getBGRA(255, 45, 45, 45);
                     var backcolor = myGraphics.getBGRA(220, 255, 255, 230);
@@ -279,7 +279,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     // Puts the tooltip below the object, half its height plus 20 px under the
                     // centre.
                     labellocation.Y += (int)(m_ObjectHover.Size.Height / 2 + 20);
-                    DrawLabel(text2, labellocation, forecolor, backcolor, (ColorBGRA)SharpDX.Color.Transparent, out labelsize, _fontText);
+                    DrawLabel(tooltip, labellocation, forecolor, backcolor, (ColorBGRA)SharpDX.Color.Transparent, out labelsize, _fontText);
                 }
             }
 
@@ -483,10 +483,10 @@ namespace Telvato.CommonControls.DxAreaSharp
                     return;
 
                 _spriteOsd.Begin(SpriteFlags.AlphaBlend);
-                float WaitCounter = (float)(((m_AlarmCounter * 6) * System.Math.PI) / 180.0);
+                float waitAngle = (float)(((m_AlarmCounter * 6) * System.Math.PI) / 180.0);
                 // Moves texture point (32, 32) to the origin, rotates it by 6° per counter step (a
                 // full turn every two seconds), then moves it to the control's centre.
-                _spriteOsd.Transform = SharpDX.Matrix.Translation(-32, -32, 0) * SharpDX.Matrix.RotationZ(-WaitCounter) * SharpDX.Matrix.Translation(this.Width / 2, this.Height / 2, 0);
+                _spriteOsd.Transform = SharpDX.Matrix.Translation(-32, -32, 0) * SharpDX.Matrix.RotationZ(-waitAngle) * SharpDX.Matrix.Translation(this.Width / 2, this.Height / 2, 0);
                 _spriteOsd.Draw(_textureLoading, myGraphics.getBGRA(Color.FromArgb(100, 255, 255, 255)));
                 _spriteOsd.End();
             }
@@ -554,20 +554,20 @@ namespace Telvato.CommonControls.DxAreaSharp
             // X and Y scale.
             Matrix Pulse = Matrix.Scaling((m_AlarmCounter / 20f), (m_AlarmCounter / 20f), 1);
 
-            int m_AlarmCounter2;
+            int shiftedCounter;
             // Shifts the second pulse by 30 steps (180°), so the two pulses alternate. A counter
             // of 10 gives 40, i.e. 240° against 60°.
             if (m_AlarmCounter >= 30)
             {
-                m_AlarmCounter2 = m_AlarmCounter - 30;
+                shiftedCounter = m_AlarmCounter - 30;
             }
             else
             {
-                m_AlarmCounter2 = m_AlarmCounter + 30;
+                shiftedCounter = m_AlarmCounter + 30;
             }
-            double miangulo2 = (m_AlarmCounter2 * 6) * Math.PI / 180;
+            double miangulo2 = (shiftedCounter * 6) * Math.PI / 180;
             float alfa2 = (float)((1 - Math.Cos(miangulo2)) / 2);
-            Matrix Pulse2 = Matrix.Scaling((m_AlarmCounter2 / 20f), (m_AlarmCounter2 / 20f), 1);
+            Matrix Pulse2 = Matrix.Scaling((shiftedCounter / 20f), (shiftedCounter / 20f), 1);
 
             // The elapsed time wraps every two seconds, so the counter runs 0..59, a full turn of
             // 6° steps, e.g. 500 ms * 60 / 2000 = 15. The pulse and alpha values above were

@@ -23,91 +23,91 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 return null;
             }
-            Vector3 P = Point2Space(Location);
+            Vector3 spacePoint = Point2Space(Location);
 
-            SizeF OS;
-            float F;
+            SizeF pickSize;
+            float pickScale;
             int i;
-            var b = new RectangleF();
+            var pickBox = new RectangleF();
             // Hit box scales with camera distance, so an object keeps roughly the same on-screen
             // pick size; at zTrasl 2660 the factor is 2.
-            F = this.zTrasl / 1330;
+            pickScale = this.zTrasl / 1330;
 
-            var ListObj = GetSortedMapObjects();
+            var sortedObjects = GetSortedMapObjects();
             // Reversing makes the last drawn object the first tested.
-            ListObj.Reverse();
-            var bmpContainer = new RectangleF();
-            for (i = 0; i < ListObj.Count; i++)
+            sortedObjects.Reverse();
+            var emptyBounds = new RectangleF();
+            for (i = 0; i < sortedObjects.Count; i++)
             {
-                GenericObject OC = ListObj[i];
+                GenericObject obj = sortedObjects[i];
 
                 //Nodes: Considered outside if matching Perimeters and Tracks
-                if (OC.ObjectType == ObjectType.PerimeterTrack || OC.ObjectType == ObjectType.GeoZonePerimeter ||
-                        (OC.ObjectType == ObjectType.LinkToObject && ((LinkToObject)OC).LinkedObject is PerimeterTrackObject))
+                if (obj.ObjectType == ObjectType.PerimeterTrack || obj.ObjectType == ObjectType.GeoZonePerimeter ||
+                        (obj.ObjectType == ObjectType.LinkToObject && ((LinkToObject)obj).LinkedObject is PerimeterTrackObject))
                 {
-                    PerimeterTrackObject a = null;
+                    PerimeterTrackObject track = null;
                     //check node hover
-                    if (OC is PerimeterTrackObject || OC is GeoZoneTrackObject)
+                    if (obj is PerimeterTrackObject || obj is GeoZoneTrackObject)
                     {
-                        a = OC as PerimeterTrackObject;
+                        track = obj as PerimeterTrackObject;
                     }
-                    var l = OC as LinkToObject;
-                    if (l != null) a = l.LinkedObject as PerimeterTrackObject;
+                    var link = obj as LinkToObject;
+                    if (link != null) track = link.LinkedObject as PerimeterTrackObject;
 
-                    // When a PerimeterTrack or GeoZonePerimeter is not a PerimeterTrackObject, a
-                    // stays null and this loop throws.
-                    foreach (PerimeterNodeObject node in a.Nodes)
+                    // When a PerimeterTrack or GeoZonePerimeter is not a PerimeterTrackObject,
+                    // track stays null and this loop throws.
+                    foreach (PerimeterNodeObject node in track.Nodes)
                     {
-                        OS = new SizeF(node.Size.Width * F, node.Size.Height * F);
+                        pickSize = new SizeF(node.Size.Width * pickScale, node.Size.Height * pickScale);
                         // The box is centred on the mouse and the node centre is tested inside it,
                         // the same as testing the mouse inside a box around the node.
-                        b = new RectangleF(P.X - OS.Width / 2, P.Y - OS.Height / 2, OS.Width, OS.Height);
+                        pickBox = new RectangleF(spacePoint.X - pickSize.Width / 2, spacePoint.Y - pickSize.Height / 2, pickSize.Width, pickSize.Height);
 
-                        if (b.Contains(new Vector2(node.CenterPoint.X, node.CenterPoint.Y)))
+                        if (pickBox.Contains(new Vector2(node.CenterPoint.X, node.CenterPoint.Y)))
                         {
                             return node;
                         }
                     }
                 }
                 //If PolygonArea, chech special case
-                else if (OC is PolygonArea)
+                else if (obj is PolygonArea)
                 {
                     // Polygons are tested with the raw screen location, not the space point.
-                    if (((PolygonArea)OC).Contains(Location))
-                        return OC;
+                    if (((PolygonArea)obj).Contains(Location))
+                        return obj;
                 }
                 else
                 {
                     // An empty Bounds2D means the object has no screen rectangle and is picked by
                     // its centre point and scaled size instead.
-                    if (OC.Bounds2D != bmpContainer)
+                    if (obj.Bounds2D != emptyBounds)
                     {
-                        if (OC.Bounds2D.Contains(Location))
-                            return OC;
+                        if (obj.Bounds2D.Contains(Location))
+                            return obj;
                     }
                     else
                     {
-                        OS = new SizeF(OC.Size.Width * F, OC.Size.Height * F); //correction for zTrasl
+                        pickSize = new SizeF(obj.Size.Width * pickScale, obj.Size.Height * pickScale); //correction for zTrasl
 
-                        b = new RectangleF(P.X - OS.Width / 2, P.Y - OS.Height / 2, OS.Width, OS.Height);
+                        pickBox = new RectangleF(spacePoint.X - pickSize.Width / 2, spacePoint.Y - pickSize.Height / 2, pickSize.Width, pickSize.Height);
 
-                        if (b.Contains(new Vector2(OC.CenterPoint.X, OC.CenterPoint.Y)))
+                        if (pickBox.Contains(new Vector2(obj.CenterPoint.X, obj.CenterPoint.Y)))
                         {
-                            return OC;
+                            return obj;
                         }
                     }
                 }
 
                 //check Drag & Drop
-                if ((OC.ObjectType == ObjectType.Camera) && (OC.Selected == true))
+                if ((obj.ObjectType == ObjectType.Camera) && (obj.Selected == true))
                 {
                     // The grab handle of a selected camera can lie outside its hit box, so it is
                     // checked after the box test fails.
-                    int tmpindex = chkOverDragHandler(Location);
+                    int handleIndex = chkOverDragHandler(Location);
                     // chkOverDragHandler returns an index into the unsorted _mapObjectsList, not
-                    // into ListObj.
-                    if (tmpindex != -1)
-                        return _mapObjectsList[tmpindex];
+                    // into sortedObjects.
+                    if (handleIndex != -1)
+                        return _mapObjectsList[handleIndex];
                 }
             }
 
@@ -124,19 +124,19 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 return -1;
             }
-            Vector3 P = Point2Space(Location);
+            Vector3 spacePoint = Point2Space(Location);
 
             //Clear Hover Objects Flag
-            foreach (GenericObject g in _mapObjectsList)
+            foreach (GenericObject obj in _mapObjectsList)
             {
-                g.HoverRotationGrab = false;
+                obj.HoverRotationGrab = false;
             }
 
             for (int i = 0; i < _mapObjectsList.Count; i++)
             {
                 if (_mapObjectsList[i].CanRotate)
                 {
-                    if (_mapObjectsList[i].CursorOverGrabHandler(P))
+                    if (_mapObjectsList[i].CursorOverGrabHandler(spacePoint))
                     {
                         _mapObjectsList[i].HoverRotationGrab = true;
                         return i;
@@ -152,7 +152,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         private GenericObject chkOverPerimeterSegment()
         {
-            Vector3 Input = Point2Space(CurrentMouseLocation);
+            Vector3 mousePoint = Point2Space(CurrentMouseLocation);
             float distance = 0;
             Vector3 L1 = new Vector3();
             Vector3 L2 = new Vector3();
@@ -188,7 +188,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         // segment starting there is never tested.
                         if (L1 != new Vector3(0, 0, 0))
                         {
-                            distance = DistanceFromLine(L1, L2, Input);
+                            distance = DistanceFromLine(L1, L2, mousePoint);
                             // DistanceFromLine returns -1 when the projection falls outside the
                             // segment, so -1 must be excluded besides the 20-pixel limit.
                             if ((distance <= 20) && (distance != -1))
@@ -378,7 +378,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             float w = O.Size.Width * z / fScale;
             float h = O.Size.Height * z / fScale;
 
-            System.Drawing.Color tmpColor = System.Drawing.Color.White;
+            System.Drawing.Color handleColor = System.Drawing.Color.White;
 
             myGraphics.StartNegativeAlphaBlending(_device, BlendOperation.Subtract);
             float Handlesize = (z * 5) / fScale;
@@ -389,14 +389,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 if (m_ActiveMode == ActiveMode.DesignMode)
                 {
-                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y - h / 2, z_cursor), Handlesize, tmpColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y - h / 2, z_cursor), Handlesize, tmpColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y - h / 2, z_cursor), Handlesize, tmpColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y, z_cursor), Handlesize, tmpColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y + h / 2, z_cursor), Handlesize, tmpColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y + h / 2, z_cursor), Handlesize, tmpColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y + h / 2, z_cursor), Handlesize, tmpColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y - h / 2, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y - h / 2, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y - h / 2, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y + h / 2, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y + h / 2, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y + h / 2, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y, z_cursor), Handlesize, handleColor);
                 }
                 else
                 {
@@ -477,28 +477,28 @@ namespace Telvato.CommonControls.DxAreaSharp
             // closes.
             Vertex[] v = new Vertex[SIDES + 2];
             v[0].Position = CenterPoint;
-            int RGB;
+            int rimColor;
             if (Selected)
             {
-                RGB = System.Drawing.Color.Blue.ToArgb();
+                rimColor = System.Drawing.Color.Blue.ToArgb();
                 v[0].Color = System.Drawing.Color.Blue.ToArgb();
             }
             else
             {
-                RGB = System.Drawing.Color.Red.ToArgb();
+                rimColor = System.Drawing.Color.Red.ToArgb();
                 v[0].Color = System.Drawing.Color.Red.ToArgb();
             }
-            double TWO_PI = 0;
+            double angle = 0;
             double X;
             double Y;
             for (int EachVertex = 0; EachVertex <= SIDES; EachVertex++)
             {
-                TWO_PI = 2 * Math.PI / SIDES * EachVertex;
-                Y = Radius * (Math.Sin(TWO_PI));
-                X = Radius * (Math.Cos(TWO_PI));
+                angle = 2 * Math.PI / SIDES * EachVertex;
+                Y = Radius * (Math.Sin(angle));
+                X = Radius * (Math.Cos(angle));
                 v[EachVertex + 1].Position = new Vector3((float)(CenterPoint.X + X), (float)(CenterPoint.Y + Y), CenterPoint.Z);
 
-                v[EachVertex + 1].Color = RGB;
+                v[EachVertex + 1].Color = rimColor;
             }
             _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, SIDES, v);
         }

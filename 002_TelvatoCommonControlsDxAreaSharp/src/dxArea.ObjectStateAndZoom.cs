@@ -137,30 +137,30 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             // Sensors and tracks reached through LinkToObject entries are added too, so a linked
             // copy gets the same colour as its target.
-            List<GenericObject> l = _mapObjectsList.Where(o => o.ObjectType == ObjectType.Sensor ||
+            List<GenericObject> sensorsAndTracks = _mapObjectsList.Where(o => o.ObjectType == ObjectType.Sensor ||
                                                                o.ObjectType == ObjectType.PerimeterTrack).ToList();
             foreach(var item in _mapObjectsList.Where(o => o.ObjectType == ObjectType.LinkToObject).ToList())
             {
                 if(((LinkToObject)item).LinkedObject.ObjectType == ObjectType.Sensor ||
                    ((LinkToObject)item).LinkedObject.ObjectType == ObjectType.PerimeterTrack)
                 {
-                    l.Add(((LinkToObject)item).LinkedObject);
+                    sensorsAndTracks.Add(((LinkToObject)item).LinkedObject);
                 }
             }
 
             // Every match is coloured, not just the first, because the same sensor can appear both
             // directly and through a link.
-            for(int k = 0; k < l.Count; k++)
+            for(int k = 0; k < sensorsAndTracks.Count; k++)
             {
-                if(l[k].ObjectType == ObjectType.Sensor && (l[k].UniqueID == SensorID))
+                if(sensorsAndTracks[k].ObjectType == ObjectType.Sensor && (sensorsAndTracks[k].UniqueID == SensorID))
                 {
-                    ((SensorObject)l[k]).BaseColor = BaseColor;
+                    ((SensorObject)sensorsAndTracks[k]).BaseColor = BaseColor;
                 }
 
-                if(l[k].ObjectType == ObjectType.PerimeterTrack &&
-                   (((PerimeterTrackObject)l[k]).UniqueID == SensorID))
+                if(sensorsAndTracks[k].ObjectType == ObjectType.PerimeterTrack &&
+                   (((PerimeterTrackObject)sensorsAndTracks[k]).UniqueID == SensorID))
                 {
-                    ((PerimeterTrackObject)l[k]).BaseColor = BaseColor;
+                    ((PerimeterTrackObject)sensorsAndTracks[k]).BaseColor = BaseColor;
                 }
             }
         }
@@ -216,19 +216,19 @@ namespace Telvato.CommonControls.DxAreaSharp
             // tan(22.5°), so the projection assumes a 45° vertical field of view. For example, a
             // distance of 10 gives a height of about 8.28, and an 800x600 control gives a width of
             // about 11.05.
-            double trX = (zTrasl - z_cursor) / Math.Cos(deg * Math.PI / 180) *
+            double viewHeight = (zTrasl - z_cursor) / Math.Cos(deg * Math.PI / 180) *
                          Math.Sin(deg * Math.PI / 180) * 2;
-            double wX = trX * (double)this.Width / this.Height;
-            Matrix matrix1 = _device.GetTransform(TransformState.World);
+            double viewWidth = viewHeight * (double)this.Width / this.Height;
+            Matrix world = _device.GetTransform(TransformState.World);
             // The world matrix offset and the camera translation are both applied, so the result
             // matches what is drawn, not the raw map coordinates. X grows to the right from the
             // left edge of the view.
-            float x = (float)((SpaceLocation.X + matrix1.M41 + wX / 2
-                             - xTrasl) / wX * this.Width);
+            float x = (float)((SpaceLocation.X + world.M41 + viewWidth / 2
+                             - xTrasl) / viewWidth * this.Width);
             // Screen Y grows downward while map Y grows upward, which is why Y is subtracted from
             // the top edge of the visible area.
-            float y = (float)((trX / 2
-                             + yTrasl - SpaceLocation.Y - matrix1.M42) / trX * this.Height);
+            float y = (float)((viewHeight / 2
+                             + yTrasl - SpaceLocation.Y - world.M42) / viewHeight * this.Height);
             return new SharpDX.Point((int)x, (int)y);
         }
 
@@ -236,14 +236,14 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             // This uses the same projection as Space2Point but keeps sub-pixel precision. Keep
             // both methods in step if the field of view changes.
-            double trX = (zTrasl - z_cursor) / Math.Cos(deg * Math.PI / 180) *
+            double viewHeight = (zTrasl - z_cursor) / Math.Cos(deg * Math.PI / 180) *
                          Math.Sin(deg * Math.PI / 180) * 2;
-            double wX = trX * (double)this.Width / this.Height;
-            Matrix matrix1 = _device.GetTransform(TransformState.World);
-            float x = (float)((SpaceLocation.X + matrix1.M41 + wX / 2
-                             - xTrasl) / wX * this.Width);
-            float y = (float)((trX / 2
-                             + yTrasl - SpaceLocation.Y - matrix1.M42) / trX * this.Height);
+            double viewWidth = viewHeight * (double)this.Width / this.Height;
+            Matrix world = _device.GetTransform(TransformState.World);
+            float x = (float)((SpaceLocation.X + world.M41 + viewWidth / 2
+                             - xTrasl) / viewWidth * this.Width);
+            float y = (float)((viewHeight / 2
+                             + yTrasl - SpaceLocation.Y - world.M42) / viewHeight * this.Height);
             return new SharpDX.Vector2(x, y);
         }
 
@@ -414,7 +414,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             int i = 0;
             float maxV = float.MinValue;
             float minV = float.MaxValue;
-            GenericObject[] m_OrderList = new GenericObject[m_SelectedObjectsList.Count];
+            GenericObject[] orderList = new GenericObject[m_SelectedObjectsList.Count];
             if(Direction == DirectionType.Vertical)
             {
                 foreach(strucSelection s in m_SelectedObjectsList)
@@ -448,12 +448,12 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             for(i = 0; i <= m_SelectedObjectsList.Count - 1; i++)
             {
-                m_OrderList[i] = m_SelectedObjectsList[i].Item;
+                orderList[i] = m_SelectedObjectsList[i].Item;
             }
 
             // Sorting by the chosen axis keeps the objects in their relative order when they are
             // spaced out.
-            QuickSort<GenericObject> objQuick = new QuickSort<GenericObject>(m_OrderList);
+            QuickSort<GenericObject> objQuick = new QuickSort<GenericObject>(orderList);
             if(Direction == DirectionType.Vertical)
             {
                 objQuick.Sort_V();
@@ -466,7 +466,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             // The sorted objects are spread evenly between the outer two, which keep their places.
             // For example, with a min of 0, a max of 9 and 4 objects, the step is 3, giving 0, 3,
             // 6 and 9. A single object has no step and stays where it is.
-            float DeltaV = m_OrderList.Length > 1 ? (maxV - minV) / (m_OrderList.Length - 1) : 0;
+            float DeltaV = orderList.Length > 1 ? (maxV - minV) / (orderList.Length - 1) : 0;
             i = 0;
             foreach(GenericObject o in objQuick.Output)
             {
@@ -778,13 +778,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                     newSize.Width = OldBMPSize.Width * maxH / OldBMPSize.Height;
                 }
 
-                Bitmap tmp = new Bitmap((int)newSize.Width, (int)newSize.Height);
-                using(Graphics g2 = Graphics.FromImage(tmp))
+                Bitmap scaledBmp = new Bitmap((int)newSize.Width, (int)newSize.Height);
+                using(Graphics g2 = Graphics.FromImage(scaledBmp))
                 {
                     g2.DrawImage(OriginalBMP, 0, 0, (int)newSize.Width, (int)newSize.Height);
                 }
 
-                OriginalBMP = tmp;
+                OriginalBMP = scaledBmp;
                 OldBMPSize = OriginalBMP.Size;
             }
 
@@ -823,13 +823,13 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 int newWidth = (int)(maxW / 2);
                 int newHeight = (int)(maxH / 2);
-                Bitmap tmp2 = new Bitmap(newWidth, newHeight);
-                using(Graphics g3 = Graphics.FromImage(tmp2))
+                Bitmap shrunkBmp = new Bitmap(newWidth, newHeight);
+                using(Graphics g3 = Graphics.FromImage(shrunkBmp))
                 {
                     g3.DrawImage(Source, 0, 0, newWidth, newHeight);
                 }
 
-                Source = tmp2;
+                Source = shrunkBmp;
             }
 
 
@@ -879,26 +879,26 @@ namespace Telvato.CommonControls.DxAreaSharp
         private Vertex[] AddCircle(Vector3 Location, float size)
         {
             Vertex v = default(Vertex);
-            double a = 0;
+            double angle = 0;
             // This holds a centre vertex plus 17 rim vertices for a triangle fan. The step is
             // 2π/16, so the last rim point passes angle 0 and overlaps the first, which closes the
             // ring.
-            Vertex[] ret = new Vertex[17 + 1];
+            Vertex[] vertices = new Vertex[17 + 1];
             v.Position = Location;
             // The colour is a semi-transparent crimson, so the highlight leaves the plan visible
             // underneath.
             v.Color = Color.FromArgb(40, 220, 20, 60).ToArgb();
-            ret[0] = v;
+            vertices[0] = v;
             for(int i = 1; i <= 17; i++)
             {
-                a = 2 * Math.PI / 16 * i;
-                v.Position = new Vector3((float)(Location.X + size * Math.Cos(a)),
-                    (float)(Location.Y + size * Math.Sin(a)), Location.Z);
+                angle = 2 * Math.PI / 16 * i;
+                v.Position = new Vector3((float)(Location.X + size * Math.Cos(angle)),
+                    (float)(Location.Y + size * Math.Sin(angle)), Location.Z);
                 v.Color = Color.FromArgb(40, 220, 20, 60).ToArgb();
-                ret[i] = v;
+                vertices[i] = v;
             }
 
-            return ret;
+            return vertices;
         }
 
         private void button1_Click(object sender, EventArgs e)

@@ -94,42 +94,42 @@ namespace Telvato.CommonControls.DxAreaSharp
                     if ((SegmentHighLighted == -1) && (m_ObjectActive == null))
                     {
 
-                        // Both corners start at the clicked point; the top-left one is replaced
-                        // below by the rectangle center, which DrawRect uses as its anchor.
-                        Vector3 pointBottomLeft = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
-                        Vector3 pointTopLeft = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
-                        Vector3 pointBottomRight = Point2Space(CurrentMouseLocation);
+                        // rectCenter starts at the clicked point and is replaced below by the
+                        // rectangle center, which DrawRect uses as its anchor.
+                        Vector3 startPoint = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
+                        Vector3 rectCenter = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
+                        Vector3 endPoint = Point2Space(CurrentMouseLocation);
 
-                        float width = (pointBottomRight.X - pointTopLeft.X);
+                        float width = (endPoint.X - rectCenter.X);
                         // World Y grows upward, so height is start Y minus current Y; dragging
                         // down gives a positive height.
-                        float height = (pointTopLeft.Y - pointBottomRight.Y);
+                        float height = (rectCenter.Y - endPoint.Y);
 
-                        pointTopLeft = new SharpDX.Vector3(pointBottomRight.X - width / 2f, pointBottomRight.Y + height / 2f, z_cursor);
-                        pointBottomRight = new SharpDX.Vector3(pointBottomRight.X, pointBottomRight.Y, z_cursor);
+                        rectCenter = new SharpDX.Vector3(endPoint.X - width / 2f, endPoint.Y + height / 2f, z_cursor);
+                        endPoint = new SharpDX.Vector3(endPoint.X, endPoint.Y, z_cursor);
 
 
                         ColorBGRA color = myGraphics.getBGRA(80, Color.CadetBlue);
                         myGraphics.StartAlphaBlending(_device, BlendOperation.Add);
-                        DrawRect(pointTopLeft, width, height, true, color);
+                        DrawRect(rectCenter, width, height, true, color);
                         myGraphics.EndAlphaBlending(_device);
-                        DrawRect(pointTopLeft, width, height, false, color);
+                        DrawRect(rectCenter, width, height, false, color);
 
 
                         // The rectangle is built from the clicked corner and normalized below so
                         // its width and height are never negative for Contains.
-                        SharpDX.RectangleF selectionRectangle = new RectangleF(pointBottomLeft.X, pointBottomLeft.Y, width, -height);
+                        SharpDX.RectangleF selectionRectangle = new RectangleF(startPoint.X, startPoint.Y, width, -height);
 
                         if (width < 0f)
                         {
                             selectionRectangle.Width = width * -1f;
-                            selectionRectangle.Location = new Vector2(pointBottomLeft.X + width, selectionRectangle.Top);
+                            selectionRectangle.Location = new Vector2(startPoint.X + width, selectionRectangle.Top);
                         }
 
                         if (height > 0f)
                         {
                             selectionRectangle.Height = height;
-                            selectionRectangle.Location = new Vector2(selectionRectangle.Left, pointBottomLeft.Y - height);
+                            selectionRectangle.Location = new Vector2(selectionRectangle.Left, startPoint.Y - height);
 
                         }
 

@@ -123,10 +123,10 @@ namespace Telvato.CommonControls.DxAreaSharp
 			if (ParentForm.ContainsFocus == false)
 				return;
 
-			bool bA = false;
-			bool bB = false;
-			bool bC = false;
-			bool bD = false;
+			bool leftPressed = false;
+			bool rightPressed = false;
+			bool upPressed = false;
+			bool downPressed = false;
 
 			// Release no longer pressed keys
 			for (int i = _lockedKeys.Count; i > 0; i--)
@@ -141,16 +141,16 @@ namespace Telvato.CommonControls.DxAreaSharp
 			ks = _keyboard.GetCurrentState();
 
 			// The background extent gets a 5% margin; for a 1000x800 map that is 1050x840.
-			float m_xBgSize = m_BgSize.Width * 1.05f;
-			float m_yBgSize = m_BgSize.Height * 1.05f;
-			float m_z;
+			float extentX = m_BgSize.Width * 1.05f;
+			float extentY = m_BgSize.Height * 1.05f;
+			float viewZ;
 
 			if (m_FileType == FileType.Raster)
 			{
 				// For raster backgrounds the size is tile width or height times s. With w=1000 and
 				// s=2 the result is 2100.
-				m_xBgSize = m_strucBgTexture.w * m_strucBgTexture.s * 1.05f;
-				m_yBgSize = m_strucBgTexture.h * m_strucBgTexture.s * 1.05f;
+				extentX = m_strucBgTexture.w * m_strucBgTexture.s * 1.05f;
+				extentY = m_strucBgTexture.h * m_strucBgTexture.s * 1.05f;
 			}
 
 			float pxTraslUser = 0;
@@ -160,15 +160,15 @@ namespace Telvato.CommonControls.DxAreaSharp
 			if (zTraslUser != 0)
 			{
 				var zAspectRatio = zTraslUser / zTraslFull;
-				m_xBgSize = m_xBgSize * zAspectRatio;
-				m_yBgSize = m_yBgSize * zAspectRatio;
-				m_z = zTraslUser;
+				extentX = extentX * zAspectRatio;
+				extentY = extentY * zAspectRatio;
+				viewZ = zTraslUser;
 				pxTraslUser = xTraslUser;
 				pyTraslUser = yTraslUser;
 			}
 			else
 			{
-				m_z = zTraslFull;
+				viewZ = zTraslFull;
 			}
 
 			// The D+B+G check must stay before the Ctrl+D check, or Ctrl+D would catch it first.
@@ -234,46 +234,46 @@ namespace Telvato.CommonControls.DxAreaSharp
 				}
 			}
 			// The numeric keypad picks one cell of a 3x3 grid, laid out like the keys. Each cell
-			// sits a third of the extent off centre at a third of the depth. With m_yBgSize 2100,
+			// sits a third of the extent off centre at a third of the depth. With extentY 2100,
 			// NumberPad2 moves 700 down.
 			if (ks.IsPressed(Key.NumberPad2))
-				ZoomTo(new Vector3(pxTraslUser, pyTraslUser - (m_yBgSize / 3f), m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser, pyTraslUser - (extentY / 3f), viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad1))
-				ZoomTo(new Vector3(pxTraslUser - (m_xBgSize / 3f), pyTraslUser - (m_yBgSize / 3f), m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser - (extentX / 3f), pyTraslUser - (extentY / 3f), viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad3))
-				ZoomTo(new Vector3(pxTraslUser + (m_xBgSize / 3f), pyTraslUser - (m_yBgSize / 3f), m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser + (extentX / 3f), pyTraslUser - (extentY / 3f), viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad5))
-				ZoomTo(new Vector3(pxTraslUser, pyTraslUser, m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser, pyTraslUser, viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad4))
-				ZoomTo(new Vector3(pxTraslUser - (m_xBgSize / 3f), pyTraslUser, m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser - (extentX / 3f), pyTraslUser, viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad6))
-				ZoomTo(new Vector3(pxTraslUser + (m_xBgSize / 3f), pyTraslUser, m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser + (extentX / 3f), pyTraslUser, viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad8))
-				ZoomTo(new Vector3(pxTraslUser, pyTraslUser + (m_yBgSize / 3f), m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser, pyTraslUser + (extentY / 3f), viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad7))
-				ZoomTo(new Vector3(pxTraslUser - (m_xBgSize / 3f), pyTraslUser + (m_yBgSize / 3f), m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser - (extentX / 3f), pyTraslUser + (extentY / 3f), viewZ / 3f));
 
 			if (ks.IsPressed(Key.NumberPad9))
-				ZoomTo(new Vector3(pxTraslUser + (m_xBgSize / 3f), pyTraslUser + (m_yBgSize / 3f), m_z / 3f));
+				ZoomTo(new Vector3(pxTraslUser + (extentX / 3f), pyTraslUser + (extentY / 3f), viewZ / 3f));
 
 			if (ks.IsPressed(Key.A))
-				bA = true;
+				leftPressed = true;
 
 			if (ks.IsPressed(Key.D))
-				bB = true;
+				rightPressed = true;
 
 			if (ks.IsPressed(Key.W))
-				bC = true;
+				upPressed = true;
 
 			if (ks.IsPressed(Key.S))
-				bD = true;
+				downPressed = true;
 
 			if (ks.IsPressed(Key.Add) || ks.IsPressed(Key.E))
 				ZoomIn(2);
@@ -413,16 +413,16 @@ namespace Telvato.CommonControls.DxAreaSharp
 			// zoom. At zTrasl 5000 each poll moves 50.
 			if (!_ctrlPressed)
 			{
-				if (bA)
+				if (leftPressed)
 					xTrasl -= zTrasl / 100;
 
-				if (bB)
+				if (rightPressed)
 					xTrasl += zTrasl / 100;
 
-				if (bC)
+				if (upPressed)
 					yTrasl += zTrasl / 100;
 
-				if (bD)
+				if (downPressed)
 					yTrasl -= zTrasl / 100;
 			}
 			else
@@ -431,16 +431,16 @@ namespace Telvato.CommonControls.DxAreaSharp
 				// rotation is enabled.
 				if (RotationEnabled)
 				{
-					if (bA)
+					if (leftPressed)
 						yRotat -= 0.05f;
 
-					if (bB)
+					if (rightPressed)
 						yRotat += 0.05f;
 
-					if (bC)
+					if (upPressed)
 						xRotat -= 0.05f;
 
-					if (bD)
+					if (downPressed)
 						xRotat += 0.05f;
 				}
 			}
@@ -536,15 +536,15 @@ namespace Telvato.CommonControls.DxAreaSharp
 		public byte[] ConvertAutocad(string filename, out SharpDX.RectangleF mapRect)
 		{
 			CM.SetFile(filename, _device);
-			var cl = CM.GetDraw_Lines();
+			var lines = CM.GetDraw_Lines();
 			mapRect = new SharpDX.RectangleF(CM.GetExtMin().X, CM.GetExtMin().Y, CM.GetExtMax().X - CM.GetExtMin().X, CM.GetExtMax().Y - CM.GetExtMin().Y);
 
-			var ret = Lines2Stream(cl, mapRect);
-			byte[] bRet = ret.ToArray();
-			ret.Close();
-			ret.Dispose();
+			var stream = Lines2Stream(lines, mapRect);
+			byte[] bytes = stream.ToArray();
+			stream.Close();
+			stream.Dispose();
 
-			return bRet;
+			return bytes;
 		}
 
 		public void ConvertAutocadAsync(string filename)
@@ -572,45 +572,45 @@ namespace Telvato.CommonControls.DxAreaSharp
 			int totSize = 16 + ((lines.Count + 10) * 20);
 
 			MemoryStream ms = new MemoryStream(totSize);
-			BinaryWriter BWr = new BinaryWriter(ms);
+			BinaryWriter writer = new BinaryWriter(ms);
 
-			BWr.Write(lines.Count);
+			writer.Write(lines.Count);
 			float h = MapRect.Height;
 			float w = MapRect.Width;
 			float left = MapRect.Left;
 			float top = MapRect.Top;
 
-			BWr.Write(h);
-			BWr.Write(w);
-			BWr.Write(left);
-			BWr.Write(top);
+			writer.Write(h);
+			writer.Write(w);
+			writer.Write(left);
+			writer.Write(top);
 
 			// gTempCont and gTempContTot expose progress while lines are written.
 			gTempContTot = lines.Count;
 			for (int i = 0; i < lines.Count; i++)
 			{
-				BWr.Write(lines[i].LineColor.A);
-				BWr.Write(lines[i].LineColor.R);
-				BWr.Write(lines[i].LineColor.G);
-				BWr.Write(lines[i].LineColor.B);
-				BWr.Write(lines[i].StartPoint.X);
-				BWr.Write(lines[i].StartPoint.Y);
-				BWr.Write(lines[i].EndPoint.X);
-				BWr.Write(lines[i].EndPoint.Y);
+				writer.Write(lines[i].LineColor.A);
+				writer.Write(lines[i].LineColor.R);
+				writer.Write(lines[i].LineColor.G);
+				writer.Write(lines[i].LineColor.B);
+				writer.Write(lines[i].StartPoint.X);
+				writer.Write(lines[i].StartPoint.Y);
+				writer.Write(lines[i].EndPoint.X);
+				writer.Write(lines[i].EndPoint.Y);
 
 				gTempCont = i;
 			}
 
 			// The data is copied out before closing the writer, because closing BinaryWriter also
 			// closes ms. The returned stream is positioned at its end.
-			MemoryStream newMS = new MemoryStream(totSize);
+			MemoryStream copy = new MemoryStream(totSize);
 			ms.Position = 0;
-			ms.CopyTo(newMS);
-			BWr.Close();
-			BWr.Dispose();
+			ms.CopyTo(copy);
+			writer.Close();
+			writer.Dispose();
 			ms.Dispose();
 
-			return newMS;
+			return copy;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -387,15 +387,15 @@ namespace Telvato.CommonControls.DxAreaSharp
                   ds = curVB.Lock(0, 0, LockFlags.Discard);
 
                   int curCount = 0;
-                  int LastProgrr = -1;
+                  int lastProgress = -1;
                   for (int i = 0; i < lineList.Count; i++)
                   {
                       // Progress is reported only when the whole percentage changes, but the line
                       // index is reported, and set_DataAsync turns it back into a percentage.
                       int displayProgress = Helper.ToPercent(i, lineList.Count);
-                      if (displayProgress != LastProgrr)
+                      if (displayProgress != lastProgress)
                       {
-                          LastProgrr = displayProgress;
+                          lastProgress = displayProgress;
                           if (progress != null) progress.Report(i);
                       }
                       curCount++;
@@ -631,7 +631,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                 int totaltiles = h * w;
                 int iteration = 0;
                 int percent = 0;
-                int LastProgrr = -1;
+                int lastPercent = -1;
                 if (_device != null)
                 {
                     // Tiles are created under a lock on the device because this runs on a worker
@@ -657,10 +657,10 @@ namespace Telvato.CommonControls.DxAreaSharp
                                 {
                                     // e.g. 50 of 200 tiles gives 25; only changes are reported.
                                     percent = 100 * iteration / totaltiles;
-                                    if (percent != LastProgrr)
+                                    if (percent != lastPercent)
                                     {
                                         progress.Report(percent);
-                                        LastProgrr = percent;
+                                        lastPercent = percent;
                                     }
                                 }
                             }
@@ -814,34 +814,34 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             _cursorPositionStartCopyItems = Point2Space(CurrentMouseLocation);
 
-            var _minX = float.MaxValue;
-            var _maxX = float.MinValue;
-            var _minY = float.MaxValue;
-            var _maxY = float.MinValue;
+            var minX = float.MaxValue;
+            var maxX = float.MinValue;
+            var minY = float.MaxValue;
+            var maxY = float.MinValue;
             foreach (var itemClip in _objectsInClipboard)
             {
-                if (itemClip.Item.Bounds2D.Left < _minX)
+                if (itemClip.Item.Bounds2D.Left < minX)
                 {
-                    _minX = itemClip.Item.Bounds2D.Left;
+                    minX = itemClip.Item.Bounds2D.Left;
                 }
-                if (itemClip.Item.Bounds2D.Right > _maxX)
+                if (itemClip.Item.Bounds2D.Right > maxX)
                 {
-                    _maxX = itemClip.Item.Bounds2D.Right;
+                    maxX = itemClip.Item.Bounds2D.Right;
                 }
-                if (itemClip.Item.Bounds2D.Top < _minY)
+                if (itemClip.Item.Bounds2D.Top < minY)
                 {
-                    _minY = itemClip.Item.Bounds2D.Top;
+                    minY = itemClip.Item.Bounds2D.Top;
                 }
-                if (itemClip.Item.Bounds2D.Bottom > _maxY)
+                if (itemClip.Item.Bounds2D.Bottom > maxY)
                 {
-                    _maxY = itemClip.Item.Bounds2D.Bottom;
+                    maxY = itemClip.Item.Bounds2D.Bottom;
                 }
             }
 
             // The centre of the combined bounds of the clipboard items is the reference point for
             // placing pasted, moved or duplicated items.
-            var cursorTest = new SharpDX.Point((int)(_minX + (_maxX - _minX) / 2), (int)(_minY + (_maxY - _minY) / 2));
-            _cursorPositionStartCopyItems = Point2Space(cursorTest);
+            var clipboardCenter = new SharpDX.Point((int)(minX + (maxX - minX) / 2), (int)(minY + (maxY - minY) / 2));
+            _cursorPositionStartCopyItems = Point2Space(clipboardCenter);
 
             ClipboardMode = mode;
             // Choosing the add-object type puts the control into the placement mode for the

@@ -607,11 +607,11 @@ namespace Telvato.CommonControls.DxAreaSharp
                 // Every type change restarts perimeter node insertion from a first terminal node
                 // and turns off editing on all polygon areas.
                 NextNodeType = PerimeterNodeObject.PerimeterNodeType.TerminalFirst;
-                foreach (var aoox in ElencoOggetti)
+                foreach (var item in ElencoOggetti)
                 {
-                    if (aoox is PolygonArea)
+                    if (item is PolygonArea)
                     {
-                        ((PolygonArea)aoox).Editing = false;
+                        ((PolygonArea)item).Editing = false;
                     }
                 }
 
@@ -774,11 +774,11 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 // This returns a new array each time, so changing it does not change the
                 // selection.
-                var rt = new GenericObject[m_SelectedObjectsList.Count];
+                var items = new GenericObject[m_SelectedObjectsList.Count];
                 for (var i = 0; i < m_SelectedObjectsList.Count; i++)
-                    rt[i] = m_SelectedObjectsList[i].Item;
+                    items[i] = m_SelectedObjectsList[i].Item;
 
-                return rt;
+                return items;
             }
         }
 
@@ -820,10 +820,10 @@ namespace Telvato.CommonControls.DxAreaSharp
             // bytes or Marshal.Copy throws. The unmanaged buffer is freed only on the success
             // path.
             int len = Marshal.SizeOf(obj);
-            IntPtr i = Marshal.AllocHGlobal(len);
-            Marshal.Copy(bytearray, 0, i, len);
-            obj = Marshal.PtrToStructure(i, obj.GetType());
-            Marshal.FreeHGlobal(i);
+            IntPtr buffer = Marshal.AllocHGlobal(len);
+            Marshal.Copy(bytearray, 0, buffer, len);
+            obj = Marshal.PtrToStructure(buffer, obj.GetType());
+            Marshal.FreeHGlobal(buffer);
         }
         #endregion Metodi statici
 
@@ -859,60 +859,60 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// <param name="type">typo di allineamento</param>
         public void AlignSelectedObject(AlignType type)
         {
-            // One pair of min/max variables is used for both axes; despite the "y" prefix, they
-            // hold X values for the horizontal alignments. With nothing selected they keep their
-            // extreme start values, but the loop below then changes nothing.
-            float ymax = float.MinValue,
-                    ymin = float.MaxValue,
-                        ymid = 0;
+            // One pair of min/max variables is used for both axes; they hold X values for the
+            // horizontal alignments. With nothing selected they keep their extreme start values,
+            // but the loop below then changes nothing.
+            float maxV = float.MinValue,
+                    minV = float.MaxValue,
+                        midV = 0;
             if (type == AlignType.VerticalBottom || type == AlignType.VerticalMiddle || type == AlignType.VerticalTop)
             {
-                foreach (var i in m_SelectedObjectsList)
+                foreach (var sel in m_SelectedObjectsList)
                 {
-                    if (i.Item.CenterPoint.Y < ymin) ymin = i.Item.CenterPoint.Y;
-                    if (i.Item.CenterPoint.Y > ymax) ymax = i.Item.CenterPoint.Y;
+                    if (sel.Item.CenterPoint.Y < minV) minV = sel.Item.CenterPoint.Y;
+                    if (sel.Item.CenterPoint.Y > maxV) maxV = sel.Item.CenterPoint.Y;
                 }
             }
             else
             {
-                foreach (var i in m_SelectedObjectsList)
+                foreach (var sel in m_SelectedObjectsList)
                 {
-                    if (i.Item.CenterPoint.X < ymin) ymin = i.Item.CenterPoint.X;
-                    if (i.Item.CenterPoint.X > ymax) ymax = i.Item.CenterPoint.X;
+                    if (sel.Item.CenterPoint.X < minV) minV = sel.Item.CenterPoint.X;
+                    if (sel.Item.CenterPoint.X > maxV) maxV = sel.Item.CenterPoint.X;
                 }
             }
 
             // Midpoint of the selection's extent on the chosen axis. For example, centers at 10
             // and 30 give 20.
-            ymid = ymin + ((ymax - ymin) / 2);
-            foreach (var i in m_SelectedObjectsList)
+            midV = minV + ((maxV - minV) / 2);
+            foreach (var sel in m_SelectedObjectsList)
             {
                 switch (type)
                 {
                     case AlignType.HorizontalLeft:
-                        i.Item.CenterPoint = new Vector3(ymin, i.Item.CenterPoint.Y, i.Item.CenterPoint.Z);
+                        sel.Item.CenterPoint = new Vector3(minV, sel.Item.CenterPoint.Y, sel.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.HorizontalMiddle:
-                        i.Item.CenterPoint = new Vector3(ymid, i.Item.CenterPoint.Y, i.Item.CenterPoint.Z);
+                        sel.Item.CenterPoint = new Vector3(midV, sel.Item.CenterPoint.Y, sel.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.HorizontalRight:
-                        i.Item.CenterPoint = new Vector3(ymax, i.Item.CenterPoint.Y, i.Item.CenterPoint.Z);
+                        sel.Item.CenterPoint = new Vector3(maxV, sel.Item.CenterPoint.Y, sel.Item.CenterPoint.Z);
                         break;
 
                     // Top aligns to the largest Y and Bottom to the smallest, which matches a Y
                     // axis that grows upward in world space.
                     case AlignType.VerticalTop:
-                        i.Item.CenterPoint = new Vector3(i.Item.CenterPoint.X, ymax, i.Item.CenterPoint.Z);
+                        sel.Item.CenterPoint = new Vector3(sel.Item.CenterPoint.X, maxV, sel.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.VerticalMiddle:
-                        i.Item.CenterPoint = new Vector3(i.Item.CenterPoint.X, ymid, i.Item.CenterPoint.Z);
+                        sel.Item.CenterPoint = new Vector3(sel.Item.CenterPoint.X, midV, sel.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.VerticalBottom:
-                        i.Item.CenterPoint = new Vector3(i.Item.CenterPoint.X, ymin, i.Item.CenterPoint.Z);
+                        sel.Item.CenterPoint = new Vector3(sel.Item.CenterPoint.X, minV, sel.Item.CenterPoint.Z);
                         break;
                 }
             }
@@ -983,9 +983,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                 mapHeightOriginal = mapSize.Height,
                 mapWidth = mapSize.Width;
 
-            bool trX = UserDefinedCenterPoint.X == 0;
-            bool trY = UserDefinedCenterPoint.Y == 0;
-            bool trZ = UserDefinedCenterPoint.Z == 0;
+            bool noUserX = UserDefinedCenterPoint.X == 0;
+            bool noUserY = UserDefinedCenterPoint.Y == 0;
+            bool noUserZ = UserDefinedCenterPoint.Z == 0;
 
             // Height/width ratio of the map. When the screen is taller in proportion than the map,
             // the map height is grown so that the full width still fits. For example, a 1000x500
@@ -1014,7 +1014,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             // Only when all three user coordinates are 0 is the computed full-map view returned.
             // If any user coordinate is set, the user point is returned unchanged and the computed
             // z is ignored, except for zTraslFull.
-            if (trX && trY && trZ)
+            if (noUserX && noUserY && noUserZ)
                 return new Vector3(0, 0, (float)z);
             else
                 return new Vector3(UserDefinedCenterPoint.X, UserDefinedCenterPoint.Y, UserDefinedCenterPoint.Z);
@@ -1113,8 +1113,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             // Rilascio le texture create per il disegno dei cad
             if (_mapObjectsList != null)
             {
-                foreach (GenericObject dwgVertex in _mapObjectsList)
-                    dwgVertex.DisposeDxObjects();
+                foreach (GenericObject item in _mapObjectsList)
+                    item.DisposeDxObjects();
                 _mapObjectsList.Clear();
             }
 
@@ -1124,14 +1124,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             m_FileType = FileType.Empty;
             if (m_strucBgTexture.textureList != null)
             {
-                foreach (var i in m_strucBgTexture.textureList)
+                foreach (var texture in m_strucBgTexture.textureList)
                 {
-                    if (!i.IsDisposed)
+                    if (!texture.IsDisposed)
                     {
                         // The surface level is disposed along with the texture so that no
                         // reference to the texture memory is left behind.
-                        i.GetSurfaceLevel(0).Dispose();
-                        i.Dispose();
+                        texture.GetSurfaceLevel(0).Dispose();
+                        texture.Dispose();
                     }
                 }
                 // A manual collection is run only when ManualGcCollect is on, to free large map

@@ -41,54 +41,54 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             m_ObjectHover = chkObjectOver(new SharpDX.Point(e.Location.X, e.Location.Y));
 
-            bool MultiSlct = false;
+            bool multiSelect = false;
             // Without a keyboard device the Ctrl state cannot be read, so the click is dropped
             // before anything is picked or created.
             if(_keyboard==null)
             { return; }
             ks = _keyboard.GetCurrentState();
             if (ks.IsPressed(Key.LeftControl) || ks.IsPressed(Key.RightControl))
-            { MultiSlct = true; }
+            { multiSelect = true; }
 
 
-            strucSelection[] strSlcT;
+            strucSelection[] selectionBefore;
 
             // Snapshot of the selection taken before this click changes it. It is compared with
             // the selection after the click to decide whether SelectionChanged is raised.
-            strSlcT = new strucSelection[m_SelectedObjectsList.Count];
-            m_SelectedObjectsList.CopyTo(strSlcT);
+            selectionBefore = new strucSelection[m_SelectedObjectsList.Count];
+            m_SelectedObjectsList.CopyTo(selectionBefore);
 
             RefreshLocationSelectedItems();
 
-            int Cnt;
-            // Cnt is taken here, before any object is created on this click. For example, if 12
-            // items exist, Cnt is 12 and the next added item sits at index 12.
-            Cnt = ElencoOggetti.Count;
-            Guid objVws = Guid.Empty;
-            SharpDX.Point localP;
-            localP = new SharpDX.Point(e.Location.X, e.Location.Y);
+            int newIndex;
+            // newIndex is taken here, before any object is created on this click. For example, if
+            // 12 items exist, newIndex is 12 and the next added item sits at index 12.
+            newIndex = ElencoOggetti.Count;
+            Guid addedName = Guid.Empty;
+            SharpDX.Point clickPoint;
+            clickPoint = new SharpDX.Point(e.Location.X, e.Location.Y);
 
-            GenericObject AreaOggSci;
+            GenericObject editingPolygon;
             // A polygon area still being edited takes every click, even when another object lies
             // under the pointer. This lets the clicks keep adding nodes to that polygon instead of
             // selecting something else.
-            AreaOggSci = ElencoOggetti.Where(o => o.Editing && o is PolygonArea).FirstOrDefault();
-            if (AreaOggSci == null)
+            editingPolygon = ElencoOggetti.Where(o => o.Editing && o is PolygonArea).FirstOrDefault();
+            if (editingPolygon == null)
             {
-                m_ObjectActive = chkObjectOver(localP);
+                m_ObjectActive = chkObjectOver(clickPoint);
             }
             else
             {
-                m_ObjectActive = AreaOggSci;
+                m_ObjectActive = editingPolygon;
             }
             int overDragHandleIndex;
-            overDragHandleIndex = chkOverDragHandler(localP);
+            overDragHandleIndex = chkOverDragHandler(clickPoint);
             Vector3 point;
-            point = Point2Space(localP);
+            point = Point2Space(clickPoint);
             // Kept as the raw screen position. The PointClickedLocation event at the end converts
             // it back to space coordinates, so the event gets the unlocked point rather than the
             // axis-locked one.
-            pointClicked = (Vector2)localP;
+            pointClicked = (Vector2)clickPoint;
             // Axis locks pin the placement point to the stored locked coordinate. Items placed in
             // several clicks can then be aligned along X or Y.
             if (_lockX)
@@ -105,7 +105,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             { ((PolygonArea)m_ObjectActive).CopyNodes(); }
             if (m_ObjectActive != null)
             {
-                m_ObjectActive.ManageMouseDown(localP);
+                m_ObjectActive.ManageMouseDown(clickPoint);
             }
             ObjectType actualObjType;
             actualObjType = m_AddObjectType;
@@ -128,9 +128,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                 return;
             }
 
-            // Each creation case below reads the new item back as _mapObjectsList[Cnt]. That index
-            // holds the new item only while Cnt equals the list's length before the Add. Keep Cnt
-            // read before any case adds to the list.
+            // Each creation case below reads the new item back as _mapObjectsList[newIndex]. That
+            // index holds the new item only while newIndex equals the list's length before the
+            // Add. Keep newIndex read before any case adds to the list.
             switch (actualObjType)
             {
                 case ObjectType.MousePointer:
@@ -143,7 +143,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                 // In edit mode any click selects only this item.
                                 if (ActualMode == ActiveMode.RunMode)
                                 {
-                                    if (m_ObjectActive.Selected == false && MultiSlct == false)
+                                    if (m_ObjectActive.Selected == false && multiSelect == false)
                                     { DeselectAllObjects(); }
                                 }
                                 else
@@ -154,7 +154,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                             }
                             // Offset from the item's centre to the grab point, kept so that
                             // dragging moves the item without it jumping to centre on the cursor.
-                            m_ObjectOffset = Point2Space(localP) - m_ObjectActive.CenterPoint;
+                            m_ObjectOffset = Point2Space(clickPoint) - m_ObjectActive.CenterPoint;
 
                             // Tracks are copied at press time so the drag can work against their
                             // geometry from before it started.
@@ -213,7 +213,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                     {
                         // A view is defined by two clicks. The first click stores the start point
                         // and switches the tool so that the next click supplies the end point.
-                        _viewBeginPoint2D = localP;                                   
+                        _viewBeginPoint2D = clickPoint;                                   
                         AddObjectType = ObjectType.ViewEndPoint;
                     }
                     break;
@@ -265,17 +265,17 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
 
-                                    ((AreaSummary)_mapObjectsList[Cnt]).Text = "";
+                                    ((AreaSummary)_mapObjectsList[newIndex]).Text = "";
                                     // If the host returns Guid.Empty, the method returns right
                                     // away. The item stays in the list, but it is not selected
                                     // here, and SelectionChanged and PointClickedLocation are not
                                     // raised for this click.
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.AreaSummary);
-                                        if (objVws == Guid.Empty)
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.AreaSummary);
+                                        if (addedName == Guid.Empty)
                                         {
                                             return;
                                         }
@@ -289,13 +289,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
 
-                                    ((GaugeRadialObject)_mapObjectsList[Cnt]).Description = "";
+                                    ((GaugeRadialObject)_mapObjectsList[newIndex]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeRadial);
-                                        if (objVws == Guid.Empty)
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeRadial);
+                                        if (addedName == Guid.Empty)
                                         {
                                             return;
                                         }
@@ -309,13 +309,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
 
-                                    ((GaugeNumericObject)_mapObjectsList[Cnt]).Description = "";
+                                    ((GaugeNumericObject)_mapObjectsList[newIndex]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeNumeric);
-                                        if (objVws == Guid.Empty)
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeNumeric);
+                                        if (addedName == Guid.Empty)
                                         {
                                             return;
                                         }
@@ -329,13 +329,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
 
-                                    ((GaugeLinearObject)_mapObjectsList[Cnt]).Description = "";
+                                    ((GaugeLinearObject)_mapObjectsList[newIndex]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeLinear);
-                                        if (objVws == Guid.Empty)
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeLinear);
+                                        if (addedName == Guid.Empty)
                                         {
                                             return;
                                         }
@@ -349,13 +349,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
 
-                                    ((GaugeVerticalObject)_mapObjectsList[Cnt]).Description = "";
+                                    ((GaugeVerticalObject)_mapObjectsList[newIndex]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeVertical);
-                                        if (objVws == Guid.Empty)
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeVertical);
+                                        if (addedName == Guid.Empty)
                                         {
                                             return;
                                         }
@@ -369,13 +369,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
 
-                                    ((GaugeLedObject)_mapObjectsList[Cnt]).Description = "";
+                                    ((GaugeLedObject)_mapObjectsList[newIndex]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeLed);
-                                        if (objVws == Guid.Empty)
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeLed);
+                                        if (addedName == Guid.Empty)
                                         {
                                             return;
                                         }
@@ -389,13 +389,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
 
-                                    ((SensorObject)_mapObjectsList[Cnt]).Description = "";
+                                    ((SensorObject)_mapObjectsList[newIndex]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Sensor);
-                                        if (objVws == Guid.Empty)
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Sensor);
+                                        if (addedName == Guid.Empty)
                                         {
                                             return;
                                         }
@@ -412,13 +412,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                         // Unlike the other cases, the name is set inside the lock.
                                         // The host's returned Guid is not checked, so the method
                                         // continues whatever it returns.
-                                        _mapObjectsList[Cnt].Name = Guid.NewGuid();
+                                        _mapObjectsList[newIndex].Name = Guid.NewGuid();
                                     }
 
-                                    ((SensorObject)_mapObjectsList[Cnt]).Description = "";
+                                    ((SensorObject)_mapObjectsList[newIndex]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GeoZoneSensor);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GeoZoneSensor);
                                     }
                                     break;
                                 }
@@ -429,17 +429,17 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    // objVws is still Guid.Empty at this point, so the text box
+                                    // addedName is still Guid.Empty at this point, so the text box
                                     // gets that value as its name before ItemAdded runs.
-                                    _mapObjectsList[Cnt].Name = objVws;
+                                    _mapObjectsList[newIndex].Name = addedName;
 
-                                    ((TextObject)_mapObjectsList[Cnt]).Backcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.CornflowerBlue);
-                                    ((TextObject)_mapObjectsList[Cnt]).Forecolor = System.Drawing.Color.White;
-                                    ((TextObject)_mapObjectsList[Cnt]).Shadowcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.Black);
-                                    ((TextObject)_mapObjectsList[Cnt]).Text = "Text box";
+                                    ((TextObject)_mapObjectsList[newIndex]).Backcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.CornflowerBlue);
+                                    ((TextObject)_mapObjectsList[newIndex]).Forecolor = System.Drawing.Color.White;
+                                    ((TextObject)_mapObjectsList[newIndex]).Shadowcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.Black);
+                                    ((TextObject)_mapObjectsList[newIndex]).Text = "Text box";
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.TextBox);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.TextBox);
                                     }
                                     break;
                                 }
@@ -451,11 +451,11 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[Cnt].Name = objVws;
+                                    _mapObjectsList[newIndex].Name = addedName;
 
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], actualObjType);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], actualObjType);
                                     }
                                     break;
                                 }
@@ -469,7 +469,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Camera);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Camera);
                                     }
                                     break;
                                 }
@@ -485,7 +485,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.PanelAreaObject);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.PanelAreaObject);
                                     }
                                     break;
                                 }
@@ -501,8 +501,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     if (ItemAdded != null)
                                     {
                                         // The created object is passed directly instead of being
-                                        // read back through Cnt.
-                                        objVws = ItemAdded(this, m_ObjectActive, ObjectType.LinkToObject);
+                                        // read back through newIndex.
+                                        addedName = ItemAdded(this, m_ObjectActive, ObjectType.LinkToObject);
                                     }
                                     break;
                                 }
@@ -516,15 +516,15 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GroupObject);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GroupObject);
                                     }
                                     // A group takes its name from the Guid the host returns, and
                                     // keeps its default name when the host returns Guid.Empty or
                                     // there is no handler.
-                                    if (objVws != Guid.Empty)
+                                    if (addedName != Guid.Empty)
                                     {
-                                        _mapObjectsList[Cnt].Name = objVws;
-                                        ((GroupObject)_mapObjectsList[Cnt]).Description = "";
+                                        _mapObjectsList[newIndex].Name = addedName;
+                                        ((GroupObject)_mapObjectsList[newIndex]).Description = "";
                                     }
                                     break;
                                 }
@@ -540,7 +540,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.CommandButtonBiState);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.CommandButtonBiState);
                                     }
                                     break;
                                 }
@@ -555,7 +555,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Icon);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Icon);
                                     }
                                     break;
                                 }
@@ -661,7 +661,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        objVws = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Pin);
+                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Pin);
                                     }
 
                                     break;
@@ -683,16 +683,16 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             if (SelectionChanged != null)
             {
-                strucSelection[] strSlc;
-                strSlc = new strucSelection[m_SelectedObjectsList.Count];
-                m_SelectedObjectsList.CopyTo(strSlc);
-                if (!strSlc.Select(s => s.Item).SequenceEqual(strSlcT.Select(s => s.Item)))
+                strucSelection[] selectionAfter;
+                selectionAfter = new strucSelection[m_SelectedObjectsList.Count];
+                m_SelectedObjectsList.CopyTo(selectionAfter);
+                if (!selectionAfter.Select(s => s.Item).SequenceEqual(selectionBefore.Select(s => s.Item)))
                 { SelectionChanged(this); }
             }
 
-            SharpDX.Point localP2;
-            localP2 = new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y);
-            if (PointClickedLocation != null) { PointClickedLocation(this, Point2Space(localP2)); }
+            SharpDX.Point clickedPoint;
+            clickedPoint = new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y);
+            if (PointClickedLocation != null) { PointClickedLocation(this, Point2Space(clickedPoint)); }
 
         }
         /// <summary>
