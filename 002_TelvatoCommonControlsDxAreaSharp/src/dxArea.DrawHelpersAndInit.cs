@@ -127,40 +127,40 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void DrawRect(Vector3 position, float Width, float Height, bool Filled, ColorBGRA backcolor)
         {
-            Vertex[] a = null;
+            Vertex[] vertices = null;
 
             float dWidth = Width / 2;
             float dHeight = Height / 2;
 
             if (Filled)
             {
-                a = new Vertex[4];
-                a[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
-                a[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
-                a[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
-                a[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
+                vertices = new Vertex[4];
+                vertices[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
+                vertices[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
+                vertices[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
+                vertices[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
 
                 for (int i = 0; i < 4; i++)
-                    a[i].Color = backcolor.ToBgra();
+                    vertices[i].Color = backcolor.ToBgra();
 
                 // Four corners in fan order make two triangles covering the rectangle.
-                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, a);
+                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, vertices);
             }
             else
             {
-                a = new Vertex[5];
+                vertices = new Vertex[5];
                 // The outline repeats the first corner as a fifth vertex, so the 4-segment line
                 // strip closes the loop.
-                a[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
-                a[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
-                a[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
-                a[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
-                a[4].Position = a[0].Position;
+                vertices[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
+                vertices[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
+                vertices[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
+                vertices[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
+                vertices[4].Position = vertices[0].Position;
 
                 for (int i = 0; i < 5; i++)
-                    a[i].Color = backcolor.ToBgra();
+                    vertices[i].Color = backcolor.ToBgra();
 
-                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, a);
+                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, vertices);
             }
         }
 
@@ -320,7 +320,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void DrawSquare(Vector3 position, float Width, bool Filled)
         {
-            Vertex[] a = null;
+            Vertex[] vertices = null;
 
             float dWidth = Width / 2;
             
@@ -328,29 +328,29 @@ namespace Telvato.CommonControls.DxAreaSharp
             // drawn in both cases.
             if (Filled)
             {
-                a = new Vertex[4];
-                a[0].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
-                a[1].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
-                a[2].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
-                a[3].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
+                vertices = new Vertex[4];
+                vertices[0].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
+                vertices[1].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
+                vertices[2].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
+                vertices[3].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
 
                 for (int i = 0; i < 4; i++)
-                    a[i].Color = Color.CornflowerBlue.ToArgb();
+                    vertices[i].Color = Color.CornflowerBlue.ToArgb();
 
-                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, a);
+                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, vertices);
             }
 
-            a = new Vertex[5];
-            a[0].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
-            a[1].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
-            a[2].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
-            a[3].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
-            a[4].Position = a[0].Position;
+            vertices = new Vertex[5];
+            vertices[0].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
+            vertices[1].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
+            vertices[2].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
+            vertices[3].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
+            vertices[4].Position = vertices[0].Position;
 
             for (int i = 0; i < 5; i++)
-                a[i].Color = Color.LightBlue.ToArgb();
+                vertices[i].Color = Color.LightBlue.ToArgb();
 
-            _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, a);
+            _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, vertices);
 
         }
 

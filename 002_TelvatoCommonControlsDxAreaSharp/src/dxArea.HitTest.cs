@@ -454,20 +454,20 @@ namespace Telvato.CommonControls.DxAreaSharp
             for (int i = 0; i < _mapObjectsList.Count; i++)
             {
                 // Outline vertices follow the button's corners in perimeter order (0,1,3,2)
-                // because the strip order of b zigzags; v[4] closes the loop.
-                Vertex[] v = new Vertex[5];
-                Vertex[] b = AddButton(_mapObjectsList[i].CenterPoint, btnSize);
-                v[0].Position = b[0].Position;
-                v[0].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                v[1].Position = b[1].Position;
-                v[1].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                v[2].Position = b[3].Position;
-                v[2].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                v[3].Position = b[2].Position;
-                v[3].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                v[4] = v[0];
-                _device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, 2, b);
-                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, v);
+                // because the strip order of button zigzags; outline[4] closes the loop.
+                Vertex[] outline = new Vertex[5];
+                Vertex[] button = AddButton(_mapObjectsList[i].CenterPoint, btnSize);
+                outline[0].Position = button[0].Position;
+                outline[0].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                outline[1].Position = button[1].Position;
+                outline[1].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                outline[2].Position = button[3].Position;
+                outline[2].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                outline[3].Position = button[2].Position;
+                outline[3].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                outline[4] = outline[0];
+                _device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, 2, button);
+                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, outline);
             }
         }
         private void DrawCircle(Vector3 CenterPoint, float Radius, bool Selected)

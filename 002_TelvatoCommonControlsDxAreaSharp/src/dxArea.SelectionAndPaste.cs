@@ -26,8 +26,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void ManageMapViews()
         {
-            Point pointAddView;
-            Point pointView;
+            Point viewStart;
+            Point viewEnd;
             Vector3 pointInWorldLeft;
             Vector3 pointInWorldRight;
             Rectangle rectangleView;
@@ -36,9 +36,9 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 _spriteOsd.Begin(SpriteFlags.AlphaBlend);
 
-                pointAddView = _viewBeginPoint2D;
-                pointView = CurrentMouseLocation;
-                rectangleView = new Rectangle(_viewBeginPoint2D.X, _viewBeginPoint2D.Y, pointView.X - pointAddView.X, pointView.Y - pointAddView.Y);
+                viewStart = _viewBeginPoint2D;
+                viewEnd = CurrentMouseLocation;
+                rectangleView = new Rectangle(_viewBeginPoint2D.X, _viewBeginPoint2D.Y, viewEnd.X - viewStart.X, viewEnd.Y - viewStart.Y);
 
                 DrawRectangle2d(_spriteOsd, rectangleView, myGraphics.getBGRA(50, AccentColor), myGraphics.getBGRA(AccentColor));
 
@@ -59,18 +59,18 @@ namespace Telvato.CommonControls.DxAreaSharp
                         pointInWorldLeft = new Vector3((float)view.Bounds.Left, (float)view.Bounds.Top, 0);
                         pointInWorldRight = new Vector3((float)view.Bounds.Right, (float)view.Bounds.Bottom, 0);
 
-                        pointAddView = Space2Point(pointInWorldLeft);
-                        pointView = Space2Point(pointInWorldRight);
+                        viewStart = Space2Point(pointInWorldLeft);
+                        viewEnd = Space2Point(pointInWorldRight);
 
-                        rectangleView = new Rectangle(pointAddView.X, pointAddView.Y, pointView.X - pointAddView.X, pointView.Y - pointAddView.Y);
+                        rectangleView = new Rectangle(viewStart.X, viewStart.Y, viewEnd.X - viewStart.X, viewEnd.Y - viewStart.Y);
                         DrawRectangle2d(_spriteOsd, rectangleView, myGraphics.getBGRA(30, AccentColor), myGraphics.getBGRA(100, AccentColor));
 
                         // A 17 pixel header bar is drawn across the top of each view for its
                         // title.
-                        rectangleView = new Rectangle(pointAddView.X, pointAddView.Y, pointView.X - pointAddView.X, 17);
+                        rectangleView = new Rectangle(viewStart.X, viewStart.Y, viewEnd.X - viewStart.X, 17);
                         DrawRectangle2d(_spriteOsd, rectangleView, myGraphics.getBGRA(100, AccentColor), myGraphics.getBGRA(100, AccentColor));
 
-                        _fontText.DrawText(_spriteOsd, string.Format("{0} - {1}", viewIndex, view.Name), pointAddView.X + 5, pointAddView.Y + 1, myGraphics.getBGRA(100, Color.White));
+                        _fontText.DrawText(_spriteOsd, string.Format("{0} - {1}", viewIndex, view.Name), viewStart.X + 5, viewStart.Y + 1, myGraphics.getBGRA(100, Color.White));
 
                         viewIndex += 1;
                     }
