@@ -12,9 +12,7 @@ namespace TormeTix.Commons.Classes
         {
             text = text.Replace("&", "&amp;");
             
-            string returnText = "<span style = 'color: " + color + "; font-weight:normal; ' >" + text + "</span>";
-            text = returnText;
-            return text;
+            return "<span style = 'color: " + color + "; font-weight:normal; ' >" + text + "</span>";
         }
 
 
