@@ -307,12 +307,11 @@ namespace TormeTix.Commons.Classes
 
                 if (ioDevice != null)
                 {
-                    var x = new Telvato.Extensibility.PluginMessages.Parameters();
                     string message;
                     // A numeric resource part is looked up by integer id; anything else is passed
                     // to the plugin as a string key.
                     if (resultado)
-                        message = (ioDevice as Telvato.Extensibility.Ui.IPlugin).getResource(Convert.ToInt32(stringData[1]), null);
+                        message = (ioDevice as Telvato.Extensibility.Ui.IPlugin).getResource(resourceId, null);
                     else
                         message = (ioDevice as Telvato.Extensibility.Ui.IPlugin).getResource(stringData[1], null);
 
@@ -513,8 +512,7 @@ namespace TormeTix.Commons.Classes
                 {
                     // Commands are tried in turn, and the first plugin of the family that returns
                     // true ends the search.
-                    bool r = item.ExecuteCommand(command);
-                    if (r)
+                    if (item.ExecuteCommand(command))
                         return true;
                 }
             }
@@ -527,8 +525,7 @@ namespace TormeTix.Commons.Classes
             {
                 // Extensions are the loaded driver plugins that also implement IExtensibility, not
                 // the PluginExtensions import.
-                var list = MefResults.Plugins.OfType<Telvato.Extensibility.Ui.IExtensibility>().ToList();
-                return list;
+                return MefResults.Plugins.OfType<Telvato.Extensibility.Ui.IExtensibility>().ToList();
             }
             return new List<IExtensibility>();
         }
