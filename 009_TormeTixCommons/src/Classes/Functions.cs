@@ -290,17 +290,17 @@ namespace TormeTix.Commons.Classes
             // The first '-' splits the code into device code and resource key. For example,
             // "12-305" gives device 12 and resource 305. A code with no '-' or starting with '-'
             // returns "Err".
-            int lastIndexOf = AlarmSubtypeCode.IndexOf('-');
-            if (lastIndexOf > 0)
+            int dashIndex = AlarmSubtypeCode.IndexOf('-');
+            if (dashIndex > 0)
             {
                 string[] stringData = new String[2];
-                stringData[0] = AlarmSubtypeCode.Substring(0, lastIndexOf);
-                stringData[1] = AlarmSubtypeCode.Substring(lastIndexOf + 1);
+                stringData[0] = AlarmSubtypeCode.Substring(0, dashIndex);
+                stringData[1] = AlarmSubtypeCode.Substring(dashIndex + 1);
                 // If the device part is not numeric, DeviceId stays 0 and the lookup matches only
                 // a device whose code is 0.
                 int.TryParse(stringData[0], out DeviceId);
 
-                bool resultado = int.TryParse(stringData[1], out int resourceId);
+                bool isNumericResource = int.TryParse(stringData[1], out int resourceId);
                 // MefResults must already be set by LoadPlugins, otherwise this throws.
                 var ioDevice = MefResults.Plugins.OfType<Telvato.Extensibility.Ui.PluginInterfaces.IPluginDevice>()
                     .Where(o => o.DeviceCode == DeviceId).FirstOrDefault();
@@ -310,7 +310,7 @@ namespace TormeTix.Commons.Classes
                     string message;
                     // A numeric resource part is looked up by integer id; anything else is passed
                     // to the plugin as a string key.
-                    if (resultado)
+                    if (isNumericResource)
                         message = (ioDevice as Telvato.Extensibility.Ui.IPlugin).getResource(resourceId, null);
                     else
                         message = (ioDevice as Telvato.Extensibility.Ui.IPlugin).getResource(stringData[1], null);
@@ -543,14 +543,14 @@ namespace TormeTix.Commons.Classes
             int i = 0;
             // Count runs before the null check; GetAllPlugins never returns null, so the check
             // never skips the loop.
-            int r = plugins.Count();
+            int pluginCount = plugins.Count();
             if (plugins != null)
             {
                 foreach (var plugin in plugins)
                 {
                     // Progress is computed before each dispose. For example, with 4 plugins it
                     // shows 0, 25, 50 and 75, and the form closes without showing 100.
-                    frm.SetValue((i * 100) / r);
+                    frm.SetValue((i * 100) / pluginCount);
                     frm.SetSubtitle(plugin.VisibleName);
                     // A plugin that fails to dispose is logged and skipped so that the others
                     // still get disposed.
