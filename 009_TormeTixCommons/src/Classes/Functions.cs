@@ -231,8 +231,7 @@ namespace TormeTix.Commons.Classes
     }
 
     /// <summary>
-    /// Estructura principal donde se almacenan los plugins cargado
-    /// s
+    /// Estructura principal donde se almacenan los plugins cargados
     /// </summary>
     public class mefResults
     {
