@@ -107,7 +107,6 @@ namespace TormeTix.Commons.Classes
             // workbook is still saved.
             await Task.Run(() =>
               {
-                  DateTime a = DateTime.Now;
                   try
                   {
                       var downloadStart = DateTime.Now;
@@ -365,7 +364,6 @@ namespace TormeTix.Commons.Classes
                       if (elapsed != null) elapsed.Report(DateTime.Now.Subtract(downloadStart));
                       if (rowsElaborated != null) rowsElaborated.Report(alarmLogDb.Count);
 
-                      var b = DateTime.Now; var totTime = b.Subtract(a);
                       AlarmLogRowsCount = alarmLogDb.Count;
                   }
                   catch (Exception ex)
@@ -397,7 +395,6 @@ namespace TormeTix.Commons.Classes
 
             await Task.Run(() =>
             {
-                DateTime a = DateTime.Now;
                 try
                 {
                     // This query is deferred. It is run again by each Count() call and by the
@@ -604,7 +601,6 @@ namespace TormeTix.Commons.Classes
                         progress.Report(-1);
                     }
 
-                    var b = DateTime.Now; var totTime = b.Subtract(a);
                     // Runs the count query again, so the value can differ from the number of rows
                     // actually written.
                     AlarmLogRowsCount = alarmLogs.Count();
