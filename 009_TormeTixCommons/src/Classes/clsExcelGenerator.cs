@@ -630,12 +630,12 @@ namespace TormeTix.Commons.Classes
             if (plugMan == null)
                 return "";
             var resource = splits[1];//resource code
-            int dummy = 0;
-            var isNumber = int.TryParse(resource, out dummy);
+            int resourceId = 0;
+            var isNumber = int.TryParse(resource, out resourceId);
             // A numeric resource is looked up by its integer id, and any other value by its name.
             // For example, "12-5" asks device 12 for resource 5.
             if (isNumber)
-                return plugMan.getResource(Convert.ToInt32(dummy), null);
+                return plugMan.getResource(resourceId, null);
             else
                 return plugMan.getResource(resource, null);
         }
