@@ -159,7 +159,7 @@ namespace TormeTix.Commons.Classes
 
                       //Columns
                       int dateColumn = 0;
-                      int annotationColumn = 1;
+                      int alarmTypeColumn = 1;
                       int messageColumn = 2;
                       int numberColumn = 3;
                       int eventColumn = 4;
@@ -174,7 +174,7 @@ namespace TormeTix.Commons.Classes
                       int priorityColName = 0;
                       int textColName = 1;
                       int ackColName = 2;
-                      int annotationText = 1;
+                      int annotationTextColumn = 1;
 
                       var redColor = Color.FromArgb(242, 213, 213);
                       var greenColor = Color.FromArgb(213, 243, 213);
@@ -183,7 +183,7 @@ namespace TormeTix.Commons.Classes
                       // 2 hold the title and the date range.
                       int currRow = 5;
                       ws.Columns[dateColumn].SetWidth(150, WorksheetColumnWidthUnit.Pixel);
-                      ws.Columns[annotationColumn].SetWidth(260, WorksheetColumnWidthUnit.Pixel);
+                      ws.Columns[alarmTypeColumn].SetWidth(260, WorksheetColumnWidthUnit.Pixel);
                       ws.Columns[messageColumn].SetWidth(300, WorksheetColumnWidthUnit.Pixel);
                       ws.Columns[eventColumn].SetWidth(100, WorksheetColumnWidthUnit.Pixel);
                       ws.Columns[zoneNameColumn].SetWidth(200, WorksheetColumnWidthUnit.Pixel);
@@ -194,7 +194,7 @@ namespace TormeTix.Commons.Classes
                       ws.Columns[messageTextColumn].SetWidth(300, WorksheetColumnWidthUnit.Pixel);
 
                       ws.Rows[currRow - 1].Cells[dateColumn].Value = "Data/Ora";
-                      ws.Rows[currRow - 1].Cells[annotationColumn].Value = "Tipo allarme";
+                      ws.Rows[currRow - 1].Cells[alarmTypeColumn].Value = "Tipo allarme";
                       ws.Rows[currRow - 1].Cells[messageColumn].Value = "Descrizione";
                       ws.Rows[currRow - 1].Cells[numberColumn].Value = "Numero";
                       ws.Rows[currRow - 1].Cells[eventColumn].Value = "Evento";
@@ -237,7 +237,7 @@ namespace TormeTix.Commons.Classes
                               RowsElaborated = iterations;
                               if (elapsed != null) elapsed.Report(DateTime.Now.Subtract(downloadStart));
                               ws.Rows[currRow].Cells[dateColumn].Value = logRow.LOGDATE.Value.ToString("dd/MM/yyyy - HH:mm:ss");
-                              ws.Rows[currRow].Cells[annotationColumn].Value = EnumFunctions.getAlarmTypeResource((enumAlarmType)logRow.ALARMTYPE.Value);
+                              ws.Rows[currRow].Cells[alarmTypeColumn].Value = EnumFunctions.getAlarmTypeResource((enumAlarmType)logRow.ALARMTYPE.Value);
                               ws.Rows[currRow].Cells[messageColumn].Value = logRow.SENSORTEXT;
                               if (logRow.SENSORNUMBER != null && logRow.SENSORNUMBER != "0")
                                   ws.Rows[currRow].Cells[numberColumn].Value = logRow.SENSORNUMBER.ToString();
@@ -322,7 +322,7 @@ namespace TormeTix.Commons.Classes
 
                                                   foreach (var annot in operation.ALARMOPERATIONNOTES)
                                                   {
-                                                      ws.Rows[currRow].Cells[annotationText].Value = annot.NOTESTEXT;
+                                                      ws.Rows[currRow].Cells[annotationTextColumn].Value = annot.NOTESTEXT;
                                                       ws.Rows[currRow].Cells[ackColName].Value = string.Format("{0} ({1})", annot.NOTEDATE.Value.ToString("dd/MM/yyyy - HH:mm:ss"), annot.USERNAME);
                                                       // Column 0 of a note row takes its operation's
                                                       // color, so the note stays visually tied to that
@@ -425,7 +425,7 @@ namespace TormeTix.Commons.Classes
 
                     //Columns
                     int dateColumn = 0;
-                    int annotationColumn = 1;
+                    int alarmTypeColumn = 1;
                     int messageColumn = 2;
                     int numberColumn = 3;
                     int eventColumn = 4;
@@ -440,14 +440,14 @@ namespace TormeTix.Commons.Classes
                     int priorityColName = 0;
                     int textColName = 1;
                     int ackColName = 2;
-                    int annotationText = 1;
+                    int annotationTextColumn = 1;
 
                     var redColor = Color.FromArgb(242, 213, 213);
                     var greenColor = Color.FromArgb(213, 243, 213);
 
                     int currRow = 5;
                     ws.Columns[dateColumn].SetWidth(150, WorksheetColumnWidthUnit.Pixel);
-                    ws.Columns[annotationColumn].SetWidth(260, WorksheetColumnWidthUnit.Pixel);
+                    ws.Columns[alarmTypeColumn].SetWidth(260, WorksheetColumnWidthUnit.Pixel);
                     ws.Columns[messageColumn].SetWidth(300, WorksheetColumnWidthUnit.Pixel);
                     ws.Columns[eventColumn].SetWidth(100, WorksheetColumnWidthUnit.Pixel);
                     ws.Columns[zoneNameColumn].SetWidth(200, WorksheetColumnWidthUnit.Pixel);
@@ -458,7 +458,7 @@ namespace TormeTix.Commons.Classes
                     ws.Columns[messageTextColumn].SetWidth(300, WorksheetColumnWidthUnit.Pixel);
 
                     ws.Rows[currRow - 1].Cells[dateColumn].Value = "Data/Ora";
-                    ws.Rows[currRow - 1].Cells[annotationColumn].Value = "Tipo allarme";
+                    ws.Rows[currRow - 1].Cells[alarmTypeColumn].Value = "Tipo allarme";
                     ws.Rows[currRow - 1].Cells[messageColumn].Value = "Descrizione";
                     ws.Rows[currRow - 1].Cells[numberColumn].Value = "Numero";
                     ws.Rows[currRow - 1].Cells[eventColumn].Value = "Evento";
@@ -487,7 +487,7 @@ namespace TormeTix.Commons.Classes
                         {
                             if (progress != null) progress.Report(100 * iterations / alarmLogCount);
                             ws.Rows[currRow].Cells[dateColumn].Value = logRow.LOGDATE.Value.ToString("dd/MM/yyyy - HH:mm:ss");
-                            ws.Rows[currRow].Cells[annotationColumn].Value = EnumFunctions.getAlarmTypeResource((enumAlarmType)logRow.ALARMTYPE.Value);
+                            ws.Rows[currRow].Cells[alarmTypeColumn].Value = EnumFunctions.getAlarmTypeResource((enumAlarmType)logRow.ALARMTYPE.Value);
                             ws.Rows[currRow].Cells[messageColumn].Value = logRow.SENSORTEXT;
                             if (logRow.SENSORNUMBER != null && logRow.SENSORNUMBER != "0")
                                 ws.Rows[currRow].Cells[numberColumn].Value = logRow.SENSORNUMBER.ToString();
@@ -566,7 +566,7 @@ namespace TormeTix.Commons.Classes
 
                                                 foreach (var annot in operation.ALARMOPERATIONNOTES)
                                                 {
-                                                    ws.Rows[currRow].Cells[annotationText].Value = annot.NOTESTEXT;
+                                                    ws.Rows[currRow].Cells[annotationTextColumn].Value = annot.NOTESTEXT;
                                                     ws.Rows[currRow].Cells[ackColName].Value = string.Format("{0} ({1})", annot.NOTEDATE.Value.ToString("dd/MM/yyyy - HH:mm:ss"), annot.USERNAME);
                                                     ws.Rows[currRow].Cells[0].CellFormat.Fill = new CellFillPattern(new WorkbookColorInfo(currColor), new WorkbookColorInfo(Color.Transparent), Infragistics.Documents.Excel.FillPatternStyle.Solid);
                                                     for (int i = 1; i <= 3; i++)
@@ -651,19 +651,19 @@ namespace TormeTix.Commons.Classes
             // language or the default one.
             Dictionary<Guid, string> results = new Dictionary<Guid, string>();
             var dbe = DataManager.GetNewDbe(false);
-            var tmp = new List<clsDeliveries>();
+            var deliveries = new List<clsDeliveries>();
 
             // Groups all language rows by operation id. The linear search makes this quadratic in
             // the number of operations.
             foreach (var item in dbe.ALARMOPERATIONS)
             {
-                var cur = tmp.Where(o => o.AlarmOperationId == item.ALARMOPERATIONID).FirstOrDefault();
+                var cur = deliveries.Where(o => o.AlarmOperationId == item.ALARMOPERATIONID).FirstOrDefault();
                 if (cur == null)
                 {
                     cur = new clsDeliveries();
                     cur.AlarmOperationId = item.ALARMOPERATIONID;
                     cur.LocalizedItems = new List<clsDeliveryItem>();
-                    tmp.Add(cur);
+                    deliveries.Add(cur);
                 }
 
                 cur.LocalizedItems.Add(new clsDeliveryItem { AlarmOperationId = item.ALARMOPERATIONID, Default = item.DEFAULTLANGUAGE.Value, Language = item.LANGUAGEID, OperationText = item.OPERATIONTEXT });
@@ -676,7 +676,7 @@ namespace TormeTix.Commons.Classes
             if (lang == "" )           
                 lang = System.Threading.Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName;
             
-            foreach (var cur in tmp)
+            foreach (var cur in deliveries)
             {
                 // The stored language is lowercased before comparing, so lang must already be
                 // lowercase to match.
