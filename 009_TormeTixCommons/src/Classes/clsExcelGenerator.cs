@@ -241,16 +241,17 @@ namespace TormeTix.Commons.Classes
                               ws.Rows[currRow].Cells[messageColumn].Value = logRow.SENSORTEXT;
                               if (logRow.SENSORNUMBER != null && logRow.SENSORNUMBER != "0")
                                   ws.Rows[currRow].Cells[numberColumn].Value = logRow.SENSORNUMBER.ToString();
-                              // Event codes other than 0, 1 and 2 leave the event cell empty.
-                              switch (logRow.ALARMEVENTCODE.Value)
+                              // Event codes other than Alarm, AlarmClosed and Event leave the event cell
+                              // empty.
+                              switch ((enumAlarmEventCode)logRow.ALARMEVENTCODE.Value)
                               {
-                                  case 0:
+                                  case enumAlarmEventCode.Alarm:
                                       ws.Rows[currRow].Cells[eventColumn].Value = "Allarme";
                                       break;
-                                  case 1:
+                                  case enumAlarmEventCode.AlarmClosed:
                                       ws.Rows[currRow].Cells[eventColumn].Value = "Fine allarme";
                                       break;
-                                  case 2:
+                                  case enumAlarmEventCode.Event:
                                       ws.Rows[currRow].Cells[eventColumn].Value = "Evento";
                                       break;
                               }
@@ -491,15 +492,15 @@ namespace TormeTix.Commons.Classes
                             ws.Rows[currRow].Cells[messageColumn].Value = logRow.SENSORTEXT;
                             if (logRow.SENSORNUMBER != null && logRow.SENSORNUMBER != "0")
                                 ws.Rows[currRow].Cells[numberColumn].Value = logRow.SENSORNUMBER.ToString();
-                            switch (logRow.ALARMEVENTCODE.Value)
+                            switch ((enumAlarmEventCode)logRow.ALARMEVENTCODE.Value)
                             {
-                                case 0:
+                                case enumAlarmEventCode.Alarm:
                                     ws.Rows[currRow].Cells[eventColumn].Value = "Allarme";
                                     break;
-                                case 1:
+                                case enumAlarmEventCode.AlarmClosed:
                                     ws.Rows[currRow].Cells[eventColumn].Value = "Fine allarme";
                                     break;
-                                case 2:
+                                case enumAlarmEventCode.Event:
                                     ws.Rows[currRow].Cells[eventColumn].Value = "Evento";
                                     break;
                             }
