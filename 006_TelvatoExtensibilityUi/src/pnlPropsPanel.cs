@@ -86,7 +86,7 @@ namespace Telvato.Extensibility.Ui
 		}
 
 		public pnlPropsPanel()
-			: this((IPlugin)null)
+			: this(null)
 		{
 			this._pluginInstance = null;
 			InitializeComponent();
