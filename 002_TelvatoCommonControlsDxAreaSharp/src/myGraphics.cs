@@ -39,14 +39,13 @@ namespace Telvato.CommonControls.DxAreaSharp
             vertices[0].Position = CenterPoint;
             vertices[0].Color = FillColor.ToArgb();
             double theta = 0;
-            double pi = Math.PI;
             double x, y;
             var r = Radius;           
             for (int i = 0; i <= Segments; i++)
             {
                 // The angle steps by 2π/32 (about 0.196 rad); i runs 0..32 inclusive to produce
                 // the closing vertex.
-                theta = (2.0 * pi * (((double)i)) / ((double)Segments)); //get the current angle
+                theta = 2.0 * Math.PI * i / Segments; //get the current angle
 
                 y = r * Math.Sin(theta);//calculate the y component
                 x = r * Math.Cos(theta);//calculate the x component
@@ -69,12 +68,11 @@ namespace Telvato.CommonControls.DxAreaSharp
             // ring.
             Vertex[] vertices = new Vertex[Segments+1];
             double theta = 0;
-            double pi = Math.PI;
             double x, y;
             var r = Radius;
             for (int i = 0; i <= Segments; i++)
             {
-                theta = (2.0 * pi * (((double)i)) / ((double)Segments)); //get the current angle
+                theta = 2.0 * Math.PI * i / Segments; //get the current angle
 
                 y = r * Math.Sin(theta);//calculate the y component
                 x = r * Math.Cos(theta);//calculate the x component
@@ -203,8 +201,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             vertices[5].Position = new Vector3(center.X - width / 2, center.Y - height / 2, center.Z);
             for (int i = 0; i < 6; i++)
             {
-                ref Vertex bRef = ref vertices[i];
-                bRef.Color = System.Drawing.Color.FromArgb(66, 66, 66).ToArgb();
+                vertices[i].Color = System.Drawing.Color.FromArgb(66, 66, 66).ToArgb();
             }
             device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 2, vertices);
 
@@ -214,23 +211,17 @@ namespace Telvato.CommonControls.DxAreaSharp
             width = tempWidth1 - 2 * k;
             height = tempHeight1 - 2 * k;
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef = ref vertices[0];
-            vRef.Color = System.Drawing.Color.FromArgb(82, 82, 82).ToArgb();
+            vertices[0].Color = System.Drawing.Color.FromArgb(82, 82, 82).ToArgb();
             vertices[1].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef2 = ref vertices[1];
-            vRef2.Color = System.Drawing.Color.FromArgb(82, 82, 82).ToArgb();
+            vertices[1].Color = System.Drawing.Color.FromArgb(82, 82, 82).ToArgb();
             vertices[2].Position = new Vector3(center.X + width / 2, center.Y - height / 2, center.Z);
-            ref Vertex vRef3 = ref vertices[2];
-            vRef3.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[2].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[3].Position = new Vector3(center.X + width / 2, center.Y - height / 2, center.Z);
-            ref Vertex vRef4 = ref vertices[3];
-            vRef4.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[3].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[4].Position = new Vector3(center.X - width / 2, center.Y - height / 2, center.Z);
-            ref Vertex vRef5 = ref vertices[4];
-            vRef5.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[4].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[5].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef6 = ref vertices[5];
-            vRef6.Color = System.Drawing.Color.FromArgb(82, 82, 82).ToArgb();
+            vertices[5].Color = System.Drawing.Color.FromArgb(82, 82, 82).ToArgb();
             device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 2, vertices);
 
             // Third layer, inset by 1.5k per side. It covers only the +Y half, from center.Y to
@@ -239,23 +230,17 @@ namespace Telvato.CommonControls.DxAreaSharp
             width = tempWidth1 - 3 * k;
             height = tempHeight1 - 3 * k;
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef7 = ref vertices[0];
-            vRef7.Color = System.Drawing.Color.FromArgb(219, 219, 219).ToArgb();
+            vertices[0].Color = System.Drawing.Color.FromArgb(219, 219, 219).ToArgb();
             vertices[1].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef8 = ref vertices[1];
-            vRef8.Color = System.Drawing.Color.FromArgb(219, 219, 219).ToArgb();
+            vertices[1].Color = System.Drawing.Color.FromArgb(219, 219, 219).ToArgb();
             vertices[2].Position = new Vector3(center.X + width / 2, center.Y, center.Z);
-            ref Vertex vRef9 = ref vertices[2];
-            vRef9.Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
+            vertices[2].Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
             vertices[3].Position = new Vector3(center.X + width / 2, center.Y, center.Z);
-            ref Vertex vRef10 = ref vertices[3];
-            vRef10.Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
+            vertices[3].Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
             vertices[4].Position = new Vector3(center.X - width / 2, center.Y, center.Z);
-            ref Vertex vRef11 = ref vertices[4];
-            vRef11.Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
+            vertices[4].Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
             vertices[5].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef12 = ref vertices[5];
-            vRef12.Color = System.Drawing.Color.FromArgb(219, 219, 219).ToArgb();
+            vertices[5].Color = System.Drawing.Color.FromArgb(219, 219, 219).ToArgb();
             device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 2, vertices);
 
             // Fourth layer over the same +Y half, narrower (3k per side) and shorter (2.5k per
@@ -264,23 +249,17 @@ namespace Telvato.CommonControls.DxAreaSharp
             width = tempWidth1 - 6 * k;
             height = tempHeight1 - 5 * k;
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef13 = ref vertices[0];
-            vRef13.Color = System.Drawing.Color.FromArgb(152, 152, 152).ToArgb();
+            vertices[0].Color = System.Drawing.Color.FromArgb(152, 152, 152).ToArgb();
             vertices[1].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef14 = ref vertices[1];
-            vRef14.Color = System.Drawing.Color.FromArgb(152, 152, 152).ToArgb();
+            vertices[1].Color = System.Drawing.Color.FromArgb(152, 152, 152).ToArgb();
             vertices[2].Position = new Vector3(center.X + width / 2, center.Y, center.Z);
-            ref Vertex vRef15 = ref vertices[2];
-            vRef15.Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
+            vertices[2].Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
             vertices[3].Position = new Vector3(center.X + width / 2, center.Y, center.Z);
-            ref Vertex vRef16 = ref vertices[3];
-            vRef16.Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
+            vertices[3].Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
             vertices[4].Position = new Vector3(center.X - width / 2, center.Y, center.Z);
-            ref Vertex vRef17 = ref vertices[4];
-            vRef17.Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
+            vertices[4].Color = System.Drawing.Color.FromArgb(120, 120, 120).ToArgb();
             vertices[5].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef18 = ref vertices[5];
-            vRef18.Color = System.Drawing.Color.FromArgb(152, 152, 152).ToArgb();
+            vertices[5].Color = System.Drawing.Color.FromArgb(152, 152, 152).ToArgb();
             device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 2, vertices);
 
 
@@ -297,8 +276,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             vertices[5].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
             for (int i = 0; i < 6; i++)
             {
-                ref Vertex bRef = ref vertices[i];
-                bRef.Color = System.Drawing.Color.FromArgb(83, 83, 83).ToArgb();
+                vertices[i].Color = System.Drawing.Color.FromArgb(83, 83, 83).ToArgb();
             }
             device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 2, vertices);
 
@@ -310,42 +288,30 @@ namespace Telvato.CommonControls.DxAreaSharp
             // The trailing numbers label corners: 1 and 2 are the left corners, 3 and 4 the right,
             // and 1.5 and 2.5 the midpoints of the +Y and -Y edges.
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);   //1
-            ref Vertex vRef19 = ref vertices[0];
-            vRef19.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[0].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[1].Position = new Vector3(center.X, center.Y + height / 2, center.Z);  //1.5
-            ref Vertex vRef20 = ref vertices[1];
-            vRef20.Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
+            vertices[1].Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
             vertices[2].Position = new Vector3(center.X - width / 2, center.Y - height / 2, center.Z);  //2
-            ref Vertex vRef21 = ref vertices[2];
-            vRef21.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[2].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[3].Position = new Vector3(center.X - width / 2, center.Y - height / 2, center.Z);  //2
-            ref Vertex vRef22 = ref vertices[3];
-            vRef22.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[3].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[4].Position = new Vector3(center.X, center.Y - height / 2, center.Z);  //2.5
-            ref Vertex vRef23 = ref vertices[4];
-            vRef23.Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
+            vertices[4].Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
             vertices[5].Position = new Vector3(center.X, center.Y + height / 2, center.Z);  //1.5
-            ref Vertex vRef24 = ref vertices[5];
-            vRef24.Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
+            vertices[5].Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
 
             vertices[6].Position = new Vector3(center.X, center.Y + height / 2, center.Z);  //1.5
-            ref Vertex vRef25 = ref vertices[6];
-            vRef25.Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
+            vertices[6].Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
             vertices[7].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);  //3
-            ref Vertex vRef26 = ref vertices[7];
-            vRef26.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[7].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[8].Position = new Vector3(center.X + width / 2, center.Y - height / 2, center.Z);  //4
-            ref Vertex vRef27 = ref vertices[8];
-            vRef27.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[8].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[9].Position = new Vector3(center.X + width / 2, center.Y - height / 2, center.Z);  //4
-            ref Vertex vRef28 = ref vertices[9];
-            vRef28.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[9].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[10].Position = new Vector3(center.X, center.Y - height / 2, center.Z);  //2.5
-            ref Vertex vRef29 = ref vertices[10];
-            vRef29.Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
+            vertices[10].Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
             vertices[11].Position = new Vector3(center.X, center.Y + height / 2, center.Z);  //1.5
-            ref Vertex vRef30 = ref vertices[11];
-            vRef30.Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
+            vertices[11].Color = System.Drawing.Color.FromArgb(55, 55, 55).ToArgb();
             device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 4, vertices);
 
             // A thin strip 1.4k tall, centred 2k in from the -Y edge. It has the same
@@ -355,42 +321,30 @@ namespace Telvato.CommonControls.DxAreaSharp
             height = 1.4f * k;
             center = new Vector3(tempCentre.X, tempCentre.Y - tempHeight1 / 2 + 2 * k, tempCentre.Z);
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef31 = ref vertices[0];
-            vRef31.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[0].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[1].Position = new Vector3(center.X, center.Y + height / 2, center.Z);
-            ref Vertex vRef32 = ref vertices[1];
-            vRef32.Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
+            vertices[1].Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
             vertices[2].Position = new Vector3(center.X, center.Y - height / 2, center.Z);
-            ref Vertex vRef33 = ref vertices[2];
-            vRef33.Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
+            vertices[2].Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
             vertices[3].Position = new Vector3(center.X, center.Y - height / 2, center.Z);
-            ref Vertex vRef34 = ref vertices[3];
-            vRef34.Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
+            vertices[3].Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
             vertices[4].Position = new Vector3(center.X - width / 2, center.Y - height / 2, center.Z);
-            ref Vertex vRef35 = ref vertices[4];
-            vRef35.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[4].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[5].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef36 = ref vertices[5];
-            vRef36.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[5].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
 
             vertices[6].Position = new Vector3(center.X, center.Y + height / 2, center.Z);
-            ref Vertex vRef37 = ref vertices[6];
-            vRef37.Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
+            vertices[6].Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
             vertices[7].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
-            ref Vertex vRef38 = ref vertices[7];
-            vRef38.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[7].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[8].Position = new Vector3(center.X + width / 2, center.Y - height / 2, center.Z);
-            ref Vertex vRef39 = ref vertices[8];
-            vRef39.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[8].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[9].Position = new Vector3(center.X + width / 2, center.Y - height / 2, center.Z);
-            ref Vertex vRef40 = ref vertices[9];
-            vRef40.Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
+            vertices[9].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[10].Position = new Vector3(center.X, center.Y - height / 2, center.Z);
-            ref Vertex vRef41 = ref vertices[10];
-            vRef41.Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
+            vertices[10].Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
             vertices[11].Position = new Vector3(center.X, center.Y + height / 2, center.Z);
-            ref Vertex vRef42 = ref vertices[11];
-            vRef42.Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
+            vertices[11].Color = System.Drawing.Color.FromArgb(184, 184, 184).ToArgb();
 
             device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 4, vertices);
         }
@@ -424,7 +378,6 @@ namespace Telvato.CommonControls.DxAreaSharp
             int count = 0;
             Vertex nextNode, lastNode, empty;
             float a, b, r, angle, later1, later2, nodeInterval;
-            double PI = Math.PI;
 
             // With zero or one node there is no segment and no direction to offset along.
             if (nodes.Length <= 1)
@@ -497,15 +450,15 @@ namespace Telvato.CommonControls.DxAreaSharp
                         // still gives a small half-angle. On a straight run the bearings differ by
                         // π, so the half-angle is ±π/2 and sin = ±1.
                         angle = later1 - later2;
-                        if (angle > PI)
+                        if (angle > Math.PI)
                         {
-                            angle -= (float)(2 * PI);
+                            angle -= (float)(2 * Math.PI);
                         }
-                        else if (angle <= -PI)
+                        else if (angle <= -Math.PI)
                         {
-                            angle += (float)(2 * PI);
+                            angle += (float)(2 * Math.PI);
                         }
-                        angle = (float)(angle / 2);
+                        angle = angle / 2;
 
                         // Half-angle above 0.5 rad (about 28.6°): a normal corner, offset along
                         // the bisector by a miter length. Smaller half-angles mean a sharp corner
@@ -657,7 +610,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         b = nextNode.Position.Y - node.Position.Y;
                         nodeInterval = (float)Math.Sqrt((a * a) + (b * b));
                         angle = (float)Math.Atan2(b, a);
-                        later1 = (float)(PI / 2 - angle);
+                        later1 = (float)(Math.PI / 2 - angle);
                         a = (float)(width * Math.Cos(later1));
                         b = (float)(width * Math.Sin(later1));
 
