@@ -91,44 +91,44 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         public static void DrawLinkArrow(Device device, Vector3 center, Color color, float scaleFactor)
         {
-            Vertex[] transformedVertices2 = new Vertex[9];
+            Vertex[] vertices = new Vertex[9];
 
             float z = center.Z;
             float scale = scaleFactor;
 
             // Triangle 0 (indices 0-2) is the arrow head: tip at (+4,0), base from (0,-4) to
             // (0,+4).
-            transformedVertices2[0].Position = new Vector3(0 * scale, -4 * scale, z);
-            transformedVertices2[1].Position = new Vector3(4 * scale, 0 * scale, z);
-            transformedVertices2[2].Position = new Vector3(0 * scale, 4 * scale, z);
+            vertices[0].Position = new Vector3(0 * scale, -4 * scale, z);
+            vertices[1].Position = new Vector3(4 * scale, 0 * scale, z);
+            vertices[2].Position = new Vector3(0 * scale, 4 * scale, z);
             // Triangles 1 (indices 3-5) and 2 (indices 6-8) together form the shaft rectangle from
             // x -3 to 0 and y -1 to +1. Indices 5 and 6 are the same point because each triangle
             // lists its own three corners.
-            transformedVertices2[3].Position = new Vector3(0 * scale, 1 * scale, z);
-            transformedVertices2[4].Position = new Vector3(0 * scale, -1 * scale, z);
-            transformedVertices2[5].Position = new Vector3(-3 * scale, -1 * scale, z);
-            transformedVertices2[6].Position = new Vector3(-3 * scale, -1 * scale, z);
-            transformedVertices2[7].Position = new Vector3(-3 * scale, 1 * scale, z);
-            transformedVertices2[8].Position = new Vector3(0 * scale, 1 * scale, z);
+            vertices[3].Position = new Vector3(0 * scale, 1 * scale, z);
+            vertices[4].Position = new Vector3(0 * scale, -1 * scale, z);
+            vertices[5].Position = new Vector3(-3 * scale, -1 * scale, z);
+            vertices[6].Position = new Vector3(-3 * scale, -1 * scale, z);
+            vertices[7].Position = new Vector3(-3 * scale, 1 * scale, z);
+            vertices[8].Position = new Vector3(0 * scale, 1 * scale, z);
 
             for (int i = 0; i < 9; i++)
             {
-                transformedVertices2[i].Color = color.ToArgb();
+                vertices[i].Color = color.ToArgb();
             }
             // The current world matrix is kept so it can be restored after the arrow draw. Only
             // its X and Y translation (M41, M42) carry into the arrow's matrix; its rotation,
             // scale and Z translation are not applied to the arrow.
-            Matrix temp = device.GetTransform(TransformState.World);
+            Matrix savedWorld = device.GetTransform(TransformState.World);
             // Rotation is applied before translation, so the arrow turns about its own origin and
             // is then moved to center plus the existing world offset.
-            var m = Matrix.RotationZ((float)(Math.PI / 4)) * Matrix.Translation(center.X + temp.M41, center.Y + temp.M42, 0);
+            var m = Matrix.RotationZ((float)(Math.PI / 4)) * Matrix.Translation(center.X + savedWorld.M41, center.Y + savedWorld.M42, 0);
             device.SetTransform(TransformState.World, m);
 
-            device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 3, transformedVertices2);
+            device.DrawUserPrimitives(PrimitiveType.TriangleList, 0, 3, vertices);
 
             // The saved world matrix must be restored before DrawRect, which uses absolute
             // coordinates under the caller's transform and must not inherit the 45° rotation.
-            device.SetTransform(TransformState.World, temp);
+            device.SetTransform(TransformState.World, savedWorld);
             DrawRect(device, color, center, 9 * scaleFactor, 9 * scaleFactor);
         }
 
@@ -188,9 +188,9 @@ namespace Telvato.CommonControls.DxAreaSharp
             Vertex[] vertices;
             // The original size and centre are kept because width, height and center are
             // reassigned for every layer below.
-            var tempWidth1 = width;
-            var tempHeight1 = height;
-            var tempCentre = center;
+            var outerWidth = width;
+            var outerHeight = height;
+            var outerCenter = center;
             //Outline------  
             vertices = new Vertex[6];
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y - height / 2, center.Z);
@@ -208,8 +208,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             // Second layer, inset by k on each side. It runs from colour 82 on the +Y edge to 40
             // on the -Y edge.
             vertices = new Vertex[6];
-            width = tempWidth1 - 2 * k;
-            height = tempHeight1 - 2 * k;
+            width = outerWidth - 2 * k;
+            height = outerHeight - 2 * k;
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
             vertices[0].Color = System.Drawing.Color.FromArgb(82, 82, 82).ToArgb();
             vertices[1].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
@@ -227,8 +227,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             // Third layer, inset by 1.5k per side. It covers only the +Y half, from center.Y to
             // center.Y + height/2, fading from 219 to 120 towards the middle.
             vertices = new Vertex[6];
-            width = tempWidth1 - 3 * k;
-            height = tempHeight1 - 3 * k;
+            width = outerWidth - 3 * k;
+            height = outerHeight - 3 * k;
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
             vertices[0].Color = System.Drawing.Color.FromArgb(219, 219, 219).ToArgb();
             vertices[1].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
@@ -246,8 +246,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             // Fourth layer over the same +Y half, narrower (3k per side) and shorter (2.5k per
             // side), so a rim of the third layer's gradient stays visible around it.
             vertices = new Vertex[6];
-            width = tempWidth1 - 6 * k;
-            height = tempHeight1 - 5 * k;
+            width = outerWidth - 6 * k;
+            height = outerHeight - 5 * k;
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
             vertices[0].Color = System.Drawing.Color.FromArgb(152, 152, 152).ToArgb();
             vertices[1].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
@@ -266,7 +266,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             // Flat band 1.5k tall on the +Y side of the centre line, drawn last in that half so it
             // overwrites the start of the gradients.
             vertices = new Vertex[6];
-            width = tempWidth1 - 6 * k;
+            width = outerWidth - 6 * k;
             height = 3 * k;
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
             vertices[1].Position = new Vector3(center.X + width / 2, center.Y + height / 2, center.Z);
@@ -282,9 +282,9 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             //inner
             vertices = new Vertex[12];
-            width = tempWidth1 - 7 * k;
-            height = tempHeight1 / 2 - 3 * k;
-            center = new Vector3(tempCentre.X, tempCentre.Y - tempHeight1 / 4, tempCentre.Z);
+            width = outerWidth - 7 * k;
+            height = outerHeight / 2 - 3 * k;
+            center = new Vector3(outerCenter.X, outerCenter.Y - outerHeight / 4, outerCenter.Z);
             // The trailing numbers label corners: 1 and 2 are the left corners, 3 and 4 the right,
             // and 1.5 and 2.5 the midpoints of the +Y and -Y edges.
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);   //1
@@ -317,9 +317,9 @@ namespace Telvato.CommonControls.DxAreaSharp
             // A thin strip 1.4k tall, centred 2k in from the -Y edge. It has the same
             // left/middle/right split, with the middle much lighter (184) than the ends (40).
             vertices = new Vertex[12];
-            width = tempWidth1 - 5 * k;
+            width = outerWidth - 5 * k;
             height = 1.4f * k;
-            center = new Vector3(tempCentre.X, tempCentre.Y - tempHeight1 / 2 + 2 * k, tempCentre.Z);
+            center = new Vector3(outerCenter.X, outerCenter.Y - outerHeight / 2 + 2 * k, outerCenter.Z);
             vertices[0].Position = new Vector3(center.X - width / 2, center.Y + height / 2, center.Z);
             vertices[0].Color = System.Drawing.Color.FromArgb(40, 40, 40).ToArgb();
             vertices[1].Position = new Vector3(center.X, center.Y + height / 2, center.Z);
@@ -355,14 +355,14 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         public static void DrawPlaneMultiline(Device device, Vector3[] nodes, float width, int color)
         {
-            var lstOfNodes1 = new Vertex[nodes.Length];
+            var vertices = new Vertex[nodes.Length];
 
-            for (int i = 0; i < lstOfNodes1.Length; i++)
+            for (int i = 0; i < vertices.Length; i++)
             {
-                lstOfNodes1[i].Position = nodes[i];
+                vertices[i].Position = nodes[i];
             }
 
-            DrawPlaneMultiline(device, lstOfNodes1, width, color);
+            DrawPlaneMultiline(device, vertices, width, color);
         }
 
         /// <summary>
@@ -376,8 +376,8 @@ namespace Telvato.CommonControls.DxAreaSharp
             var linesUp = new List<Vertex>();
             var linesDown = new List<Vertex>();
             int count = 0;
-            Vertex nextNode, lastNode, empty;
-            float a, b, r, angle, later1, later2, nodeInterval;
+            Vertex nextNode, lastNode, edgeVertex;
+            float a, b, r, angle, bearing, nextBearing, nodeInterval;
 
             // With zero or one node there is no segment and no direction to offset along.
             if (nodes.Length <= 1)
@@ -434,22 +434,22 @@ namespace Telvato.CommonControls.DxAreaSharp
                         }
 
                         // Atan2 is called as (dx, dy) here, giving the bearing measured from the Y
-                        // axis. later1 points back to the previous node and later2 forward to the
-                        // next.
+                        // axis. bearing points back to the previous node and nextBearing forward to
+                        // the next.
                         a = node.Position.X - lastNode.Position.X;
                         b = node.Position.Y - lastNode.Position.Y;
-                        later1 = (float)Math.Atan2(a, b);
+                        bearing = (float)Math.Atan2(a, b);
 
                         a = node.Position.X - nextNode.Position.X;
                         b = node.Position.Y - nextNode.Position.Y;
-                        later2 = (float)Math.Atan2(a, b);
+                        nextBearing = (float)Math.Atan2(a, b);
 
 
                         // Half the turn between the two bearings gives the bisector. The difference
                         // is wrapped into (-π, π], so a path doubling back across the ±π bearing
                         // still gives a small half-angle. On a straight run the bearings differ by
                         // π, so the half-angle is ±π/2 and sin = ±1.
-                        angle = later1 - later2;
+                        angle = bearing - nextBearing;
                         if (angle > Math.PI)
                         {
                             angle -= (float)(2 * Math.PI);
@@ -469,21 +469,21 @@ namespace Telvato.CommonControls.DxAreaSharp
                             // 0.6 rad it is about 1.77 × width, which is why sharper corners need
                             // the else branch.
                             r = (float)(width / Math.Sin(angle));
-                            angle = later1 - angle;
+                            angle = bearing - angle;
                             a = (float)(r * Math.Sin(angle));
                             b = (float)(r * Math.Cos(angle));
 
-                            empty = new Vertex();
+                            edgeVertex = new Vertex();
                             // The same offset is subtracted for the up side and added for the down
                             // side, so the two strips mirror each other about the node.
-                            empty.Position = new Vector3(node.Position.X - a, node.Position.Y - b, node.Position.Z);
-                            empty.Color = color;
-                            linesUp.Add(empty);
+                            edgeVertex.Position = new Vector3(node.Position.X - a, node.Position.Y - b, node.Position.Z);
+                            edgeVertex.Color = color;
+                            linesUp.Add(edgeVertex);
                             linesUp.Add(node);
 
-                            empty.Position = new Vector3(node.Position.X + a, node.Position.Y + b, node.Position.Z);
-                            empty.Color = color;
-                            linesDown.Add(empty);
+                            edgeVertex.Position = new Vector3(node.Position.X + a, node.Position.Y + b, node.Position.Z);
+                            edgeVertex.Color = color;
+                            linesDown.Add(edgeVertex);
                             linesDown.Add(node);
                             done = true;
                         }
@@ -508,7 +508,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                 sign = -1;
                             }
                             r = (float)(width / Math.Sin(angle));
-                            angle = later1 - angle;
+                            angle = bearing - angle;
                             a = lastNode.Position.X - node.Position.X;
                             b = lastNode.Position.Y - node.Position.Y;
 
@@ -527,17 +527,17 @@ namespace Telvato.CommonControls.DxAreaSharp
                                 b = (float)(r * Math.Cos(angle)) * sign;
                             }
 
-                            empty = new Vertex();
-                            empty.Position = new Vector3(node.Position.X + a, node.Position.Y + b, node.Position.Z);
-                            empty.Color = color;
+                            edgeVertex = new Vertex();
+                            edgeVertex.Position = new Vector3(node.Position.X + a, node.Position.Y + b, node.Position.Z);
+                            edgeVertex.Color = color;
                             if (sign == 1)
                             {
-                                linesDown.Add(empty);
+                                linesDown.Add(edgeVertex);
                                 linesDown.Add(node);
                             }
                             else
                             {
-                                linesUp.Add(empty);
+                                linesUp.Add(edgeVertex);
                                 linesUp.Add(node);
                             }
 
@@ -551,16 +551,16 @@ namespace Telvato.CommonControls.DxAreaSharp
                             a = (float)(width * Math.Sin(angle)) * sign;
                             b = (float)(width * Math.Cos(angle)) * sign;
 
-                            empty.Position = new Vector3(node.Position.X + a, node.Position.Y - b, node.Position.Z);
-                            empty.Color = color;
+                            edgeVertex.Position = new Vector3(node.Position.X + a, node.Position.Y - b, node.Position.Z);
+                            edgeVertex.Color = color;
                             if (sign == 1)
                             {
-                                linesUp.Add(empty);
+                                linesUp.Add(edgeVertex);
                                 linesUp.Add(node);
                             }
                             else
                             {
-                                linesDown.Add(empty);
+                                linesDown.Add(edgeVertex);
                                 linesDown.Add(node);
                             }
                             a = nextNode.Position.X - node.Position.X;
@@ -570,16 +570,16 @@ namespace Telvato.CommonControls.DxAreaSharp
                             a = (float)(width * Math.Sin(angle)) * sign;
                             b = (float)(width * Math.Cos(angle)) * sign;
 
-                            empty.Position = new Vector3(node.Position.X + a, node.Position.Y - b, lastNode.Position.Z);
-                            empty.Color = color;
+                            edgeVertex.Position = new Vector3(node.Position.X + a, node.Position.Y - b, lastNode.Position.Z);
+                            edgeVertex.Color = color;
                             if (sign == 1)
                             {
-                                linesUp.Add(empty);
+                                linesUp.Add(edgeVertex);
                                 linesUp.Add(node);
                             }
                             else
                             {
-                                linesDown.Add(empty);
+                                linesDown.Add(edgeVertex);
                                 linesDown.Add(node);
                             }
 
@@ -610,19 +610,19 @@ namespace Telvato.CommonControls.DxAreaSharp
                         b = nextNode.Position.Y - node.Position.Y;
                         nodeInterval = (float)Math.Sqrt((a * a) + (b * b));
                         angle = (float)Math.Atan2(b, a);
-                        later1 = (float)(Math.PI / 2 - angle);
-                        a = (float)(width * Math.Cos(later1));
-                        b = (float)(width * Math.Sin(later1));
+                        bearing = (float)(Math.PI / 2 - angle);
+                        a = (float)(width * Math.Cos(bearing));
+                        b = (float)(width * Math.Sin(bearing));
 
-                        empty = new Vertex();
-                        empty.Position = new Vector3(node.Position.X + a, node.Position.Y - b, node.Position.Z);
-                        empty.Color = color;
-                        linesUp.Add(empty);
+                        edgeVertex = new Vertex();
+                        edgeVertex.Position = new Vector3(node.Position.X + a, node.Position.Y - b, node.Position.Z);
+                        edgeVertex.Color = color;
+                        linesUp.Add(edgeVertex);
                         linesUp.Add(node);
 
-                        empty.Position = new Vector3(node.Position.X - a, node.Position.Y + b, node.Position.Z);
-                        empty.Color = color;
-                        linesDown.Add(empty);
+                        edgeVertex.Position = new Vector3(node.Position.X - a, node.Position.Y + b, node.Position.Z);
+                        edgeVertex.Color = color;
+                        linesDown.Add(edgeVertex);
                         linesDown.Add(node);
                         done = true;
                     }
@@ -636,20 +636,20 @@ namespace Telvato.CommonControls.DxAreaSharp
                     lastNode = nodes[count - 2];
                     a = lastNode.Position.X - node.Position.X;
                     b = lastNode.Position.Y - node.Position.Y;
-                    later1 = (float)Math.Atan2(a, b);
+                    bearing = (float)Math.Atan2(a, b);
                     nodeInterval = (float)Math.Sqrt((a * a) + (b * b));
-                    b = (float)(width * Math.Sin(later1));
-                    a = (float)(width * Math.Cos(later1));
+                    b = (float)(width * Math.Sin(bearing));
+                    a = (float)(width * Math.Cos(bearing));
 
-                    empty = new Vertex();
-                    empty.Position = new Vector3(node.Position.X - a, node.Position.Y + b, node.Position.Z);
-                    empty.Color = color;
-                    linesUp.Add(empty);
+                    edgeVertex = new Vertex();
+                    edgeVertex.Position = new Vector3(node.Position.X - a, node.Position.Y + b, node.Position.Z);
+                    edgeVertex.Color = color;
+                    linesUp.Add(edgeVertex);
                     linesUp.Add(node);
 
-                    empty.Position = new Vector3(node.Position.X + a, node.Position.Y - b, node.Position.Z);
-                    empty.Color = color;
-                    linesDown.Add(empty);
+                    edgeVertex.Position = new Vector3(node.Position.X + a, node.Position.Y - b, node.Position.Z);
+                    edgeVertex.Color = color;
+                    linesDown.Add(edgeVertex);
                     linesDown.Add(node);
 
                     done = true;
@@ -661,24 +661,24 @@ namespace Telvato.CommonControls.DxAreaSharp
             // triangle would vanish. Both states stay set after return.
             device.SetRenderState(RenderState.FillMode, SharpDX.Direct3D9.FillMode.Solid);
             device.SetRenderState(RenderState.CullMode, Cull.None);
-            var linesUp2 = new Vertex[linesUp.Count];
+            var upVertices = new Vertex[linesUp.Count];
             for (int i = 0; i < linesUp.Count; i++)
             {
-                linesUp2[i] = linesUp[i];
-                linesUp2[i].Color = color;
+                upVertices[i] = linesUp[i];
+                upVertices[i].Color = color;
             }
             // A strip of V vertices draws V - 2 triangles. For a straight 3-node line each list
             // holds 6 vertices, giving (3 - 1) × 2 = 4 triangles. 'down' adds the extra triangles
             // from sharp corners whose outer side is this list.
-            device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, (((nodes.Length - 1) * 2) + down), linesUp2);
+            device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, (((nodes.Length - 1) * 2) + down), upVertices);
 
-            var linesDown2 = new Vertex[linesDown.Count];
+            var downVertices = new Vertex[linesDown.Count];
             for (int i = 0; i < linesDown.Count; i++)
             {
-                linesDown2[i] = linesDown[i];
-                linesDown2[i].Color = color;
+                downVertices[i] = linesDown[i];
+                downVertices[i].Color = color;
             }
-            device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, (((nodes.Length - 1) * 2) + up), linesDown2);
+            device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, (((nodes.Length - 1) * 2) + up), downVertices);
         }
 
         /// <summary>
