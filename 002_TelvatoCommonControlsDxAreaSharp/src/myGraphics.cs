@@ -384,7 +384,6 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 return;
             }
-            bool stop = false;
             bool done = false;
             int up = 0;
             int down = 0;
@@ -404,7 +403,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                 {
                     nextNode = new Vertex();
                 }
-                stop = false;
                 if (count > 1)
                 {
                     // Interior nodes always take this path. An end node takes it only when the
@@ -492,7 +490,6 @@ namespace Telvato.CommonControls.DxAreaSharp
                             // Sharp corner. The inner side gets one clamped vertex. The outer side
                             // gets two extra vertex pairs, square to the incoming and the outgoing
                             // segment, so the strip wraps round the corner instead of spiking out.
-                            stop = true;
                             // The sign of the half-angle decides which side is inner. lastNode
                             // here becomes the previous offset vertex on that side (Count - 2),
                             // not a path node. Every earlier node has already added at least two
