@@ -263,14 +263,14 @@ namespace Telvato.CommonControls.DxAreaSharp
                 switch (mdo.ObjectType)
                 {
                     case "SensorObject":
-                        var so = new SensorObject();
-                        so.ParseXml(mdo.XmlData);
-                        mdo.CenterPoint = so.CenterPoint;
+                        var sensor = new SensorObject();
+                        sensor.ParseXml(mdo.XmlData);
+                        mdo.CenterPoint = sensor.CenterPoint;
                         break;
                     case "SensorGroupObject":
-                        var so2 = new GroupObject();
-                        so2.ParseXml(mdo.XmlData);
-                        mdo.CenterPoint = so2.CenterPoint;
+                        var group = new GroupObject();
+                        group.ParseXml(mdo.XmlData);
+                        mdo.CenterPoint = group.CenterPoint;
                         break;
                     default:
                         mdo.CenterPoint = new SharpDX.Vector3(0, 0, 0);
@@ -403,13 +403,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                 {
                     _lvlBackground = new Bitmap(outputSize.Width, outputSize.Height);
                     Graphics gBg = Graphics.FromImage(_lvlBackground);
-                    Bitmap tmp = new Bitmap(outputSize.Width, outputSize.Height);
+                    Bitmap sliceLayer = new Bitmap(outputSize.Width, outputSize.Height);
 
                     for (int i = 1; i <= 10; i++)
                     {
-                        tmp = RenderLvlBackground(outputSize, i);
+                        sliceLayer = RenderLvlBackground(outputSize, i);
 
-                        gBg.DrawImage(tmp, new PointF(dX, dY));
+                        gBg.DrawImage(sliceLayer, new PointF(dX, dY));
                         graphics.DrawImage(_lvlBackground, new PointF(dX, dY));
 
                         if (_lvlOpacity != null)
@@ -512,7 +512,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             return result;
         }
 
-        private Bitmap RenderLvlBackground(Size outputSize, int kFactor)
+        private Bitmap RenderLvlBackground(Size outputSize, int slice)
         {
 
             Point point1;
@@ -537,8 +537,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                 var mdwgi = (MapDwgDataInfo)_mddi;
 
                 float viewHeight;
-                SharpDX.Vector3 Zero = dxArea.GetCenterPoint(_mddi.Size, outputSize, _centerPoint, out viewHeight);
-                _mddi.InitialPoint = Zero;
+                SharpDX.Vector3 origin = dxArea.GetCenterPoint(_mddi.Size, outputSize, _centerPoint, out viewHeight);
+                _mddi.InitialPoint = origin;
 
                 int xMax = 1076741951;
                 int xMin = -1076741760;
@@ -547,8 +547,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                 foreach (sLine line in mdwgi.LineList)
                 {
                     count += 1;
-                    Math.DivRem(count, 10, out int c);
-                    if (c == kFactor % 10 || kFactor == 0)
+                    Math.DivRem(count, 10, out int remainder);
+                    if (remainder == slice % 10 || slice == 0)
                     {
 
 
@@ -656,12 +656,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                 format.Alignment = StringAlignment.Center;
                 format.LineAlignment = StringAlignment.Center;
 
-                int rowCount = 1;
+                int nextRefId = 1;
 
                 Color sensorForeColor = Color.Black;
                 Color sensorSelectedForeColor = Color.DarkRed;
 
-                Color selected;
+                Color fillColor;
 
                 const int smallDiameter = 24;
                 const int largeDiameter = 30;
@@ -674,11 +674,11 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                     if (obj.Selected == false)
                     {
-                        selected = sensorForeColor;
+                        fillColor = sensorForeColor;
                     }
                     else
                     {
-                        selected = sensorSelectedForeColor;
+                        fillColor = sensorSelectedForeColor;
                     }
 
                     if (obj.ObjectType == "SensorObject")
@@ -686,9 +686,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                         // RefId runs from 1 across sensors, groups and perimeters in _objects
                         // order, and other types take no number. The diameter test comes after the
                         // increment, so RefId 98 gets 24 px and RefId 99 onwards gets 30 px.
-                        obj.RefId = rowCount;
-                        rowCount += 1;
-                        if (rowCount < 100)
+                        obj.RefId = nextRefId;
+                        nextRefId += 1;
+                        if (nextRefId < 100)
                         {
                             diameter = smallDiameter;
                         }
@@ -710,7 +710,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         graphics.FillEllipse(Brushes.White, rect);
                         graphics.DrawEllipse(Pens.Black, rect);
                         rect.Inflate(-2, -2);
-                        graphics.FillEllipse(new SolidBrush(selected), rect);
+                        graphics.FillEllipse(new SolidBrush(fillColor), rect);
 
 
                         graphics.DrawString(obj.RefId.ToString(), new Font("Arial", 8, FontStyle.Bold), Brushes.White, rect, format);
@@ -726,9 +726,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                     if (obj.ObjectType == "SensorGroupObject")
 
                     {
-                        obj.RefId = rowCount;
-                        rowCount += 1;
-                        if (rowCount < 100)
+                        obj.RefId = nextRefId;
+                        nextRefId += 1;
+                        if (nextRefId < 100)
                         {
                             diameter = smallDiameter;
                         }
@@ -748,7 +748,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         graphics.FillRectangle(Brushes.White, rect);
                         graphics.DrawRectangle(Pens.Black, rect);
                         rect.Inflate(-2, -2);
-                        graphics.FillRectangle(new SolidBrush(selected), rect);
+                        graphics.FillRectangle(new SolidBrush(fillColor), rect);
                         graphics.DrawRectangle(Pens.Black, rect.Left, rect.Top, rect.Width, rect.Height);
 
                         graphics.DrawString(obj.RefId.ToString(), new Font("Arial", 8, FontStyle.Bold), Brushes.White, rect, format);
@@ -760,9 +760,9 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                     if (obj.ObjectType == "Perimeter")
                     {
-                        obj.RefId = rowCount;
-                        rowCount += 1;
-                        if (rowCount < 100)
+                        obj.RefId = nextRefId;
+                        nextRefId += 1;
+                        if (nextRefId < 100)
                         {
                             diameter = smallDiameter;
                         }
@@ -827,7 +827,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                 graphics.FillEllipse(Brushes.White, segRect);
                                 graphics.DrawEllipse(Pens.Black, segRect);
                                 segRect.Inflate(-2, -2);
-                                graphics.FillEllipse(new SolidBrush(selected), segRect);
+                                graphics.FillEllipse(new SolidBrush(fillColor), segRect);
 
                                 graphics.DrawString(obj.RefId.ToString(), new Font("Arial", 8, FontStyle.Bold), Brushes.White, segRect, format);
 
