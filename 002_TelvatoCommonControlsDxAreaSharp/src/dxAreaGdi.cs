@@ -329,8 +329,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             var Theta = 22.5 * 2 * Math.PI / 360;
             var Z1 = (float)(collHeight / Math.Sin(Theta));
 
-            var Z = (float)Math.Sqrt((Z1 * Z1) - (collHeight * collHeight));
-            return Z;
+            return (float)Math.Sqrt((Z1 * Z1) - (collHeight * collHeight));
         }
 
         private void RefreshView()
@@ -820,7 +819,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                             // Only the middle segment carries the number and the clickable bounds:
                             // 5 segments tag index 3, and 4 segments tag index 2. Indices start at
                             // 1. With no segments, Bounds keeps its earlier value.
-                            int tagSegment = (int)Math.Ceiling((decimal)(segments.Count / 2f));
+                            int tagSegment = (int)Math.Ceiling(segments.Count / 2f);
                             if (segment.Index == tagSegment)
                             {
                                 RectangleF segRect = new RectangleF(pMed.X - diameter / 2, pMed.Y - diameter / 2, diameter, diameter);
