@@ -87,7 +87,7 @@ namespace Telvato.CommonControls.DxAreaSharp.NativeCAD
             var bytes = File.ReadAllBytes(fileName);
             if (Array.IndexOf(bytes, (byte)0, 0, Math.Min(bytes.Length, 512)) >= 0)
                 throw new NotSupportedException(fileName + " is not an ASCII DXF file.");
-            var text = Encoding.ASCII.GetString(bytes).Split('\n');
+            var fileLines = Encoding.ASCII.GetString(bytes).Split('\n');
 
             var lines = new List<sLine>();
             var points = new List<Vector2>();
@@ -97,10 +97,10 @@ namespace Telvato.CommonControls.DxAreaSharp.NativeCAD
             int color = 7, flags = 0, lastPercent = -1;
 
             // The file is a list of pairs: a group code line, then its value line.
-            for (int i = 0; i + 1 < text.Length; i += 2)
+            for (int i = 0; i + 1 < fileLines.Length; i += 2)
             {
-                int code = int.Parse(text[i].Trim(), CultureInfo.InvariantCulture);
-                string value = text[i + 1].Trim();
+                int code = int.Parse(fileLines[i].Trim(), CultureInfo.InvariantCulture);
+                string value = fileLines[i + 1].Trim();
                 if (code == 0)
                 {
                     AddEntity(lines, entity, points, (flags & 1) == 1, color);
@@ -127,7 +127,7 @@ namespace Telvato.CommonControls.DxAreaSharp.NativeCAD
                     else if (code == 20 || code == 21) points.Add(new Vector2(x, Number(value)));
                 }
 
-                int percent = (int)(100L * (i + 2) / text.Length);
+                int percent = (int)(100L * (i + 2) / fileLines.Length);
                 if (progress != null && percent != lastPercent)
                 {
                     lastPercent = percent;
