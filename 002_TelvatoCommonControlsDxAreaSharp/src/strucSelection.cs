@@ -71,8 +71,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 		{
 			if (obj is strucSelection)
 			{
-				var c = obj as strucSelection;
-				return Item.CompareTo(c.Item);
+				var other = obj as strucSelection;
+				return Item.CompareTo(other.Item);
 			}
 			return -1;
 		}
