@@ -20,7 +20,7 @@ namespace TormeTixServer
             myBinding.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
             myBinding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.EncryptAndSign;
             myBinding.Security.Message.ClientCredentialType = MessageCredentialType.UserName;
-            myBinding.MaxReceivedMessageSize = 2147483647;
+            myBinding.MaxReceivedMessageSize = int.MaxValue;
             myBinding.MaxBufferSize = int.MaxValue;
             myBinding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
             // Streamed mode lets a large image arrive as a stream rather than one buffered message;
