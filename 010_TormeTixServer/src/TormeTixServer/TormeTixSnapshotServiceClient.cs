@@ -26,8 +26,8 @@ namespace TormeTixServer
             // Streamed mode lets a large image arrive as a stream rather than one buffered message;
             // the size limits above are raised to the int maximum so a big snapshot is not rejected.
             myBinding.TransferMode = TransferMode.Streamed;
-            AddressHeader telvato = AddressHeader.CreateAddressHeader("Telvato TormeTix", "net.tcp://" + ServerAddress + "/TormeTixServer/SnapshotService", 1);
-            AddressHeader[] headers = new AddressHeader[1] { telvato };
+            AddressHeader addressHeader = AddressHeader.CreateAddressHeader("Telvato TormeTix", "net.tcp://" + ServerAddress + "/TormeTixServer/SnapshotService", 1);
+            AddressHeader[] headers = new AddressHeader[1] { addressHeader };
             // The server certificate must present this DNS identity, not the host in
             // ServerAddress, or the call fails.
             EndpointIdentity id = EndpointIdentity.CreateDnsIdentity("Telvato TormeTix");
