@@ -1112,7 +1112,7 @@ namespace TormeTixServer
             List<AlarmZoneData> zonesStatus = null;
             List<OutputCommandData> outputCmdStatus = null;
             List<AlarmSensorData> alarmSensorStatus = null;
-            List<CameraData> camStaus = null;
+            List<CameraData> camStatus = null;
             List<AnalogSensorData> analogSensorStatus = null;
             List<DeviceNotificationData> deviceNotifications = null;
             List<DeviceConnectionStatusData> deviceConnectionStatus = null;
@@ -1253,19 +1253,19 @@ namespace TormeTixServer
 
                 try
                 {
-                    camStaus = null;
+                    camStatus = null;
                     lock (_cameraDataBuffer)
                     {
                         if (_cameraDataBuffer.Count > 0)
                         {
-                            camStaus = _cameraDataBuffer.ToList<CameraData>();
+                            camStatus = _cameraDataBuffer.ToList<CameraData>();
                             _cameraDataBuffer.Clear();
                         }
                     }
 
-                    if (camStaus != null && CameraLinkUpdateEvent != null)
+                    if (camStatus != null && CameraLinkUpdateEvent != null)
                     {
-                        CameraLinkUpdateEvent(this, camStaus);
+                        CameraLinkUpdateEvent(this, camStatus);
                     }
                 }
                 catch (Exception f)
