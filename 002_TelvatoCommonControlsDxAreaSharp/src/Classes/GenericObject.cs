@@ -473,7 +473,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		/// </summary>
 		public void DrawHalo(Vector2 p, Sprite sprite)
 		{
-			System.Drawing.Color haloColor = this.HaloColor;
 			System.Drawing.Color haloColorCalculated;
 			if ((this.HaloColor.A == 0)) {
 				haloColorCalculated = this.BaseColor;
@@ -827,8 +826,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			if(!this.CanRotate){
 				return false;
 			}
-			float myScale = 1.347F;
-			myScale = this.Scale;
+			float myScale = this.Scale;
 			float fRadius = 88 * myScale;
 			SharpDX.RectangleF rect;
 			float rotation = this.Rotation;
