@@ -94,23 +94,23 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			{
 				_value = value != 0;
 
-				DateTime _dt = DateTime.Now;
-				double? _lastValue = HistoricalDataManager.GetLastValue();
+				DateTime now = DateTime.Now;
+				double? lastValue = HistoricalDataManager.GetLastValue();
 
-				bool _oldValue = false;
-				if (_lastValue.HasValue)
+				bool oldValue = false;
+				if (lastValue.HasValue)
 				{
-					_oldValue = Convert.ToInt32((_lastValue.Value)) != 0;
+					oldValue = Convert.ToInt32((lastValue.Value)) != 0;
 				}
 
 				// History is written only on the first value or on a change, so repeated identical
 				// values add no points.
-				if (!_lastValue.HasValue || (_value !=_oldValue ))
+				if (!lastValue.HasValue || (_value !=oldValue ))
 				{
                     // A point 50 ms earlier at the previous level gives a near-vertical step
                     // instead of a slanted line between samples.
-                    HistoricalDataManager.AddValue(Convert.ToInt32(!_value), _dt.Subtract(TimeSpan.FromMilliseconds(50)));
-                    HistoricalDataManager.AddValue(Convert.ToInt32(_value), _dt);
+                    HistoricalDataManager.AddValue(Convert.ToInt32(!_value), now.Subtract(TimeSpan.FromMilliseconds(50)));
+                    HistoricalDataManager.AddValue(Convert.ToInt32(_value), now);
                 }
 			}
 		}
