@@ -18,11 +18,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         private Dictionary<string, Texture> _textures;
         private Device _device;
         private string _basePath;
-        private string _applicationSatrtupPath;
+        private string _applicationStartupPath;
         private bool _texturesLoaded;
         public bool ManualGcCollect { get; set; }
 
-        public void PreloadTextures(Device device, string applicationSatrtupPath, string basePath)
+        public void PreloadTextures(Device device, string applicationStartupPath, string basePath)
         {
             // Loads only once per instance while _texturesLoaded is false; nothing here sets it to
             // true.
@@ -30,7 +30,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             _device = device;
             _basePath = basePath;
-            _applicationSatrtupPath = applicationSatrtupPath;
+            _applicationStartupPath = applicationStartupPath;
             // Old textures are disposed before the dictionary is replaced, so device memory is not
             // held twice.
             DisposeTextures();
@@ -91,7 +91,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     // The key is the path with the startup path cut off, which assumes basePath
                     // lies under the startup path; e.g. startup "C:\App" and file
                     // "C:\App\img\a.png" give the key "\img\a.png".
-                    _textures.Add(name.Substring(_applicationSatrtupPath.Length), current);
+                    _textures.Add(name.Substring(_applicationStartupPath.Length), current);
                 } //foreach file
             } //if dir exists
         }
