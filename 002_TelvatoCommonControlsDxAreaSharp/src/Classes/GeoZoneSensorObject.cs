@@ -114,7 +114,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 float cy = (_textureMain.GetLevelDescription(0).Height / 2f) - 1;
 
                 Sprite ObjectSprite = ContainerDxArea.StaticSprite;
-                ObjectSprite.Begin((SpriteFlags)16);
+                ObjectSprite.Begin(SpriteFlags.AlphaBlend);
 
                 if (_textureMain != null)
                 {

@@ -179,7 +179,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             this.Size = new Size2F(_textureMain.GetLevelDescription(0).Width, _textureMain.GetLevelDescription(0).Height);
 
-            ObjectSprite.Begin((SpriteFlags)16);
+            ObjectSprite.Begin(SpriteFlags.AlphaBlend);
 
             if (Animated == true)
                 this.DrawHalo(p);

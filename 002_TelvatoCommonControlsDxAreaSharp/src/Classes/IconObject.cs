@@ -45,7 +45,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         public void Draw(Vector3 ScaleVector, bool EditMode)
         {                        
 
-            ObjectSprite.Begin((SpriteFlags)20);
+            ObjectSprite.Begin(SpriteFlags.AlphaBlend | SpriteFlags.ObjectSpace);
             // The Y flip turns the image upright for a space whose Y axis points up.
             ObjectSprite.Transform = Matrix.Scaling(ScaleVector) * Matrix.Scaling(1, -1, 1) * Matrix.Translation(this.CenterPoint);
 
