@@ -31,8 +31,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         {
             base.Draw();
 
-            CenterPoint = CenterPoint;          
-
         }
         public override void ManageMouseDown(Point p)
         {                                   
