@@ -83,7 +83,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             {
                 if (doc.Root.Element("SpecificProperties") != null && doc.Root.Element("SpecificProperties").Element("Symbol") != null)
                 {
-                    Path_MainTexture = doc.Root.Element("SpecificProperties").Element("Symbol").Value; ;
+                    Path_MainTexture = doc.Root.Element("SpecificProperties").Element("Symbol").Value;
                 }
             }
 
@@ -165,7 +165,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             Sprite ObjectSprite = ContainerDxArea.StaticSprite;
 
-            System.Drawing.Color finalColor = System.Drawing.Color.White;
             System.Drawing.Color Basecolor = System.Drawing.Color.CornflowerBlue;
 
             if (EditModeArea == true)
