@@ -37,7 +37,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             // its own root element with all the polygon children kept.
             var oldDoc = XDocument.Parse(base.ToXml());
 
-            doc.Add(new XElement(GetType().Name.ToString()));
+            doc.Add(new XElement(GetType().Name));
             foreach (var item in oldDoc.Root.Elements())
             {
                 doc.Root.Add(item);
