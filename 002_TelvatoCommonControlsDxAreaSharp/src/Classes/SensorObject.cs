@@ -205,8 +205,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     // gives 32/2-1 = 15.
                     delta_x = texture_bg.GetLevelDescription(0).Width / 2f - 1;
                     delta_y = texture_bg.GetLevelDescription(0).Height / 2f - 1;
-                    Matrix tempMatrix_bg = Matrix.Translation(-delta_x, -delta_y, 0) * Matrix.RotationZ(-Rotation) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                    sprite.Transform = tempMatrix_bg;
+                    sprite.Transform = Matrix.Translation(-delta_x, -delta_y, 0) * Matrix.RotationZ(-Rotation) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
                     sprite.Draw(texture_bg, myGraphics.getBGRA(Opacity, System.Drawing.Color.White));
                 }
 
@@ -214,8 +213,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     delta_x = texture.GetLevelDescription(0).Width / 2f - 1;
                     delta_y = texture.GetLevelDescription(0).Height / 2f - 1;
-                    Matrix tempMatrix = Matrix.Translation(-delta_x, -delta_y, 0) * Matrix.RotationZ(-Rotation) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                    sprite.Transform = tempMatrix;
+                    sprite.Transform = Matrix.Translation(-delta_x, -delta_y, 0) * Matrix.RotationZ(-Rotation) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
                     // In edit mode the symbol is tinted gray whatever its status color.
                     if (ContainerDxArea.ActualMode == dxArea.ActiveMode.RunMode)
                     {
@@ -231,8 +229,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     delta_x = texture_fg.GetLevelDescription(0).Width / 2f - 1;
                     delta_y = texture_fg.GetLevelDescription(0).Height / 2f - 1;
-                    Matrix tempMatrix_fg = Matrix.Translation(-delta_x, -delta_y, 0) * Matrix.RotationZ(-Rotation) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                    sprite.Transform = tempMatrix_fg;
+                    sprite.Transform = Matrix.Translation(-delta_x, -delta_y, 0) * Matrix.RotationZ(-Rotation) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
                     sprite.Draw(texture_fg, myGraphics.getBGRA(Opacity, System.Drawing.Color.White));
                 }
 
