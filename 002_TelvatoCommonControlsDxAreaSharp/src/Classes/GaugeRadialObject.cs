@@ -232,8 +232,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             var size = Math.Max(_b.Size.Width, _b.Size.Height);
             var _gEllipse = new RectangleF(0, 0, size, size);
             var path = new GraphicsPath();
-            path.Dispose();
-            path = new GraphicsPath();
             var thickness = thicknessMax * thicknessPercent * SizeScaleFactor;
             // Insets a thinner band so it stays centered within the full-thickness track. For
             // example, at scale 1 with 25% the band is 2.5 px and the inset is 3.75 px.
