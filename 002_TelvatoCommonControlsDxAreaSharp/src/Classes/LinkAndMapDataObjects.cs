@@ -95,21 +95,21 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             }
             // An empty Text shows as "[NO TEXT]" in the Text and TextAndIcon modes, so the link
             // stays visible and clickable. In Icon mode no text is drawn at all.
-            string Testo = @"";
+            string shownText = @"";
             if (string.IsNullOrEmpty(Text))
             {
                 if (ViewMode == enumViewMode.Text || ViewMode == enumViewMode.TextAndIcon)
                 {
-                    Testo = "[NO TEXT]";
+                    shownText = "[NO TEXT]";
                 }
                 else
                 {
-                    Testo = Text;
+                    shownText = Text;
                 }
             }
             else
             {
-                Testo = Text;
+                shownText = Text;
             }
             switch (ViewMode)
             {
@@ -117,20 +117,20 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     {
                         if (string.IsNullOrEmpty(Text))
                         {
-                            Testo = "[NO TEXT]";
+                            shownText = "[NO TEXT]";
                         }
                         break;
                     }
                 case enumViewMode.Icon:
                     {
-                        Testo = "";
+                        shownText = "";
                         break;
                     }
                 case enumViewMode.TextAndIcon:
                     {
                         if (string.IsNullOrEmpty(Text))
                         {
-                            Testo = "[NO TEXT]";
+                            shownText = "[NO TEXT]";
                         }
                         break;
                     }
@@ -142,7 +142,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             RectangleF titleRect = new RectangleF();
             if (ViewMode == enumViewMode.Text || ViewMode == enumViewMode.TextAndIcon)
             {
-                titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
+                titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, shownText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
             }
             else
             {
@@ -167,8 +167,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     // A 1 px line under the text's measured rectangle acts as the link underline.
                     ContainerDxArea.DrawRectangle2d(spriteCtr, new Rectangle((int)p.X + (int)titleRect.Left, (int)p.Y + (int)titleRect.Bottom, (int)titleRect.Width, 1), myGraphics.getBGRA(ContainerDxArea.AccentColor), myGraphics.getBGRA(System.Drawing.Color.Transparent));
-                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
-                    ContainerDxArea._fontCommandButton2D.DrawText(spriteCtr, Testo, (int)p.X - (int)(titleRect.Width / 2), (int)p.Y - (int)(titleRect.Height / 2), myGraphics.getBGRA(ContainerDxArea.AccentColor));
+                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, shownText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
+                    ContainerDxArea._fontCommandButton2D.DrawText(spriteCtr, shownText, (int)p.X - (int)(titleRect.Width / 2), (int)p.Y - (int)(titleRect.Height / 2), myGraphics.getBGRA(ContainerDxArea.AccentColor));
                     if (ViewMode == enumViewMode.TextAndIcon)
                     {
                         // The icon is placed 20 px left of the text's measured left edge and
@@ -188,8 +188,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 else
                 {
                     ContainerDxArea.DrawRectangle2d(spriteCtr, new Rectangle((int)p.X + (int)titleRect.Left, (int)p.Y + (int)titleRect.Bottom, (int)titleRect.Width, 1), fColor, myGraphics.getBGRA(System.Drawing.Color.Transparent));
-                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, Testo, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
-                    ContainerDxArea._fontCommandButton2D.DrawText(spriteCtr, Testo, (int)p.X - (int)(titleRect.Width / 2), (int)p.Y - (int)(titleRect.Height / 2), fColor);
+                    titleRect = ContainerDxArea._fontCommandButton2D.MeasureText(spriteCtr, shownText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter).ToRectangleF();
+                    ContainerDxArea._fontCommandButton2D.DrawText(spriteCtr, shownText, (int)p.X - (int)(titleRect.Width / 2), (int)p.Y - (int)(titleRect.Height / 2), fColor);
                     if (ViewMode == enumViewMode.TextAndIcon)
                     {
                         spriteCtr.Transform = Matrix.Translation(titleRect.X - 20, -8, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
@@ -586,7 +586,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             MapDwgDataInfo data = new MapDwgDataInfo();
             sLine line = new sLine();
             float sizeY = 0, sizeX = 0, originX = 0, originY = 0;
-            int lastByte;
+            int lineCount;
 
             // The header is 20 bytes: an Int32 followed by four singles (size Y, size X, origin X,
             // origin Y). Line records start at offset 20.
@@ -597,7 +597,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             BinaryReader bReaderHeader = new BinaryReader(dwgstreamHeader);
             dwgstreamHeader.Position = 0;
-            lastByte = bReaderHeader.ReadInt32();
+            lineCount = bReaderHeader.ReadInt32();
             sizeY = bReaderHeader.ReadSingle();
             sizeX = bReaderHeader.ReadSingle();
             originX = bReaderHeader.ReadSingle();
