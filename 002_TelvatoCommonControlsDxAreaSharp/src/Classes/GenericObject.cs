@@ -401,12 +401,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         /// </summary>
         public virtual void Draw(SharpDX.Vector3 overrideCenterPoint)
 		{
-			SharpDX.Vector3 mCenterPoint = CenterPoint;
+			SharpDX.Vector3 drawPoint = CenterPoint;
 			if ((overrideCenterPoint != SharpDX.Vector3.Zero)) {
-				mCenterPoint = overrideCenterPoint;
+				drawPoint = overrideCenterPoint;
 			}
 			if ((this.ContainerDxArea != null)) {
-				p = (SharpDX.Vector2)this.ContainerDxArea.Space2Point(mCenterPoint);
+				p = (SharpDX.Vector2)this.ContainerDxArea.Space2Point(drawPoint);
 				SharpDX.Vector2 pCenter = (SharpDX.Vector2)this.ContainerDxArea.Space2Point(CenterPoint);
 				this.Bounds2D = new SharpDX.RectangleF(pCenter.X - Size.Width / 2, pCenter.Y - Size.Height / 2, Size.Width, Size.Height);
             }
