@@ -51,9 +51,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 base.Selected = value;
                 if (!value)
                 {
-                    foreach (PerimeterNodeObject m_Node in m_NodeList)
+                    foreach (PerimeterNodeObject node in m_NodeList)
                     {
-                        m_Node.Selected = false;
+                        node.Selected = false;
                     }
                 }
             }
@@ -70,9 +70,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 base.Hover = value;
                 if (!value)
                 {
-                    foreach (PerimeterNodeObject m_Node in m_NodeList)
+                    foreach (PerimeterNodeObject node in m_NodeList)
                     {
-                        m_Node.Hover = false;
+                        node.Hover = false;
                     }
                 }
             }
@@ -108,12 +108,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         /// </summary>
         public PerimeterTrackObject CreaCopia()
         {
-            PerimeterTrackObject PerimeterTRack = new PerimeterTrackObject(device, ContainerDxArea);
+            PerimeterTrackObject copy = new PerimeterTrackObject(device, ContainerDxArea);
             for (int i = 0; i < m_NodeList.Count; i++)
             {
-                PerimeterTRack.AddNode(new PerimeterNodeObject(m_NodeList[i].device, m_NodeList[i].CenterPoint, m_NodeList[i].NodeType, m_NodeList[i].ID));
+                copy.AddNode(new PerimeterNodeObject(m_NodeList[i].device, m_NodeList[i].CenterPoint, m_NodeList[i].NodeType, m_NodeList[i].ID));
             }
-            return PerimeterTRack;
+            return copy;
         }
 
         /// <summary>
@@ -197,22 +197,22 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
                 if (this._track.Animated && this._track.ContainerDxArea.ActualMode == dxArea.ActiveMode.RunMode)
                 {
-                    System.Drawing.Color color3 = this._track.HaloColor;
+                    System.Drawing.Color haloColor = this._track.HaloColor;
                     if (this._track.HaloColor.A == 0)
                     {
-                        color3 = this._track.BaseColor;
+                        haloColor = this._track.BaseColor;
                     }
                     else
                     {
-                        color3 = this._track.HaloColor;
+                        haloColor = this._track.HaloColor;
                     }
 
                     // The halo alpha is 255 minus the scaled opacity. It is drawn 25 times thicker
                     // than the line, behind it.
-                    int nStotraslucido = (int)255 - (int)((float)this._track.Opacity * _scale1);
-                    float num3 = (float)thickness * _scale1 * (float)25;
-                    Manager.Transform = Matrix.Scaling(length, num3, 1f) * Matrix.Translation(-length / 2, -num3 / 2, 0) * Matrix.RotationZ(recRadian) * Matrix.Translation(new Vector3(smallRecPoint.X, smallRecPoint.Y, 0));
-                    Manager.Draw(this._track.ContainerDxArea.TexturesManager.getTexture("WhitePixel"), myGraphics.getBGRA(nStotraslucido, color3));
+                    int haloAlpha = (int)255 - (int)((float)this._track.Opacity * _scale1);
+                    float haloThickness = (float)thickness * _scale1 * (float)25;
+                    Manager.Transform = Matrix.Scaling(length, haloThickness, 1f) * Matrix.Translation(-length / 2, -haloThickness / 2, 0) * Matrix.RotationZ(recRadian) * Matrix.Translation(new Vector3(smallRecPoint.X, smallRecPoint.Y, 0));
+                    Manager.Draw(this._track.ContainerDxArea.TexturesManager.getTexture("WhitePixel"), myGraphics.getBGRA(haloAlpha, haloColor));
                 }
                 Manager.Transform = Matrix.Scaling(length, thickness, 1) * Matrix.Translation(-length / 2, (-thickness / 2), 0) * Matrix.RotationZ(recRadian) * Matrix.Translation(new Vector3(smallRecPoint.X, smallRecPoint.Y, 0));
 
