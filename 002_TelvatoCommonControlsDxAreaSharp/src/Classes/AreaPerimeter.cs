@@ -209,8 +209,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
                     // The halo alpha is 255 minus the scaled opacity. It is drawn 25 times thicker
                     // than the line, behind it.
-                    int haloAlpha = (int)255 - (int)((float)this._track.Opacity * _scale1);
-                    float haloThickness = (float)thickness * _scale1 * (float)25;
+                    int haloAlpha = 255 - (int)(this._track.Opacity * _scale1);
+                    float haloThickness = thickness * _scale1 * 25;
                     Manager.Transform = Matrix.Scaling(length, haloThickness, 1f) * Matrix.Translation(-length / 2, -haloThickness / 2, 0) * Matrix.RotationZ(recRadian) * Matrix.Translation(new Vector3(smallRecPoint.X, smallRecPoint.Y, 0));
                     Manager.Draw(this._track.ContainerDxArea.TexturesManager.getTexture("WhitePixel"), myGraphics.getBGRA(haloAlpha, haloColor));
                 }
