@@ -288,10 +288,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         {
             base.Draw(overrideCenterPoint);
 
-            SharpDX.Vector3 offset = new SharpDX.Vector3();
-            if (!overrideCenterPoint.IsZero)
-                offset = overrideCenterPoint - CenterPoint;
-
             // While the track has no single TerminalEnd node it is still being drawn. A temporary
             // node at the mouse, with index int.MaxValue so it sorts last, shows the segment in
             // progress.
@@ -304,7 +300,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             }
 
             _segments = NodesToSegments(nd);
-            var temp = ContainerDxArea.Space2Point(offset);
 
             // A zero override means drawing in place. Otherwise every node is moved by the same
             // offset from the track centre, for example while dragging.
@@ -378,8 +373,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         /// </summary>
         public void CalculateCenterPoint()
         {
-            List<PerimeterNodeObject> nd = this.Nodes.ToList();
-
             if (Nodes.Count() > 1)
             {
                 float MinX = Nodes.OrderBy(O => O.CenterPoint.X).First().CenterPoint.X;
