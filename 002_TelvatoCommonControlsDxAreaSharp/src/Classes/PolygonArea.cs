@@ -329,10 +329,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             // the current fill mode so self-crossing outlines fill as the mode dictates.
             g.ScaleTransform(_scaleShape.Width, _scaleShape.Height);
 
-            using (var dashed_pen = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(200, System.Drawing.Color.White)))
+            using (var fillBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(200, System.Drawing.Color.White)))
             {
                 gp.FillMode = _fillMode;
-                g.FillPath(dashed_pen, gp);
+                g.FillPath(fillBrush, gp);
             }
 
             // The old texture is released before it is replaced so that repeated rebuilds while
