@@ -298,7 +298,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             // box gives factors 5.12 and 10.24 for a 512 square. A zero width or height makes a
             // factor infinite, since float division does not throw.
             _scaleShape = new Size2F(_squareShapeSize / _shapeOriginalRect.Width, _squareShapeSize / _shapeOriginalRect.Height);
-            RectangleF scaledRect = new RectangleF(0, 0, _scaleShape.Width, _scaleShape.Height);
 
             // create polygon shape object which will be used allways for checking point if is inside
             GraphicsPath gp = new GraphicsPath();
@@ -496,8 +495,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 // The zone's center point is recomputed from the screen bounds each frame, in map
                 // coordinates like its nodes, for ToXml.
                 Point pp = new Point(Convert.ToInt32(Bounds2D.Left + (Bounds2D.Width / 2)), Convert.ToInt32(Bounds2D.Top + (Bounds2D.Height / 2)));
-                Vector3 CCenterPoint = ContainerDxArea.Point2Space(pp);
-                CenterPoint = CCenterPoint;
+                CenterPoint = ContainerDxArea.Point2Space(pp);
 
 
 
@@ -628,7 +626,6 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 SharpDX.Direct3D9.Font font = new SharpDX.Direct3D9.Font(device, new System.Drawing.Font("Arial", 8));
                 SharpDX.Rectangle fontRect = font.MeasureText(sprite, Description, SharpDX.Direct3D9.FontDrawFlags.VerticalCenter);
                 int width_OfString = Math.Abs(fontRect.Width);
-                int height_OfString = fontRect.Height;
                 fontRect.Offset(Convert.ToInt32(this.Bounds2D.Left + (this.Bounds2D.Right - this.Bounds2D.Left) / 2 - (width_OfString / 2)), Convert.ToInt32(this.Bounds2D.Top + ((this.Bounds2D.Bottom - this.Bounds2D.Top) / 2 + (warningOffsetY))));
                 sprite.Transform = Matrix.Identity;
                 font.DrawText(sprite, Description, fontRect, SharpDX.Direct3D9.FontDrawFlags.VerticalCenter, SharpDX.Color.White);
