@@ -143,7 +143,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             Font f4 = new Font("Arial", 6, FontStyle.Regular);
             Font f2 = new Font("Arial", 9, FontStyle.Regular);
 
-            SizeF szfValue = g.MeasureString(val.ToString(), f1);
+            SizeF szfValue = g.MeasureString(val, f1);
             SizeF szfMeasure = g.MeasureString(Unit, f4);
             SizeF szfDescription = g.MeasureString(Description, f2);
             // Two pixels of slack on each measured size keep glyph edges from being clipped.
@@ -185,14 +185,14 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             sf.Alignment = StringAlignment.Near;
             if (!string.IsNullOrEmpty(Unit))
             {
-                g.DrawString(Unit.ToString(), f4, Brushes.White, recMeasure, sf);
+                g.DrawString(Unit, f4, Brushes.White, recMeasure, sf);
             }
 
             sf.LineAlignment = StringAlignment.Near;
             sf.Alignment = StringAlignment.Far;
             if (!string.IsNullOrEmpty(Description))
             {
-                g.DrawString(Description.ToString(), f2, Brushes.White, recDescription, sf);
+                g.DrawString(Description, f2, Brushes.White, recDescription, sf);
             }
 
 
