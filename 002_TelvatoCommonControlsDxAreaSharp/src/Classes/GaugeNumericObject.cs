@@ -156,8 +156,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             g.Dispose();
             // The value box is as wide as the wider of value and caption, so both right-align on
             // the same edge.
-            Rectangle recValue = new Rectangle(0, 0, (int)Math.Max(szfValue.Width, szfDescription.Width) + 0, (int)szfValue.Height );
-            Rectangle recDescription = new Rectangle(0, recValue.Bottom + 1, recValue.Width, (int)szfDescription.Height + 0);
+            Rectangle recValue = new Rectangle(0, 0, (int)Math.Max(szfValue.Width, szfDescription.Width), (int)szfValue.Height );
+            Rectangle recDescription = new Rectangle(0, recValue.Bottom + 1, recValue.Width, (int)szfDescription.Height);
             Rectangle recMeasure = new Rectangle(recValue.Right + 1, 0, (int)szfMeasure.Width, (int)szfValue.Height );
 
             SizeF totalSize = new SizeF(recValue.Width + recMeasure.Width, recValue.Height + recDescription.Height );
