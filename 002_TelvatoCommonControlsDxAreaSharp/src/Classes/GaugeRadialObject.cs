@@ -292,13 +292,13 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 // reader it was scaled.
                 string sTv;
                 if (string.IsNullOrEmpty(ValueFormatString))
-                    sTv = ((double)(Value * MoltiplierFactor)).ToString();
+                    sTv = (Value * MoltiplierFactor).ToString();
                 else
-                    sTv = ((double)(Value * MoltiplierFactor)).ToString(ValueFormatString);
+                    sTv = (Value * MoltiplierFactor).ToString(ValueFormatString);
 
                 var rv = _fontValue.MeasureText(s, sTv, SharpDX.Direct3D9.FontDrawFlags.Center);
                 s.Transform = Matrix.Translation(0, 0, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                _fontValue.DrawText(s, sTv.ToString(), rv, FontDrawFlags.Center, myGraphics.getBGRA(AccentColor));
+                _fontValue.DrawText(s, sTv, rv, FontDrawFlags.Center, myGraphics.getBGRA(AccentColor));
 
                 if (MoltiplierFactor != 1)
                 {
