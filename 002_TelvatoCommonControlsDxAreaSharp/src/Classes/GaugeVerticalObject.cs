@@ -217,7 +217,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
                     if (!string.IsNullOrEmpty(Unit))
                     {
-                        var rt = fontSmall.MeasureText(s, Unit.ToString(), FontDrawFlags.Bottom);
+                        var rt = fontSmall.MeasureText(s, Unit, FontDrawFlags.Bottom);
                         var rUnit = new SharpDX.Rectangle(rVal.X, rVal.Bottom - rt.Height, rt.Width + 4, rt.Height + 4);
                         s.Transform = Matrix.Translation(center_X + 5 + rVal.Width, -rUnit.Height, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
                         fontUM.DrawText(s, Unit, rUnit, FontDrawFlags.Left, myGraphics.getBGRA(AccentColor));
@@ -339,7 +339,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             var _b = new System.Drawing.Bitmap(32, 128);
             var g = System.Drawing.Graphics.FromImage(_b);
             g.SmoothingMode = Drawing2D.SmoothingMode.AntiAlias;
-            double vMax = (double)Value;
+            double vMax = Value;
             // Clamped so the bar never leaves the track.
             if (Value < Minimum) vMax = Minimum;
             if (Value > Maximum) vMax = Maximum;
@@ -373,9 +373,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             var r = new Rectangle(0, 15, _b.Width, 15);
             string sTv;
             if (string.IsNullOrEmpty(ValueFormatString))
-                sTv = ((double)Value * MoltiplierFactor).ToString();
+                sTv = (Value * MoltiplierFactor).ToString();
             else
-                sTv = ((double)(Value * MoltiplierFactor)).ToString(ValueFormatString);
+                sTv = (Value * MoltiplierFactor).ToString(ValueFormatString);
             g.DrawString(sTv, _gFont, System.Drawing.Brushes.White, r, _gStringFormat);
             r = new Rectangle(0, 45, _b.Width, 15);
             g.DrawString(Description, _gFontDescr, System.Drawing.Brushes.White, r, _gStringFormat);
