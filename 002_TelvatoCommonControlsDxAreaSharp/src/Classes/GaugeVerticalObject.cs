@@ -113,10 +113,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
         private void UpdateSize()
         {
-            var width = 128;
+            var height = 128;
             // Width 32 and height 128, matching the fixed bitmap size used by the texture
             // builders.
-            Size = new Size2F(32, width);
+            Size = new Size2F(32, height);
         }
 
         internal override void InitFont()
@@ -339,13 +339,13 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             var _b = new System.Drawing.Bitmap(32, 128);
             var g = System.Drawing.Graphics.FromImage(_b);
             g.SmoothingMode = Drawing2D.SmoothingMode.AntiAlias;
-            double vMax = Value;
+            double clampedValue = Value;
             // Clamped so the bar never leaves the track.
-            if (Value < Minimum) vMax = Minimum;
-            if (Value > Maximum) vMax = Maximum;
+            if (Value < Minimum) clampedValue = Minimum;
+            if (Value > Maximum) clampedValue = Maximum;
             // Pixel height of the fill. For example, Min 0, Max 100, Value 25 over a 112 px track
             // gives 28 px. If Maximum equals Minimum there is no range and no fill.
-            int mVal = Maximum == Minimum ? 0 : (int)(((vMax - Minimum) * (_b.Height - (_padding_Y * 2))) / (Maximum - Minimum));
+            int mVal = Maximum == Minimum ? 0 : (int)(((clampedValue - Minimum) * (_b.Height - (_padding_Y * 2))) / (Maximum - Minimum));
             // The fill is anchored at the bottom padding and grows upward.
             var _gRect = new Rectangle((_b.Width - STROKE) / 2, _b.Height - _padding_Y - mVal, STROKE, mVal);
             g.FillRectangle(System.Drawing.Brushes.White, _gRect);
