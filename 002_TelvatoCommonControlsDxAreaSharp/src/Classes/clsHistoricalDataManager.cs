@@ -195,13 +195,13 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				Pen _pen_grid = new Pen(GridColor);
 				Pen _pen_line = new Pen(LineColor);
 
-				float num = 10f;
-                for (int i = 1, loopTo = (int)num; i < loopTo; i++)
-					_g.DrawLine(_pen_grid, 0, (_graph2.Height / num) * i, (float)_graph2.Width, (_graph2.Height / num) * i);
+				float rows = 10f;
+                for (int i = 1; i < rows; i++)
+					_g.DrawLine(_pen_grid, 0, (_graph2.Height / rows) * i, (float)_graph2.Width, (_graph2.Height / rows) * i);
 
-				float num2 = 10f;
-                for (int i = 1, loopTo1 = (int)num2; i < loopTo1; i++)
-					_g.DrawLine(_pen_grid, (_graph2.Width / num2) * i, 0, (_graph2.Width / num2) * i, _graph2.Height);
+				float columns = 10f;
+                for (int i = 1; i < columns; i++)
+					_g.DrawLine(_pen_grid, (_graph2.Width / columns) * i, 0, (_graph2.Width / columns) * i, _graph2.Height);
 
 				if (_boards.Count != 0)
 				{
