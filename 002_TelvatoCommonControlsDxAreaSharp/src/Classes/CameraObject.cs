@@ -121,13 +121,13 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		{
 			base.Draw(overrideCenterPoint);
 
-			System.Drawing.Color _SensorColor = BaseColor;
+			System.Drawing.Color statusColor = BaseColor;
 
 			// Any state other than OnLine greys the marker background, so Connecting and LinkLoss
 			// look the same as OffLine.
 			if (m_LinkStatus != CameraState.OnLine)
             {
-                _SensorColor = System.Drawing.Color.Gray;
+                statusColor = System.Drawing.Color.Gray;
             }
 
 			float angle = 0;
@@ -169,7 +169,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 					// always grey.
 					if (ContainerDxArea.ActualMode == dxArea.ActiveMode.RunMode)
                     {
-                        StaticSprite.Draw(_tCircle, myGraphics.getBGRA(Opacity, _SensorColor));
+                        StaticSprite.Draw(_tCircle, myGraphics.getBGRA(Opacity, statusColor));
                     }
                     else
                     {
