@@ -126,7 +126,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             XDocument xCommons = GetXDocument_Commons();
 
             doc.Add(xCommons.Root);            
-            XElement xSpecific, xSensor;            
+            XElement xSensor;            
 
             XElement xS = new XElement("SpecificProperties");
             doc.Root.Add(xS);
@@ -138,10 +138,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             foreach (SensorData item in SensorList)
             {
-                xSpecific = new XElement("SensorObject");                
-                xSpecific.Add(new XElement("SensorId", item.SensorId));
-                xSpecific.Add(new XElement("Description", item.SensorText));
-                xSensorList.Add(xSpecific);
+                xSensor = new XElement("SensorObject");                
+                xSensor.Add(new XElement("SensorId", item.SensorId));
+                xSensor.Add(new XElement("Description", item.SensorText));
+                xSensorList.Add(xSensor);
             }
             
 
@@ -165,15 +165,15 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             Sprite ObjectSprite = ContainerDxArea.StaticSprite;
 
-            System.Drawing.Color Basecolor = System.Drawing.Color.CornflowerBlue;
+            System.Drawing.Color drawColor = System.Drawing.Color.CornflowerBlue;
 
             if (EditModeArea == true)
             {
-                Basecolor = System.Drawing.Color.Gray;
+                drawColor = System.Drawing.Color.Gray;
             }
             else
             {
-                Basecolor = BaseColor;
+                drawColor = BaseColor;
             }            
 
             this.Size = new Size2F(_textureMain.GetLevelDescription(0).Width, _textureMain.GetLevelDescription(0).Height);
@@ -197,7 +197,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             if (ObjectSprite != null)
             {
                 
-                this.ContainerDxArea.StaticSprite.Draw(_textureMain, myGraphics.getBGRA(Basecolor));
+                this.ContainerDxArea.StaticSprite.Draw(_textureMain, myGraphics.getBGRA(drawColor));
             }
 
             if (ShowWarning && !EditModeArea)
