@@ -153,8 +153,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 
                 // Half the texture size centres the icon on p; a 32x32 texture gives an offset of
                 // (-16, -16).
-                float x = (float)((double)texture.GetLevelDescription(0).Width / 2.0);
-                float y = (float)((double)texture.GetLevelDescription(0).Height / 2.0);
+                float x = (float)(texture.GetLevelDescription(0).Width / 2.0);
+                float y = (float)(texture.GetLevelDescription(0).Height / 2.0);
                 protectedStaticSprite.Transform = Matrix.Translation(-x, -y, 0.0f) * Matrix.Translation(new Vector3(p.X, p.Y, 0f));
 
                 if (this._tCircle != null)
@@ -181,7 +181,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     // The warning badge is centred on the icon's bottom-right corner, at p plus
                     // the half-size.
-                    protectedStaticSprite.Transform = Matrix.Translation(p.X + x - (float) ((double) this.ErrorTexture.GetLevelDescription(0).Width / 2.0), p.Y + y - (float) ((double) this.ErrorTexture.GetLevelDescription(0).Height / 2.0), 0.0f);
+                    protectedStaticSprite.Transform = Matrix.Translation(p.X + x - (float) (this.ErrorTexture.GetLevelDescription(0).Width / 2.0), p.Y + y - (float) (this.ErrorTexture.GetLevelDescription(0).Height / 2.0), 0.0f);
                     protectedStaticSprite.Draw(this.ErrorTexture, myGraphics.getBGRA(System.Drawing.Color.White));
                 }
                 this.DrawDescription();

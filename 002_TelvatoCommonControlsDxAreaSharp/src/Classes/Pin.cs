@@ -57,13 +57,13 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     this.DrawHalo(this.p);
                 }
                
-                float x = (float)((double)_tNormal.GetLevelDescription(0).Width / 2.0);
-                float y = (float)((double)_tNormal.GetLevelDescription(0).Height / 2.0);
+                float x = (float)(_tNormal.GetLevelDescription(0).Width / 2.0);
+                float y = (float)(_tNormal.GetLevelDescription(0).Height / 2.0);
                 // The circle is centred by its own size and the pin icon by its own, so textures
                 // of different sizes share the centre p.
                 if (_tCircle != null)
                 {
-                    protectedStaticSprite.Transform = Matrix.Translation(-(float)((double)_tCircle.GetLevelDescription(0).Width / 2.0), -(float)((double)_tCircle.GetLevelDescription(0).Height / 2.0), 0.0f) * Matrix.Translation(new Vector3(p.X, p.Y, 0.0f));
+                    protectedStaticSprite.Transform = Matrix.Translation(-(float)(_tCircle.GetLevelDescription(0).Width / 2.0), -(float)(_tCircle.GetLevelDescription(0).Height / 2.0), 0.0f) * Matrix.Translation(new Vector3(p.X, p.Y, 0.0f));
                     // The circle is tinted with the base colour and opacity, whatever the mode;
                     // the pin icon is drawn white.
                     protectedStaticSprite.Draw(_tCircle, myGraphics.getBGRA(this.Opacity, myGraphics.getBGRA(this.BaseColor)));
