@@ -76,7 +76,6 @@ namespace Telvato.CommonControls.CommonUI
         {
             ApplicationStyleLibrary library = new ApplicationStyleLibrary();
             library.LoadFromStyleManager();
-            Color accentColor = GDIComponents.GetAccentColor();
             ((AppearanceSettings)library.Resources["Accent"]).Appearance.BackColor = GDIComponents.GetAccentColor();
             ((AppearanceSettings)library.Resources["Accent"]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
             library.UpdateStyleManager();
@@ -92,7 +91,6 @@ namespace Telvato.CommonControls.CommonUI
             // This working library is independent of the style manager until it is written back.
             ApplicationStyleLibrary library = new ApplicationStyleLibrary();
             library.LoadFromStyleManager();
-            Color accentColor = GDIComponents.GetAccentColor();
             ((AppearanceSettings)library.Resources["Forecolor Inactive"]).Appearance.ForeColor = Color.FromArgb(160, 160, 160); //disabled arrow color of unfocused scrollbars
             ((AppearanceSettings)library.Resources["Hover"]).Appearance.BackColor = GDIComponents.GetAccentColor();
             ((AppearanceSettings)library.Resources["Hover"]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
@@ -220,16 +218,13 @@ namespace Telvato.CommonControls.CommonUI
 
             // The checkbox glyphs are tied to fixed style sets: "Modern" gets the modern glyphs
             // and "Default" gets the classic ones, whatever materialStyle is.
-            CheckBoxImageGlyphInfo _GlyphInfo_Modern = GDIComponents.GetCheckBoxImageGlyphInfo_Modern();
-            library.StyleSets["Modern"].ComponentStyles["UltraCheckEditor"].CheckBoxGlyphInfo = _GlyphInfo_Modern;
+            library.StyleSets["Modern"].ComponentStyles["UltraCheckEditor"].CheckBoxGlyphInfo = GDIComponents.GetCheckBoxImageGlyphInfo_Modern();
 
 
-            CheckBoxImageGlyphInfo _GlyphInfo_Classic = GDIComponents.GetCheckBoxImageGlyphInfo_Classic();
-            library.StyleSets["Default"].ComponentStyles["UltraCheckEditor"].CheckBoxGlyphInfo = _GlyphInfo_Classic;
+            library.StyleSets["Default"].ComponentStyles["UltraCheckEditor"].CheckBoxGlyphInfo = GDIComponents.GetCheckBoxImageGlyphInfo_Classic();
 
             // The radio button glyph is applied only to the "Default" style set.
-            RadioButtonImageGlyphInfo _RadioButtonImageGlyphInfo = GDIComponents.GetRadioButtonImageGlyphInfo();
-            library.StyleSets["Default"].ComponentStyles["UltraOptionSet"].RadioButtonGlyphInfo = _RadioButtonImageGlyphInfo;
+            library.StyleSets["Default"].ComponentStyles["UltraOptionSet"].RadioButtonGlyphInfo = GDIComponents.GetRadioButtonImageGlyphInfo();
 
             //Close Buttons
             if (library.StyleSets[materialStyle].RoleStyles.Exists("DockPaneCaptionButton")) library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].Reset(); else library.StyleSets[materialStyle].RoleStyles.Add("DockPaneCaptionButton");
