@@ -87,14 +87,14 @@ namespace Telvato.CommonControls.CommonUI.Classes
         {
             // A 1x12 strip whose only painted pixel is the bottom one, so stretching it
             // horizontally gives a one-pixel underline 11 pixels below the top.
-            Bitmap groupBoxBG = new Bitmap(1, 12);
-            Graphics groupBoxBGg = Graphics.FromImage(groupBoxBG);
+            Bitmap editorBg = new Bitmap(1, 12);
+            Graphics g = Graphics.FromImage(editorBg);
             // Darkened by 0.2 so the underline reads darker than the plain accent used elsewhere.
             Brush editorForeBorder = new SolidBrush(ControlPaint.Dark(GetAccentColor(), 0.2f));
-            groupBoxBGg.FillRectangle(editorForeBorder, 0, groupBoxBG.Size.Height - 1, 1, 1);
+            g.FillRectangle(editorForeBorder, 0, editorBg.Size.Height - 1, 1, 1);
             editorForeBorder.Dispose();
-            groupBoxBGg.Dispose();
-            return groupBoxBG;
+            g.Dispose();
+            return editorBg;
         }
 
         public static Color GetAccentColor()
