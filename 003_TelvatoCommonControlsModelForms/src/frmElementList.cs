@@ -90,7 +90,7 @@ namespace Telvato.CommonControls.ModelForms
             }
         }
 
-        private void ultraButton1_Click(object sender, EventArgs e)
+        private void cmdRefresh_Click(object sender, EventArgs e)
         {
             if (ItemAction != null)
             {
