@@ -117,13 +117,13 @@ namespace Telvato.CommonControls.ModelForms
         /// </summary>
         public void AddTool(string Key, string Text, Image Icon, bool StartNewGroup)
         {
-            UltraButton btPedersonalizado = new UltraButton();
-            btPedersonalizado.Text = Text;
-            btPedersonalizado.Tag = Key;
-            btPedersonalizado.Appearance.Image = Icon;
-            btPedersonalizado.Dock = System.Windows.Forms.DockStyle.Left;
-            btPedersonalizado.Click+=new EventHandler(tool_Click);
-            pnlBottomCustomButtonArea.Controls.Add(btPedersonalizado);
+            UltraButton customButton = new UltraButton();
+            customButton.Text = Text;
+            customButton.Tag = Key;
+            customButton.Appearance.Image = Icon;
+            customButton.Dock = System.Windows.Forms.DockStyle.Left;
+            customButton.Click+=new EventHandler(tool_Click);
+            pnlBottomCustomButtonArea.Controls.Add(customButton);
         }
         #endregion
 
@@ -131,10 +131,10 @@ namespace Telvato.CommonControls.ModelForms
         private void tool_Click(object sender, EventArgs e)
         {
             // Tag holds the key given to AddTool; ToString throws if that key was null.
-            UltraButton ug = (UltraButton)sender;
+            UltraButton button = (UltraButton)sender;
 
             if (ItemCustomAction != null)
-                ItemCustomAction(this, ug.Tag.ToString());
+                ItemCustomAction(this, button.Tag.ToString());
         }
 
         /// <summary>
