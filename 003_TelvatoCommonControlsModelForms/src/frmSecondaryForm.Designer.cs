@@ -168,7 +168,7 @@ namespace Telvato.CommonControls.ModelForms
                 {
                     if (finalItem is Control)
                     {
-                        this.SetContainerStyle(styleSet, finalItem as Control);
+                        this.SetContainerStyle(styleSet, finalItem);
                     }
                 }
             }
