@@ -26,8 +26,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void ManageMapViews()
         {
-            Point pointAddView;
-            Point pointView;
+            Point viewStart;
+            Point viewEnd;
             Vector3 pointInWorldLeft;
             Vector3 pointInWorldRight;
             Rectangle rectangleView;
@@ -36,9 +36,9 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 _spriteOsd.Begin(SpriteFlags.AlphaBlend);
 
-                pointAddView = _viewBeginPoint2D;
-                pointView = CurrentMouseLocation;
-                rectangleView = new Rectangle(_viewBeginPoint2D.X, _viewBeginPoint2D.Y, pointView.X - pointAddView.X, pointView.Y - pointAddView.Y);
+                viewStart = _viewBeginPoint2D;
+                viewEnd = CurrentMouseLocation;
+                rectangleView = new Rectangle(_viewBeginPoint2D.X, _viewBeginPoint2D.Y, viewEnd.X - viewStart.X, viewEnd.Y - viewStart.Y);
 
                 DrawRectangle2d(_spriteOsd, rectangleView, myGraphics.getBGRA(50, AccentColor), myGraphics.getBGRA(AccentColor));
 
@@ -59,18 +59,18 @@ namespace Telvato.CommonControls.DxAreaSharp
                         pointInWorldLeft = new Vector3((float)view.Bounds.Left, (float)view.Bounds.Top, 0);
                         pointInWorldRight = new Vector3((float)view.Bounds.Right, (float)view.Bounds.Bottom, 0);
 
-                        pointAddView = Space2Point(pointInWorldLeft);
-                        pointView = Space2Point(pointInWorldRight);
+                        viewStart = Space2Point(pointInWorldLeft);
+                        viewEnd = Space2Point(pointInWorldRight);
 
-                        rectangleView = new Rectangle(pointAddView.X, pointAddView.Y, pointView.X - pointAddView.X, pointView.Y - pointAddView.Y);
+                        rectangleView = new Rectangle(viewStart.X, viewStart.Y, viewEnd.X - viewStart.X, viewEnd.Y - viewStart.Y);
                         DrawRectangle2d(_spriteOsd, rectangleView, myGraphics.getBGRA(30, AccentColor), myGraphics.getBGRA(100, AccentColor));
 
                         // A 17 pixel header bar is drawn across the top of each view for its
                         // title.
-                        rectangleView = new Rectangle(pointAddView.X, pointAddView.Y, pointView.X - pointAddView.X, 17);
+                        rectangleView = new Rectangle(viewStart.X, viewStart.Y, viewEnd.X - viewStart.X, 17);
                         DrawRectangle2d(_spriteOsd, rectangleView, myGraphics.getBGRA(100, AccentColor), myGraphics.getBGRA(100, AccentColor));
 
-                        _fontText.DrawText(_spriteOsd, string.Format("{0} - {1}", viewIndex, view.Name), pointAddView.X + 5, pointAddView.Y + 1, myGraphics.getBGRA(100, Color.White));
+                        _fontText.DrawText(_spriteOsd, string.Format("{0} - {1}", viewIndex, view.Name), viewStart.X + 5, viewStart.Y + 1, myGraphics.getBGRA(100, Color.White));
 
                         viewIndex += 1;
                     }
@@ -94,42 +94,42 @@ namespace Telvato.CommonControls.DxAreaSharp
                     if ((SegmentHighLighted == -1) && (m_ObjectActive == null))
                     {
 
-                        // Both corners start at the clicked point; the top-left one is replaced
-                        // below by the rectangle center, which DrawRect uses as its anchor.
-                        Vector3 pointBottomLeft = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
-                        Vector3 pointTopLeft = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
-                        Vector3 pointBottomRight = Point2Space(new SharpDX.Point(CurrentMouseLocation.X, CurrentMouseLocation.Y));
+                        // rectCenter starts at the clicked point and is replaced below by the
+                        // rectangle center, which DrawRect uses as its anchor.
+                        Vector3 startPoint = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
+                        Vector3 rectCenter = Point2Space(new SharpDX.Point((int)pointClicked.X, (int)pointClicked.Y));
+                        Vector3 endPoint = Point2Space(CurrentMouseLocation);
 
-                        float width = (pointBottomRight.X - pointTopLeft.X);
+                        float width = (endPoint.X - rectCenter.X);
                         // World Y grows upward, so height is start Y minus current Y; dragging
                         // down gives a positive height.
-                        float height = (pointTopLeft.Y - pointBottomRight.Y);
+                        float height = (rectCenter.Y - endPoint.Y);
 
-                        pointTopLeft = new SharpDX.Vector3(pointBottomRight.X - width / 2f, pointBottomRight.Y + height / 2f, z_cursor);
-                        pointBottomRight = new SharpDX.Vector3(pointBottomRight.X, pointBottomRight.Y, z_cursor);
+                        rectCenter = new SharpDX.Vector3(endPoint.X - width / 2f, endPoint.Y + height / 2f, z_cursor);
+                        endPoint = new SharpDX.Vector3(endPoint.X, endPoint.Y, z_cursor);
 
 
                         ColorBGRA color = myGraphics.getBGRA(80, Color.CadetBlue);
                         myGraphics.StartAlphaBlending(_device, BlendOperation.Add);
-                        DrawRect(pointTopLeft, width, height, true, color);
+                        DrawRect(rectCenter, width, height, true, color);
                         myGraphics.EndAlphaBlending(_device);
-                        DrawRect(pointTopLeft, width, height, false, color);
+                        DrawRect(rectCenter, width, height, false, color);
 
 
                         // The rectangle is built from the clicked corner and normalized below so
                         // its width and height are never negative for Contains.
-                        SharpDX.RectangleF selectionRectangle = new RectangleF(pointBottomLeft.X, pointBottomLeft.Y, width, -height);
+                        SharpDX.RectangleF selectionRectangle = new RectangleF(startPoint.X, startPoint.Y, width, -height);
 
                         if (width < 0f)
                         {
                             selectionRectangle.Width = width * -1f;
-                            selectionRectangle.Location = new Vector2(pointBottomLeft.X + width, selectionRectangle.Top);
+                            selectionRectangle.Location = new Vector2(startPoint.X + width, selectionRectangle.Top);
                         }
 
                         if (height > 0f)
                         {
                             selectionRectangle.Height = height;
-                            selectionRectangle.Location = new Vector2(selectionRectangle.Left, pointBottomLeft.Y - height);
+                            selectionRectangle.Location = new Vector2(selectionRectangle.Left, startPoint.Y - height);
 
                         }
 
