@@ -102,119 +102,121 @@ namespace Telvato.CommonControls.CommonUI
             ((AppearanceSettings)library.StyleSets["Default"].RoleStyles["MessageBoxButton"].States[RoleState.Pressed]).Appearance.BackColor = ControlPaint.Dark(GDIComponents.GetAccentColor());
 
 
+            string _materialStyle = materialStyle;
+
             //Add control styles
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("UltraTextEditor")) library.StyleSets[materialStyle].RoleStyles.Add("UltraTextEditor");
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("UltraTextEditor")) library.StyleSets[_materialStyle].RoleStyles.Add("UltraTextEditor");
             // Each style is created if missing and then reset, so the text editor starts from
             // default settings whatever the bundled library defined for it.
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraTextEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraTextEditor");
-            library.StyleSets[materialStyle].RoleStyles["UltraTextEditor"].Reset();
-            library.StyleSets[materialStyle].ComponentStyles["UltraTextEditor"].Reset();
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraTextEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraTextEditor");
+            library.StyleSets[_materialStyle].RoleStyles["UltraTextEditor"].Reset();
+            library.StyleSets[_materialStyle].ComponentStyles["UltraTextEditor"].Reset();
 
             // Clears the existing EditorControl appearance before its states are recreated and
             // restyled below.
-            library.StyleSets[materialStyle].RoleStyles["EditorControl"].ResetStates();
-            library.StyleSets[materialStyle].RoleStyles["EditorControl"].Reset();
+            library.StyleSets[_materialStyle].RoleStyles["EditorControl"].ResetStates();
+            library.StyleSets[_materialStyle].RoleStyles["EditorControl"].Reset();
             library.StyleSets["Modern"].RoleStyles["EditorControl"].Reset();
             library.StyleSets["Modern"].RoleStyles["EditorControl"].ResetStates();
 
             // The appearance assignments below index role styles and states directly, so each one
             // must exist first. These guards make the method repeatable without adding duplicates.
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("EditorControl")) library.StyleSets[materialStyle].RoleStyles.Add("EditorControl");
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("UltraProgressBar")) library.StyleSets[materialStyle].RoleStyles.Add("UltraProgressBar");
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("DockPaneCaptionButton")) library.StyleSets[materialStyle].RoleStyles.Add("DockPaneCaptionButton");
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("EditorControl")) library.StyleSets[_materialStyle].RoleStyles.Add("EditorControl");
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("UltraProgressBar")) library.StyleSets[_materialStyle].RoleStyles.Add("UltraProgressBar");
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("DockPaneCaptionButton")) library.StyleSets[_materialStyle].RoleStyles.Add("DockPaneCaptionButton");
 
             // The Normal, HotTracked and Focused states are the only EditorControl states given
             // appearances below.
-            if (!library.StyleSets[materialStyle].RoleStyles["EditorControl"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["EditorControl"].States.Add(RoleState.Normal);
-            if (!library.StyleSets[materialStyle].RoleStyles["EditorControl"].States.Exists(RoleState.HotTracked)) library.StyleSets[materialStyle].RoleStyles["EditorControl"].States.Add(RoleState.HotTracked);
-            if (!library.StyleSets[materialStyle].RoleStyles["EditorControl"].States.Exists(RoleState.Focused)) library.StyleSets[materialStyle].RoleStyles["EditorControl"].States.Add(RoleState.Focused);
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("UltraComboEditor")) library.StyleSets[materialStyle].RoleStyles.Add("UltraComboEditor");
-            if (!library.StyleSets[materialStyle].RoleStyles["UltraComboEditor"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["UltraComboEditor"].States.Add(RoleState.Normal);
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("ComboDropDownButton")) library.StyleSets[materialStyle].RoleStyles.Add("ComboDropDownButton");
-            if (!library.StyleSets[materialStyle].RoleStyles["ComboDropDownButton"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["ComboDropDownButton"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States.Exists(RoleState.HotTracked)) library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States.Add(RoleState.HotTracked);
+            if (!library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States.Exists(RoleState.Focused)) library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States.Add(RoleState.Focused);
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("UltraComboEditor")) library.StyleSets[_materialStyle].RoleStyles.Add("UltraComboEditor");
+            if (!library.StyleSets[_materialStyle].RoleStyles["UltraComboEditor"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["UltraComboEditor"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("ComboDropDownButton")) library.StyleSets[_materialStyle].RoleStyles.Add("ComboDropDownButton");
+            if (!library.StyleSets[_materialStyle].RoleStyles["ComboDropDownButton"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["ComboDropDownButton"].States.Add(RoleState.Normal);
 
             // The drop-down button gets the same background image treatment as the editors, plus
             // accent colours when hot-tracked.
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("UltraDropDownButtonMainButton")) library.StyleSets[materialStyle].RoleStyles.Add("UltraDropDownButtonMainButton");
-            if (!library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Add(RoleState.Normal);
-            if (!library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Exists(RoleState.HotTracked)) library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Add(RoleState.HotTracked);
-            if (!library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Exists(RoleState.Focused)) library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Add(RoleState.Focused);
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("UltraDropDownButtonMainButton")) library.StyleSets[_materialStyle].RoleStyles.Add("UltraDropDownButtonMainButton");
+            if (!library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Exists(RoleState.HotTracked)) library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Add(RoleState.HotTracked);
+            if (!library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Exists(RoleState.Focused)) library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States.Add(RoleState.Focused);
 
 
-            if (!library.StyleSets[materialStyle].RoleStyles.Exists("UltraCheckEditor")) library.StyleSets[materialStyle].RoleStyles.Add("UltraCheckEditor");
-            if (!library.StyleSets[materialStyle].RoleStyles["UltraCheckEditor"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["UltraCheckEditor"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles.Exists("UltraCheckEditor")) library.StyleSets[_materialStyle].RoleStyles.Add("UltraCheckEditor");
+            if (!library.StyleSets[_materialStyle].RoleStyles["UltraCheckEditor"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["UltraCheckEditor"].States.Add(RoleState.Normal);
 
 
-            if (!library.StyleSets[materialStyle].RoleStyles["UltraProgressBar"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["UltraProgressBar"].States.Add(RoleState.Normal);
-            if (!library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States.Add(RoleState.Normal);
-            if (!library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States.Exists(RoleState.HotTracked)) library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States.Add(RoleState.HotTracked);
+            if (!library.StyleSets[_materialStyle].RoleStyles["UltraProgressBar"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["UltraProgressBar"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States.Exists(RoleState.HotTracked)) library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States.Add(RoleState.HotTracked);
 
             // Component styles must exist before their ViewStyle can be assigned.
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraTextEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraTextEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraComboEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraComboEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraTimeSpanEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraTimeSpanEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraZoneTimeEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraZoneTimeEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraNumericEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraNumericEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraDateTimeEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraDateTimeEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraFontNameEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraFontNameEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraCurrencyEditor")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraCurrencyEditor");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraMaskedEdit")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraMaskedEdit");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraColorPicker")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraColorPicker");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraProgressBar")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraProgressBar");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("RadioButton")) library.StyleSets[materialStyle].ComponentStyles.Add("RadioButton");
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("UltraDropDownButtonMainButton")) library.StyleSets[materialStyle].ComponentStyles.Add("UltraDropDownButtonMainButton");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraTextEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraTextEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraComboEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraComboEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraTimeSpanEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraTimeSpanEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraZoneTimeEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraZoneTimeEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraNumericEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraNumericEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraDateTimeEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraDateTimeEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraFontNameEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraFontNameEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraCurrencyEditor")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraCurrencyEditor");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraMaskedEdit")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraMaskedEdit");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraColorPicker")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraColorPicker");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraProgressBar")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraProgressBar");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("RadioButton")) library.StyleSets[_materialStyle].ComponentStyles.Add("RadioButton");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("UltraDropDownButtonMainButton")) library.StyleSets[_materialStyle].ComponentStyles.Add("UltraDropDownButtonMainButton");
 
             // The text editor is the only editor given the Office2003 view style. All the other
             // editors use VisualStudio2005.
-            library.StyleSets[materialStyle].ComponentStyles["UltraTextEditor"].ViewStyle = ViewStyle.Office2003;
-            library.StyleSets[materialStyle].ComponentStyles["UltraComboEditor"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraTimeSpanEditor"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraZoneTimeEditor"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraNumericEditor"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraDateTimeEditor"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraFontNameEditor"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraCurrencyEditor"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraMaskedEdit"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraColorPicker"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["RadioButton"].ViewStyle = ViewStyle.VisualStudio2005;
-            library.StyleSets[materialStyle].ComponentStyles["UltraDropDownButtonMainButton"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraTextEditor"].ViewStyle = ViewStyle.Office2003;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraComboEditor"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraTimeSpanEditor"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraZoneTimeEditor"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraNumericEditor"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraDateTimeEditor"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraFontNameEditor"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraCurrencyEditor"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraMaskedEdit"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraColorPicker"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["RadioButton"].ViewStyle = ViewStyle.VisualStudio2005;
+            library.StyleSets[_materialStyle].ComponentStyles["UltraDropDownButtonMainButton"].ViewStyle = ViewStyle.VisualStudio2005;
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.BorderColor = GDIComponents.GetAccentColor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.BorderColor = GDIComponents.GetAccentColor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.BackColor = ((AppearanceSettings)library.Resources["Background2"]).Appearance.BackColor;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ForeColor = ((AppearanceSettings)library.Resources["Forecolor Active"]).Appearance.ForeColor;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackground = GDIComponents.getEditorBg();
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackgroundStyle = ImageBackgroundStyle.Stretched;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackgroundOrigin = ImageBackgroundOrigin.BorderArea;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackgroundStretchMargins = new ImageBackgroundStretchMargins(0, 0, 0, 2);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.BackColor = ((AppearanceSettings)library.Resources["Background2"]).Appearance.BackColor;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ForeColor = ((AppearanceSettings)library.Resources["Forecolor Active"]).Appearance.ForeColor;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackground = GDIComponents.getEditorBg();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackgroundStyle = ImageBackgroundStyle.Stretched;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackgroundOrigin = ImageBackgroundOrigin.BorderArea;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Normal]).Appearance.ImageBackgroundStretchMargins = new ImageBackgroundStretchMargins(0, 0, 0, 2);
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.HotTracked]).Appearance.BackColor = ((AppearanceSettings)library.Resources["Background2"]).Appearance.BackColor;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.HotTracked]).Appearance.BorderColor = GDIComponents.GetAccentColor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.HotTracked]).Appearance.BackColor = ((AppearanceSettings)library.Resources["Background2"]).Appearance.BackColor;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.HotTracked]).Appearance.BorderColor = GDIComponents.GetAccentColor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["EditorControl"].States[RoleState.Focused]).Appearance.BorderColor = GDIComponents.GetAccentColor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["EditorControl"].States[RoleState.Focused]).Appearance.BorderColor = GDIComponents.GetAccentColor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.BackColor = ((AppearanceSettings)library.Resources["Background2"]).Appearance.BackColor;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackground = GDIComponents.getEditorBg();
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageVAlign = VAlign.Bottom;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackgroundStyle = ImageBackgroundStyle.Stretched;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackgroundOrigin = ImageBackgroundOrigin.BorderArea;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackgroundStretchMargins = new ImageBackgroundStretchMargins(0, 0, 0, 2);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.BackColor = ((AppearanceSettings)library.Resources["Background2"]).Appearance.BackColor;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackground = GDIComponents.getEditorBg();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageVAlign = VAlign.Bottom;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackgroundStyle = ImageBackgroundStyle.Stretched;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackgroundOrigin = ImageBackgroundOrigin.BorderArea;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Normal]).Appearance.ImageBackgroundStretchMargins = new ImageBackgroundStretchMargins(0, 0, 0, 2);
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.HotTracked]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.HotTracked]).Appearance.BackColor = GDIComponents.GetAccentColor();
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.HotTracked]).Appearance.BorderColor = GDIComponents.GetAccentColor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.HotTracked]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.HotTracked]).Appearance.BackColor = GDIComponents.GetAccentColor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.HotTracked]).Appearance.BorderColor = GDIComponents.GetAccentColor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Focused]).Appearance.BorderColor = GDIComponents.GetAccentColor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraDropDownButtonMainButton"].States[RoleState.Focused]).Appearance.BorderColor = GDIComponents.GetAccentColor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraComboEditor"].States[RoleState.Normal]).Appearance.ImageBackground = GDIComponents.getEditorBg();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraComboEditor"].States[RoleState.Normal]).Appearance.ImageBackground = GDIComponents.getEditorBg();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["ComboDropDownButton"].States[RoleState.Normal]).Appearance.ForeColor = GDIComponents.GetAccentColor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["ComboDropDownButton"].States[RoleState.Normal]).Appearance.ForeColor = GDIComponents.GetAccentColor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraCheckEditor"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraCheckEditor"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraProgressBar"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraProgressBar"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States[RoleState.HotTracked]).Appearance.ForeColor = Color.FromArgb(38, 38, 38);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States[RoleState.HotTracked]).Appearance.ForeColor = Color.FromArgb(38, 38, 38);
 
             // The checkbox glyphs are tied to fixed style sets: "Modern" gets the modern glyphs
             // and "Default" gets the classic ones, whatever materialStyle is.
@@ -227,39 +229,39 @@ namespace Telvato.CommonControls.CommonUI
             library.StyleSets["Default"].ComponentStyles["UltraOptionSet"].RadioButtonGlyphInfo = GDIComponents.GetRadioButtonImageGlyphInfo();
 
             //Close Buttons
-            if (library.StyleSets[materialStyle].RoleStyles.Exists("DockPaneCaptionButton")) library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].Reset(); else library.StyleSets[materialStyle].RoleStyles.Add("DockPaneCaptionButton");
+            if (library.StyleSets[_materialStyle].RoleStyles.Exists("DockPaneCaptionButton")) library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].Reset(); else library.StyleSets[_materialStyle].RoleStyles.Add("DockPaneCaptionButton");
             // DockPaneCaptionButton was reset on the line above, which drops the Normal state and
             // the hot-tracked fore colour set earlier. The fore colour assigned here is the one
             // that takes effect.
-            if (!library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States.Exists(RoleState.HotTracked)) library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States.Add(RoleState.HotTracked);
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["DockPaneCaptionButton"].States[RoleState.HotTracked]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
+            if (!library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States.Exists(RoleState.HotTracked)) library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States.Add(RoleState.HotTracked);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["DockPaneCaptionButton"].States[RoleState.HotTracked]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraStatusBar"].States[RoleState.Normal]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraStatusBar"].States[RoleState.Normal]).Appearance.ForeColor = GDIComponents.GetOverForecolor();
 
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["TrackBarTickmarks"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["TrackBarTickmarks"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
 
             // The thumb role is reset so that only the images and alignment below define its look.
-            library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].Reset();
-            if (library.StyleSets[materialStyle].RoleStyles.Exists("TrackBarThumb")) library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].Reset(); else library.StyleSets[materialStyle].RoleStyles.Add("TrackBarThumb");
+            library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].Reset();
+            if (library.StyleSets[_materialStyle].RoleStyles.Exists("TrackBarThumb")) library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].Reset(); else library.StyleSets[_materialStyle].RoleStyles.Add("TrackBarThumb");
             // The Normal, HotTracked and Pressed states each receive a thumb image drawn in the
             // accent colour.
-            if (!library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States.Exists(RoleState.Normal)) library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States.Add(RoleState.Normal);
-            if (!library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States.Exists(RoleState.HotTracked)) library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States.Add(RoleState.HotTracked);
-            if (!library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States.Exists(RoleState.Pressed)) library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States.Add(RoleState.Pressed);
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.BackColor = Color.Transparent;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.Image = GDIComponents.GetTrackBarThumb(enumRoleState.Normal, GDIComponents.GetAccentColor());
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.HotTracked]).Appearance.Image = GDIComponents.GetTrackBarThumb(enumRoleState.MouseOver, GDIComponents.GetAccentColor());
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Pressed]).Appearance.Image = GDIComponents.GetTrackBarThumb(enumRoleState.MouseDown, GDIComponents.GetAccentColor());
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.ImageHAlign = Infragistics.Win.HAlign.Center;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.ImageVAlign = VAlign.Middle;
+            if (!library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States.Exists(RoleState.Normal)) library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States.Add(RoleState.Normal);
+            if (!library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States.Exists(RoleState.HotTracked)) library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States.Add(RoleState.HotTracked);
+            if (!library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States.Exists(RoleState.Pressed)) library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States.Add(RoleState.Pressed);
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.BackColor = Color.Transparent;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.Image = GDIComponents.GetTrackBarThumb(enumRoleState.Normal, GDIComponents.GetAccentColor());
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.HotTracked]).Appearance.Image = GDIComponents.GetTrackBarThumb(enumRoleState.MouseOver, GDIComponents.GetAccentColor());
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Pressed]).Appearance.Image = GDIComponents.GetTrackBarThumb(enumRoleState.MouseDown, GDIComponents.GetAccentColor());
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.ImageHAlign = Infragistics.Win.HAlign.Center;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["TrackBarThumb"].States[RoleState.Normal]).Appearance.ImageVAlign = VAlign.Middle;
             // Also registers a component style of the same name so the thumb is covered at
             // component level.
-            if (!library.StyleSets[materialStyle].ComponentStyles.Exists("TrackBarThumb")) library.StyleSets[materialStyle].ComponentStyles.Add("TrackBarThumb");
+            if (!library.StyleSets[_materialStyle].ComponentStyles.Exists("TrackBarThumb")) library.StyleSets[_materialStyle].ComponentStyles.Add("TrackBarThumb");
 
             // This is the set-level view style, used by components in this set that have no view
             // style of their own.
-            library.StyleSets[materialStyle].ViewStyle = ViewStyle.VisualStudio2005;
-            ((AppearanceSettings)library.StyleSets[materialStyle].RoleStyles["UltraTrackBar"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
+            library.StyleSets[_materialStyle].ViewStyle = ViewStyle.VisualStudio2005;
+            ((AppearanceSettings)library.StyleSets[_materialStyle].RoleStyles["UltraTrackBar"].States[RoleState.Normal]).Appearance.ImageBackground = new Bitmap(1, 1);
 
             // The list item styling always goes to the "Var_1" set: black Normal background, and
             // transparent Active background with white text and no border.
