@@ -296,12 +296,12 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
 
             //if object center point visible then 
-            Vector2 objectPoint = new Vector2(obj.CenterPoint.X, obj.CenterPoint.Y);
-            objectPoint.X = m_WorldTranslate.X + objectPoint.X;
-            objectPoint.Y = m_WorldTranslate.Y + objectPoint.Y;
+            Vector2 pp = new Vector2(obj.CenterPoint.X, obj.CenterPoint.Y);
+            pp.X = m_WorldTranslate.X + pp.X;
+            pp.Y = m_WorldTranslate.Y + pp.Y;
 
             RectangleF viewRect;
-            List<MapView> matchingViews = new List<MapView>();
+            List<MapView> Views = new List<MapView>();
             {
                 foreach (MapView mapView in MapViews)
                 {
@@ -317,24 +317,24 @@ namespace Telvato.CommonControls.DxAreaSharp
                         viewRect = myGraphics.ToRectangleF(mapView.Bounds);
                     }
 
-                    if (viewRect.Contains(objectPoint))
+                    if (viewRect.Contains(pp))
                     {
-                        matchingViews.Add(mapView);
+                        Views.Add(mapView);
                     }
                 }
             }
             // Null means the object is missing or lies outside every saved view.
-            if (matchingViews.Count == 0)
+            if (Views.Count == 0)
             {
                 return null;
             }
-            if (matchingViews.Count == 1)
+            if (Views.Count == 1)
             {
-                return matchingViews.First();
+                return Views.First();
             }
 
             // When several views contain the point, the one with the lowest centre Z is chosen.
-            return matchingViews.OrderBy(o => o.CenterPoint.Z).First();
+            return Views.OrderBy(o => o.CenterPoint.Z).First();
         }
 
         public ObservableCollection<GenericObject> GetObjectList()
@@ -547,14 +547,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             // ExtMin.
             var boundaries = new RectangleF(CM.GetExtMin().X, CM.GetExtMin().Y, (CM.GetExtMax().X - CM.GetExtMin().X),
                 (CM.GetExtMax().Y - CM.GetExtMin().Y));
-            var stream = Lines2Stream(lines,boundaries);
+            var _Stream = Lines2Stream(lines,boundaries);
             if (FileLoaded != null)
             {
                 // CAD drawings always pass DwgCad, while bitmaps pass m_FileType.
-                FileLoaded(this, stream.ToArray(), CM.GetFilename(),(int)FileType.DwgCad);
+                FileLoaded(this, _Stream.ToArray(), CM.GetFilename(),(int)FileType.DwgCad);
             }
-            stream.Close();
-            stream.Dispose();
+            _Stream.Close();
+            _Stream.Dispose();
         }
 
 
@@ -863,11 +863,11 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             var newBkgTexture = LoadBackgroundTexture();
             
-            var stream = StructBgTexture2Stream(newBkgTexture);
+            var _Stream = StructBgTexture2Stream(newBkgTexture);
 
-            var bytes = stream.ToArray();
-            stream.Close();
-            stream.Dispose();
+            var bytes = _Stream.ToArray();
+            _Stream.Close();
+            _Stream.Dispose();
             // Clears the suspended flag so drawing resumes after a synchronous conversion.
             DxAreaSuspended = false;
             return bytes;
@@ -891,14 +891,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             }
             // The worker builds m_strucBgTexture, so that field is what gets serialized here on
             // the UI thread.
-            var stream = StructBgTexture2Stream(m_strucBgTexture);
+            var _Stream = StructBgTexture2Stream(m_strucBgTexture);
             if (FileLoaded != null)
             {
-                FileLoaded(this, stream.ToArray(), _filename, (int) m_FileType);
+                FileLoaded(this, _Stream.ToArray(), _filename, (int) m_FileType);
             }
 
-            stream.Close();
-            stream.Dispose();
+            _Stream.Close();
+            _Stream.Dispose();
             // Drawing resumes only after the async conversion has been serialized and reported.
             DxAreaSuspended = false;
         }
@@ -916,8 +916,8 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         private MemoryStream StructBgTexture2Stream(strucBgTexture TextureData)
         {
-            MemoryStream stream = new MemoryStream();
-            var writer = new BinaryWriter(stream);
+            MemoryStream _Stream = new MemoryStream();
+            var writer = new BinaryWriter(_Stream);
             writer.Write(TextureData.w);
             writer.Write(TextureData.h);
             writer.Write(TextureData.leftborder);
@@ -937,14 +937,14 @@ namespace Telvato.CommonControls.DxAreaSharp
                 }
             }
             // The data is copied into a second stream because closing the writer also closes
-            // stream. The returned stream is left positioned at its end, so callers read it with
+            // _Stream. The returned stream is left positioned at its end, so callers read it with
             // ToArray.
             MemoryStream copy = new MemoryStream();
-            stream.Position = 0;
-            stream.CopyTo(copy);
+            _Stream.Position = 0;
+            _Stream.CopyTo(copy);
             
             writer.Close();
-            stream.Close();
+            _Stream.Close();
            
             return copy;
         }

@@ -71,25 +71,25 @@ namespace Telvato.CommonControls.DxAreaSharp
 		/// </summary>
 		private static void DrawGrabRectangles(Graphics g, SharpDX.Rectangle rect)
 		{
-			int handleSize = 6;
+			int height = 6;
 			bool dark = false;
-			System.Drawing.Rectangle rectangle = new System.Drawing.Rectangle(rect.Left - handleSize, rect.Top - handleSize, handleSize, handleSize);
+			System.Drawing.Rectangle rectangle = new System.Drawing.Rectangle(rect.Left - height, rect.Top - height, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
-			rectangle = new System.Drawing.Rectangle(rect.Right, rect.Top - handleSize, handleSize, handleSize);
+			rectangle = new System.Drawing.Rectangle(rect.Right, rect.Top - height, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
-			rectangle = new System.Drawing.Rectangle(rect.Right, rect.Bottom, handleSize, handleSize);
+			rectangle = new System.Drawing.Rectangle(rect.Right, rect.Bottom, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
-			rectangle = new System.Drawing.Rectangle(rect.Left - handleSize, rect.Bottom, handleSize, handleSize);
+			rectangle = new System.Drawing.Rectangle(rect.Left - height, rect.Bottom, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
 			// For a rect at Left 10, Width 40, the midpoint handle starts at 10 + 20 - 3 = 27,
 			// centring 6 pixels on x = 30.
-			rectangle = new System.Drawing.Rectangle(rect.Left + rect.Width / 2 - handleSize / 2, rect.Top - handleSize, handleSize, handleSize);
+			rectangle = new System.Drawing.Rectangle(rect.Left + rect.Width / 2 - height / 2, rect.Top - height, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
-			rectangle = new System.Drawing.Rectangle(rect.Left + rect.Width / 2 - handleSize / 2, rect.Bottom, handleSize, handleSize);
+			rectangle = new System.Drawing.Rectangle(rect.Left + rect.Width / 2 - height / 2, rect.Bottom, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
-			rectangle = new System.Drawing.Rectangle(rect.Right, rect.Top + rect.Height / 2 - handleSize / 2, handleSize, handleSize);
+			rectangle = new System.Drawing.Rectangle(rect.Right, rect.Top + rect.Height / 2 - height / 2, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
-			rectangle = new System.Drawing.Rectangle(rect.Left - handleSize, rect.Top + rect.Height / 2 - handleSize / 2, handleSize, handleSize);
+			rectangle = new System.Drawing.Rectangle(rect.Left - height, rect.Top + rect.Height / 2 - height / 2, height, height);
 			ControlPaint.DrawGrabHandle(g, rectangle, true, dark);
 		}
 	}

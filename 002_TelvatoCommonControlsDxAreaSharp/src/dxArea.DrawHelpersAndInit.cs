@@ -40,9 +40,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                 // Each item keeps its offset from the copy anchor, scaled by scaleFactor, and is
                 // placed relative to the current mouse position. For example, an offset of (10,4)
                 // with scaleFactor 2 gives (20,8) from the cursor. Z is forced to 1.
-                Vector3 offset = item.InitialLocation - PositionInitial;
-                offset = new Vector3(offset.X * scaleFactor, offset.Y * scaleFactor, 1);
-                Vector3 Position = PositionFinal + offset;
+                Vector3 vr = item.InitialLocation - PositionInitial;
+                vr = new Vector3(vr.X * scaleFactor, vr.Y * scaleFactor, 1);
+                Vector3 Position = PositionFinal + vr;
                 // Ordinary objects use their own 2D bounds size, centred on the projected
                 // position. Nodes, tracks and polygons are sized from their geometry instead.
                 if (!(item.Item is PerimeterNodeObject) && !(item.Item is PerimeterTrackObject) && !(item.Item is PolygonArea))
@@ -73,8 +73,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                     float ymax = points.OrderByDescending(O => O.Y).First().Y;
                     // As in the track branch below, (xmin,ymin) projects to the bottom-left corner
                     // on screen and (xmax,ymax) to the top-right one.
-                    Vector2 bottomLeft = Space2Point(new Vector3(xmin, ymin, 0) + offset + PositionFinal);
-                    Vector2 topRight = Space2Point(new Vector3(xmax, ymax, 0) + offset + PositionFinal);
+                    Vector2 bottomLeft = Space2Point(new Vector3(xmin, ymin, 0) + vr + PositionFinal);
+                    Vector2 topRight = Space2Point(new Vector3(xmax, ymax, 0) + vr + PositionFinal);
                     // Each corner is pushed 10 pixels outward so the preview box does not touch
                     // the geometry.
                     topRight.Y = topRight.Y - 10;
@@ -104,8 +104,8 @@ namespace Telvato.CommonControls.DxAreaSharp
                     float ymax = points.OrderByDescending(O => O.Y).First().Y;
                     // The track preview uses the (xmin,ymin) to (xmax,ymax) corners. It otherwise
                     // follows the same padding and centring as the polygon branch.
-                    Vector2 bottomLeft = Space2Point(new Vector3(xmin, ymin, 0) + offset + PositionFinal);
-                    Vector2 topRight = Space2Point(new Vector3(xmax, ymax, 0) + offset + PositionFinal);
+                    Vector2 bottomLeft = Space2Point(new Vector3(xmin, ymin, 0) + vr + PositionFinal);
+                    Vector2 topRight = Space2Point(new Vector3(xmax, ymax, 0) + vr + PositionFinal);
                     topRight.Y = topRight.Y - 10;
                     bottomLeft.Y = bottomLeft.Y + 10;
                     topRight.X = topRight.X + 10;
@@ -127,40 +127,40 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void DrawRect(Vector3 position, float Width, float Height, bool Filled, ColorBGRA backcolor)
         {
-            Vertex[] vertices = null;
+            Vertex[] a = null;
 
             float dWidth = Width / 2;
             float dHeight = Height / 2;
 
             if (Filled)
             {
-                vertices = new Vertex[4];
-                vertices[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
-                vertices[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
-                vertices[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
-                vertices[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
+                a = new Vertex[4];
+                a[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
+                a[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
+                a[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
+                a[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
 
                 for (int i = 0; i < 4; i++)
-                    vertices[i].Color = backcolor.ToBgra();
+                    a[i].Color = backcolor.ToBgra();
 
                 // Four corners in fan order make two triangles covering the rectangle.
-                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, vertices);
+                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, a);
             }
             else
             {
-                vertices = new Vertex[5];
+                a = new Vertex[5];
                 // The outline repeats the first corner as a fifth vertex, so the 4-segment line
                 // strip closes the loop.
-                vertices[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
-                vertices[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
-                vertices[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
-                vertices[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
-                vertices[4].Position = vertices[0].Position;
+                a[0].Position = new SharpDX.Vector3(position.X - dWidth, position.Y + dHeight, position.Z);
+                a[1].Position = new SharpDX.Vector3(position.X + dWidth, position.Y + dHeight, position.Z);
+                a[2].Position = new SharpDX.Vector3(position.X + dWidth, position.Y - dHeight, position.Z);
+                a[3].Position = new SharpDX.Vector3(position.X - dWidth, position.Y - dHeight, position.Z);
+                a[4].Position = a[0].Position;
 
                 for (int i = 0; i < 5; i++)
-                    vertices[i].Color = backcolor.ToBgra();
+                    a[i].Color = backcolor.ToBgra();
 
-                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, vertices);
+                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, a);
             }
         }
 
@@ -286,33 +286,33 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         private RectangleF DrawSelBoundsDesignMode(RectangleF bounds2d, int alpha = 255)
         {
-            using (Sprite sprite = new Sprite(_device))
+            using (Sprite _s = new Sprite(_device))
             {
                 int BlockWidth = 8;
                 int DistFromBlocks = 10;
-                sprite.Begin(SpriteFlags.AlphaBlend);
+                _s.Begin(SpriteFlags.AlphaBlend);
                 bounds2d.Inflate(6, 6);
-                DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left, (int)bounds2d.Top, (int)bounds2d.Width, (int)bounds2d.Height), myGraphics.getBGRA(Color.Transparent), myGraphics.getBGRA(Color.Gray));
+                DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left, (int)bounds2d.Top, (int)bounds2d.Width, (int)bounds2d.Height), myGraphics.getBGRA(Color.Transparent), myGraphics.getBGRA(Color.Gray));
                 if (m_ActiveMode == ActiveMode.DesignMode)
                 {
                     // The inflation is undone first so the handle positions are measured from the
                     // original bounds.
                     bounds2d.Inflate(-6, -6);
-                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
 
-                    DrawRectangle2d(sprite, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(sprite, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
-                    DrawRectangle2d(sprite, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Top - DistFromBlocks, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)(bounds2d.Left + (bounds2d.Width - BlockWidth) / 2), (int)bounds2d.Bottom + DistFromBlocks - BlockWidth, BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Left - DistFromBlocks, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
+                    DrawRectangle2d(_s, new Rectangle((int)bounds2d.Right + DistFromBlocks - BlockWidth, (int)(bounds2d.Top + (bounds2d.Height - BlockWidth) / 2), BlockWidth, BlockWidth), myGraphics.getBGRA(alpha, Color.White), myGraphics.getBGRA(Color.Black));
 
                 }
 
-                sprite.End();
+                _s.End();
                 // Dispose here is redundant with the using block. Sprite disposal tolerates it.
-                sprite.Dispose();
+                _s.Dispose();
             }
 
             return bounds2d;
@@ -320,7 +320,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
         private void DrawSquare(Vector3 position, float Width, bool Filled)
         {
-            Vertex[] vertices = null;
+            Vertex[] a = null;
 
             float dWidth = Width / 2;
             
@@ -328,29 +328,29 @@ namespace Telvato.CommonControls.DxAreaSharp
             // drawn in both cases.
             if (Filled)
             {
-                vertices = new Vertex[4];
-                vertices[0].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
-                vertices[1].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
-                vertices[2].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
-                vertices[3].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
+                a = new Vertex[4];
+                a[0].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
+                a[1].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
+                a[2].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
+                a[3].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
 
                 for (int i = 0; i < 4; i++)
-                    vertices[i].Color = Color.CornflowerBlue.ToArgb();
+                    a[i].Color = Color.CornflowerBlue.ToArgb();
 
-                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, vertices);
+                _device.DrawUserPrimitives(PrimitiveType.TriangleFan, 0, 2, a);
             }
 
-            vertices = new Vertex[5];
-            vertices[0].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
-            vertices[1].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
-            vertices[2].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
-            vertices[3].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
-            vertices[4].Position = vertices[0].Position;
+            a = new Vertex[5];
+            a[0].Position = new Vector3(position.X - dWidth, position.Y + dWidth, position.Z);
+            a[1].Position = new Vector3(position.X + dWidth, position.Y + dWidth, position.Z);
+            a[2].Position = new Vector3(position.X + dWidth, position.Y - dWidth, position.Z);
+            a[3].Position = new Vector3(position.X - dWidth, position.Y - dWidth, position.Z);
+            a[4].Position = a[0].Position;
 
             for (int i = 0; i < 5; i++)
-                vertices[i].Color = Color.LightBlue.ToArgb();
+                a[i].Color = Color.LightBlue.ToArgb();
 
-            _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, vertices);
+            _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, a);
 
         }
 

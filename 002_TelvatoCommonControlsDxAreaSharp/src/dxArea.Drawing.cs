@@ -84,18 +84,18 @@ namespace Telvato.CommonControls.DxAreaSharp
                     hint = resLocalization.PasteSelectedObjects_Duplicate;
                     break;
                 case ObjectType.SensorGroupArea:
-                    var firstSelected = SelectedItems.FirstOrDefault();
-                    if (firstSelected == null)
+                    var val = SelectedItems.FirstOrDefault();
+                    if (val == null)
                     {
                         hint = resLocalization.PerimeterStart;
                     }
-                    else if (firstSelected is PolygonArea)
+                    else if (val is PolygonArea)
                     {
-                        if (((PolygonArea)firstSelected).Editing)
+                        if (((PolygonArea)val).Editing)
                         {
                             // A polygon can be closed only once it has more than two nodes.
                             // Otherwise the hint keeps asking to continue.
-                            if (((PolygonArea)firstSelected).Closing && ((PolygonArea)firstSelected).GetNodes().Count > 2)
+                            if (((PolygonArea)val).Closing && ((PolygonArea)val).GetNodes().Count > 2)
                             {
                                 hint = resLocalization.PerimeterClose;
                             }

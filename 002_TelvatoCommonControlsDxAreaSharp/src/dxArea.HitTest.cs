@@ -23,15 +23,15 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 return null;
             }
-            Vector3 spacePoint = Point2Space(Location);
+            Vector3 P = Point2Space(Location);
 
-            SizeF pickSize;
-            float pickScale;
+            SizeF OS;
+            float F;
             int i;
-            var pickBox = new RectangleF();
+            var b = new RectangleF();
             // Hit box scales with camera distance, so an object keeps roughly the same on-screen
             // pick size; at zTrasl 2660 the factor is 2.
-            pickScale = this.zTrasl / 1330;
+            F = this.zTrasl / 1330;
 
             var sortedObjects = GetSortedMapObjects();
             // Reversing makes the last drawn object the first tested.
@@ -39,67 +39,67 @@ namespace Telvato.CommonControls.DxAreaSharp
             var emptyBounds = new RectangleF();
             for (i = 0; i < sortedObjects.Count; i++)
             {
-                GenericObject obj = sortedObjects[i];
+                GenericObject OC = sortedObjects[i];
 
                 //Nodes: Considered outside if matching Perimeters and Tracks
-                if (obj.ObjectType == ObjectType.PerimeterTrack || obj.ObjectType == ObjectType.GeoZonePerimeter ||
-                        (obj.ObjectType == ObjectType.LinkToObject && ((LinkToObject)obj).LinkedObject is PerimeterTrackObject))
+                if (OC.ObjectType == ObjectType.PerimeterTrack || OC.ObjectType == ObjectType.GeoZonePerimeter ||
+                        (OC.ObjectType == ObjectType.LinkToObject && ((LinkToObject)OC).LinkedObject is PerimeterTrackObject))
                 {
-                    PerimeterTrackObject track = null;
+                    PerimeterTrackObject a = null;
                     //check node hover
-                    if (obj is PerimeterTrackObject || obj is GeoZoneTrackObject)
+                    if (OC is PerimeterTrackObject || OC is GeoZoneTrackObject)
                     {
-                        track = obj as PerimeterTrackObject;
+                        a = OC as PerimeterTrackObject;
                     }
-                    var link = obj as LinkToObject;
-                    if (link != null) track = link.LinkedObject as PerimeterTrackObject;
+                    var l = OC as LinkToObject;
+                    if (l != null) a = l.LinkedObject as PerimeterTrackObject;
 
-                    // When a PerimeterTrack or GeoZonePerimeter is not a PerimeterTrackObject,
-                    // track stays null and this loop throws.
-                    foreach (PerimeterNodeObject node in track.Nodes)
+                    // When a PerimeterTrack or GeoZonePerimeter is not a PerimeterTrackObject, a
+                    // stays null and this loop throws.
+                    foreach (PerimeterNodeObject node in a.Nodes)
                     {
-                        pickSize = new SizeF(node.Size.Width * pickScale, node.Size.Height * pickScale);
+                        OS = new SizeF(node.Size.Width * F, node.Size.Height * F);
                         // The box is centred on the mouse and the node centre is tested inside it,
                         // the same as testing the mouse inside a box around the node.
-                        pickBox = new RectangleF(spacePoint.X - pickSize.Width / 2, spacePoint.Y - pickSize.Height / 2, pickSize.Width, pickSize.Height);
+                        b = new RectangleF(P.X - OS.Width / 2, P.Y - OS.Height / 2, OS.Width, OS.Height);
 
-                        if (pickBox.Contains(new Vector2(node.CenterPoint.X, node.CenterPoint.Y)))
+                        if (b.Contains(new Vector2(node.CenterPoint.X, node.CenterPoint.Y)))
                         {
                             return node;
                         }
                     }
                 }
                 //If PolygonArea, chech special case
-                else if (obj is PolygonArea)
+                else if (OC is PolygonArea)
                 {
                     // Polygons are tested with the raw screen location, not the space point.
-                    if (((PolygonArea)obj).Contains(Location))
-                        return obj;
+                    if (((PolygonArea)OC).Contains(Location))
+                        return OC;
                 }
                 else
                 {
                     // An empty Bounds2D means the object has no screen rectangle and is picked by
                     // its centre point and scaled size instead.
-                    if (obj.Bounds2D != emptyBounds)
+                    if (OC.Bounds2D != emptyBounds)
                     {
-                        if (obj.Bounds2D.Contains(Location))
-                            return obj;
+                        if (OC.Bounds2D.Contains(Location))
+                            return OC;
                     }
                     else
                     {
-                        pickSize = new SizeF(obj.Size.Width * pickScale, obj.Size.Height * pickScale); //correction for zTrasl
+                        OS = new SizeF(OC.Size.Width * F, OC.Size.Height * F); //correction for zTrasl
 
-                        pickBox = new RectangleF(spacePoint.X - pickSize.Width / 2, spacePoint.Y - pickSize.Height / 2, pickSize.Width, pickSize.Height);
+                        b = new RectangleF(P.X - OS.Width / 2, P.Y - OS.Height / 2, OS.Width, OS.Height);
 
-                        if (pickBox.Contains(new Vector2(obj.CenterPoint.X, obj.CenterPoint.Y)))
+                        if (b.Contains(new Vector2(OC.CenterPoint.X, OC.CenterPoint.Y)))
                         {
-                            return obj;
+                            return OC;
                         }
                     }
                 }
 
                 //check Drag & Drop
-                if ((obj.ObjectType == ObjectType.Camera) && (obj.Selected == true))
+                if ((OC.ObjectType == ObjectType.Camera) && (OC.Selected == true))
                 {
                     // The grab handle of a selected camera can lie outside its hit box, so it is
                     // checked after the box test fails.
@@ -124,19 +124,19 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 return -1;
             }
-            Vector3 spacePoint = Point2Space(Location);
+            Vector3 P = Point2Space(Location);
 
             //Clear Hover Objects Flag
-            foreach (GenericObject obj in _mapObjectsList)
+            foreach (GenericObject g in _mapObjectsList)
             {
-                obj.HoverRotationGrab = false;
+                g.HoverRotationGrab = false;
             }
 
             for (int i = 0; i < _mapObjectsList.Count; i++)
             {
                 if (_mapObjectsList[i].CanRotate)
                 {
-                    if (_mapObjectsList[i].CursorOverGrabHandler(spacePoint))
+                    if (_mapObjectsList[i].CursorOverGrabHandler(P))
                     {
                         _mapObjectsList[i].HoverRotationGrab = true;
                         return i;
@@ -152,7 +152,7 @@ namespace Telvato.CommonControls.DxAreaSharp
         /// </summary>
         private GenericObject chkOverPerimeterSegment()
         {
-            Vector3 mousePoint = Point2Space(CurrentMouseLocation);
+            Vector3 Input = Point2Space(CurrentMouseLocation);
             float distance = 0;
             Vector3 L1 = new Vector3();
             Vector3 L2 = new Vector3();
@@ -188,7 +188,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                         // segment starting there is never tested.
                         if (L1 != new Vector3(0, 0, 0))
                         {
-                            distance = DistanceFromLine(L1, L2, mousePoint);
+                            distance = DistanceFromLine(L1, L2, Input);
                             // DistanceFromLine returns -1 when the projection falls outside the
                             // segment, so -1 must be excluded besides the 20-pixel limit.
                             if ((distance <= 20) && (distance != -1))
@@ -378,7 +378,7 @@ namespace Telvato.CommonControls.DxAreaSharp
             float w = O.Size.Width * z / fScale;
             float h = O.Size.Height * z / fScale;
 
-            System.Drawing.Color handleColor = System.Drawing.Color.White;
+            System.Drawing.Color tmpColor = System.Drawing.Color.White;
 
             myGraphics.StartNegativeAlphaBlending(_device, BlendOperation.Subtract);
             float Handlesize = (z * 5) / fScale;
@@ -389,14 +389,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             {
                 if (m_ActiveMode == ActiveMode.DesignMode)
                 {
-                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y - h / 2, z_cursor), Handlesize, handleColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y - h / 2, z_cursor), Handlesize, handleColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y - h / 2, z_cursor), Handlesize, handleColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y, z_cursor), Handlesize, handleColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y + h / 2, z_cursor), Handlesize, handleColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y + h / 2, z_cursor), Handlesize, handleColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y + h / 2, z_cursor), Handlesize, handleColor);
-                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y, z_cursor), Handlesize, handleColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y - h / 2, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y - h / 2, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y - h / 2, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X + w / 2, P.Y + h / 2, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X, P.Y + h / 2, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y + h / 2, z_cursor), Handlesize, tmpColor);
+                    myGraphics.FillCircle(_device, new Vector3(P.X - w / 2, P.Y, z_cursor), Handlesize, tmpColor);
                 }
                 else
                 {
@@ -454,20 +454,20 @@ namespace Telvato.CommonControls.DxAreaSharp
             for (int i = 0; i < _mapObjectsList.Count; i++)
             {
                 // Outline vertices follow the button's corners in perimeter order (0,1,3,2)
-                // because the strip order of button zigzags; outline[4] closes the loop.
-                Vertex[] outline = new Vertex[5];
-                Vertex[] button = AddButton(_mapObjectsList[i].CenterPoint, btnSize);
-                outline[0].Position = button[0].Position;
-                outline[0].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                outline[1].Position = button[1].Position;
-                outline[1].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                outline[2].Position = button[3].Position;
-                outline[2].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                outline[3].Position = button[2].Position;
-                outline[3].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
-                outline[4] = outline[0];
-                _device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, 2, button);
-                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, outline);
+                // because the strip order of b zigzags; v[4] closes the loop.
+                Vertex[] v = new Vertex[5];
+                Vertex[] b = AddButton(_mapObjectsList[i].CenterPoint, btnSize);
+                v[0].Position = b[0].Position;
+                v[0].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                v[1].Position = b[1].Position;
+                v[1].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                v[2].Position = b[3].Position;
+                v[2].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                v[3].Position = b[2].Position;
+                v[3].Color = System.Drawing.Color.DeepSkyBlue.ToArgb();
+                v[4] = v[0];
+                _device.DrawUserPrimitives(PrimitiveType.TriangleStrip, 0, 2, b);
+                _device.DrawUserPrimitives(PrimitiveType.LineStrip, 0, 4, v);
             }
         }
         private void DrawCircle(Vector3 CenterPoint, float Radius, bool Selected)

@@ -137,30 +137,30 @@ namespace Telvato.CommonControls.DxAreaSharp
         {
             // Sensors and tracks reached through LinkToObject entries are added too, so a linked
             // copy gets the same colour as its target.
-            List<GenericObject> sensorsAndTracks = _mapObjectsList.Where(o => o.ObjectType == ObjectType.Sensor ||
+            List<GenericObject> l = _mapObjectsList.Where(o => o.ObjectType == ObjectType.Sensor ||
                                                                o.ObjectType == ObjectType.PerimeterTrack).ToList();
             foreach(var item in _mapObjectsList.Where(o => o.ObjectType == ObjectType.LinkToObject).ToList())
             {
                 if(((LinkToObject)item).LinkedObject.ObjectType == ObjectType.Sensor ||
                    ((LinkToObject)item).LinkedObject.ObjectType == ObjectType.PerimeterTrack)
                 {
-                    sensorsAndTracks.Add(((LinkToObject)item).LinkedObject);
+                    l.Add(((LinkToObject)item).LinkedObject);
                 }
             }
 
             // Every match is coloured, not just the first, because the same sensor can appear both
             // directly and through a link.
-            for(int k = 0; k < sensorsAndTracks.Count; k++)
+            for(int k = 0; k < l.Count; k++)
             {
-                if(sensorsAndTracks[k].ObjectType == ObjectType.Sensor && (sensorsAndTracks[k].UniqueID == SensorID))
+                if(l[k].ObjectType == ObjectType.Sensor && (l[k].UniqueID == SensorID))
                 {
-                    ((SensorObject)sensorsAndTracks[k]).BaseColor = BaseColor;
+                    ((SensorObject)l[k]).BaseColor = BaseColor;
                 }
 
-                if(sensorsAndTracks[k].ObjectType == ObjectType.PerimeterTrack &&
-                   (((PerimeterTrackObject)sensorsAndTracks[k]).UniqueID == SensorID))
+                if(l[k].ObjectType == ObjectType.PerimeterTrack &&
+                   (((PerimeterTrackObject)l[k]).UniqueID == SensorID))
                 {
-                    ((PerimeterTrackObject)sensorsAndTracks[k]).BaseColor = BaseColor;
+                    ((PerimeterTrackObject)l[k]).BaseColor = BaseColor;
                 }
             }
         }
@@ -879,26 +879,26 @@ namespace Telvato.CommonControls.DxAreaSharp
         private Vertex[] AddCircle(Vector3 Location, float size)
         {
             Vertex v = default(Vertex);
-            double angle = 0;
+            double a = 0;
             // This holds a centre vertex plus 17 rim vertices for a triangle fan. The step is
             // 2π/16, so the last rim point passes angle 0 and overlaps the first, which closes the
             // ring.
-            Vertex[] vertices = new Vertex[17 + 1];
+            Vertex[] ret = new Vertex[17 + 1];
             v.Position = Location;
             // The colour is a semi-transparent crimson, so the highlight leaves the plan visible
             // underneath.
             v.Color = Color.FromArgb(40, 220, 20, 60).ToArgb();
-            vertices[0] = v;
+            ret[0] = v;
             for(int i = 1; i <= 17; i++)
             {
-                angle = 2 * Math.PI / 16 * i;
-                v.Position = new Vector3((float)(Location.X + size * Math.Cos(angle)),
-                    (float)(Location.Y + size * Math.Sin(angle)), Location.Z);
+                a = 2 * Math.PI / 16 * i;
+                v.Position = new Vector3((float)(Location.X + size * Math.Cos(a)),
+                    (float)(Location.Y + size * Math.Sin(a)), Location.Z);
                 v.Color = Color.FromArgb(40, 220, 20, 60).ToArgb();
-                vertices[i] = v;
+                ret[i] = v;
             }
 
-            return vertices;
+            return ret;
         }
 
         private void button1_Click(object sender, EventArgs e)

@@ -539,10 +539,10 @@ namespace Telvato.CommonControls.DxAreaSharp
 			var lines = CM.GetDraw_Lines();
 			mapRect = new SharpDX.RectangleF(CM.GetExtMin().X, CM.GetExtMin().Y, CM.GetExtMax().X - CM.GetExtMin().X, CM.GetExtMax().Y - CM.GetExtMin().Y);
 
-			var stream = Lines2Stream(lines, mapRect);
-			byte[] bytes = stream.ToArray();
-			stream.Close();
-			stream.Dispose();
+			var ret = Lines2Stream(lines, mapRect);
+			byte[] bytes = ret.ToArray();
+			ret.Close();
+			ret.Dispose();
 
 			return bytes;
 		}
@@ -572,31 +572,31 @@ namespace Telvato.CommonControls.DxAreaSharp
 			int totSize = 16 + ((lines.Count + 10) * 20);
 
 			MemoryStream ms = new MemoryStream(totSize);
-			BinaryWriter writer = new BinaryWriter(ms);
+			BinaryWriter BWr = new BinaryWriter(ms);
 
-			writer.Write(lines.Count);
+			BWr.Write(lines.Count);
 			float h = MapRect.Height;
 			float w = MapRect.Width;
 			float left = MapRect.Left;
 			float top = MapRect.Top;
 
-			writer.Write(h);
-			writer.Write(w);
-			writer.Write(left);
-			writer.Write(top);
+			BWr.Write(h);
+			BWr.Write(w);
+			BWr.Write(left);
+			BWr.Write(top);
 
 			// gTempCont and gTempContTot expose progress while lines are written.
 			gTempContTot = lines.Count;
 			for (int i = 0; i < lines.Count; i++)
 			{
-				writer.Write(lines[i].LineColor.A);
-				writer.Write(lines[i].LineColor.R);
-				writer.Write(lines[i].LineColor.G);
-				writer.Write(lines[i].LineColor.B);
-				writer.Write(lines[i].StartPoint.X);
-				writer.Write(lines[i].StartPoint.Y);
-				writer.Write(lines[i].EndPoint.X);
-				writer.Write(lines[i].EndPoint.Y);
+				BWr.Write(lines[i].LineColor.A);
+				BWr.Write(lines[i].LineColor.R);
+				BWr.Write(lines[i].LineColor.G);
+				BWr.Write(lines[i].LineColor.B);
+				BWr.Write(lines[i].StartPoint.X);
+				BWr.Write(lines[i].StartPoint.Y);
+				BWr.Write(lines[i].EndPoint.X);
+				BWr.Write(lines[i].EndPoint.Y);
 
 				gTempCont = i;
 			}
@@ -606,8 +606,8 @@ namespace Telvato.CommonControls.DxAreaSharp
 			MemoryStream copy = new MemoryStream(totSize);
 			ms.Position = 0;
 			ms.CopyTo(copy);
-			writer.Close();
-			writer.Dispose();
+			BWr.Close();
+			BWr.Dispose();
 			ms.Dispose();
 
 			return copy;

@@ -820,10 +820,10 @@ namespace Telvato.CommonControls.DxAreaSharp
             // bytes or Marshal.Copy throws. The unmanaged buffer is freed only on the success
             // path.
             int len = Marshal.SizeOf(obj);
-            IntPtr buffer = Marshal.AllocHGlobal(len);
-            Marshal.Copy(bytearray, 0, buffer, len);
-            obj = Marshal.PtrToStructure(buffer, obj.GetType());
-            Marshal.FreeHGlobal(buffer);
+            IntPtr i = Marshal.AllocHGlobal(len);
+            Marshal.Copy(bytearray, 0, i, len);
+            obj = Marshal.PtrToStructure(i, obj.GetType());
+            Marshal.FreeHGlobal(i);
         }
         #endregion Metodi statici
 
@@ -867,52 +867,52 @@ namespace Telvato.CommonControls.DxAreaSharp
                         midV = 0;
             if (type == AlignType.VerticalBottom || type == AlignType.VerticalMiddle || type == AlignType.VerticalTop)
             {
-                foreach (var sel in m_SelectedObjectsList)
+                foreach (var i in m_SelectedObjectsList)
                 {
-                    if (sel.Item.CenterPoint.Y < minV) minV = sel.Item.CenterPoint.Y;
-                    if (sel.Item.CenterPoint.Y > maxV) maxV = sel.Item.CenterPoint.Y;
+                    if (i.Item.CenterPoint.Y < minV) minV = i.Item.CenterPoint.Y;
+                    if (i.Item.CenterPoint.Y > maxV) maxV = i.Item.CenterPoint.Y;
                 }
             }
             else
             {
-                foreach (var sel in m_SelectedObjectsList)
+                foreach (var i in m_SelectedObjectsList)
                 {
-                    if (sel.Item.CenterPoint.X < minV) minV = sel.Item.CenterPoint.X;
-                    if (sel.Item.CenterPoint.X > maxV) maxV = sel.Item.CenterPoint.X;
+                    if (i.Item.CenterPoint.X < minV) minV = i.Item.CenterPoint.X;
+                    if (i.Item.CenterPoint.X > maxV) maxV = i.Item.CenterPoint.X;
                 }
             }
 
             // Midpoint of the selection's extent on the chosen axis. For example, centers at 10
             // and 30 give 20.
             midV = minV + ((maxV - minV) / 2);
-            foreach (var sel in m_SelectedObjectsList)
+            foreach (var i in m_SelectedObjectsList)
             {
                 switch (type)
                 {
                     case AlignType.HorizontalLeft:
-                        sel.Item.CenterPoint = new Vector3(minV, sel.Item.CenterPoint.Y, sel.Item.CenterPoint.Z);
+                        i.Item.CenterPoint = new Vector3(minV, i.Item.CenterPoint.Y, i.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.HorizontalMiddle:
-                        sel.Item.CenterPoint = new Vector3(midV, sel.Item.CenterPoint.Y, sel.Item.CenterPoint.Z);
+                        i.Item.CenterPoint = new Vector3(midV, i.Item.CenterPoint.Y, i.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.HorizontalRight:
-                        sel.Item.CenterPoint = new Vector3(maxV, sel.Item.CenterPoint.Y, sel.Item.CenterPoint.Z);
+                        i.Item.CenterPoint = new Vector3(maxV, i.Item.CenterPoint.Y, i.Item.CenterPoint.Z);
                         break;
 
                     // Top aligns to the largest Y and Bottom to the smallest, which matches a Y
                     // axis that grows upward in world space.
                     case AlignType.VerticalTop:
-                        sel.Item.CenterPoint = new Vector3(sel.Item.CenterPoint.X, maxV, sel.Item.CenterPoint.Z);
+                        i.Item.CenterPoint = new Vector3(i.Item.CenterPoint.X, maxV, i.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.VerticalMiddle:
-                        sel.Item.CenterPoint = new Vector3(sel.Item.CenterPoint.X, midV, sel.Item.CenterPoint.Z);
+                        i.Item.CenterPoint = new Vector3(i.Item.CenterPoint.X, midV, i.Item.CenterPoint.Z);
                         break;
 
                     case AlignType.VerticalBottom:
-                        sel.Item.CenterPoint = new Vector3(sel.Item.CenterPoint.X, minV, sel.Item.CenterPoint.Z);
+                        i.Item.CenterPoint = new Vector3(i.Item.CenterPoint.X, minV, i.Item.CenterPoint.Z);
                         break;
                 }
             }
@@ -1124,14 +1124,14 @@ namespace Telvato.CommonControls.DxAreaSharp
             m_FileType = FileType.Empty;
             if (m_strucBgTexture.textureList != null)
             {
-                foreach (var texture in m_strucBgTexture.textureList)
+                foreach (var i in m_strucBgTexture.textureList)
                 {
-                    if (!texture.IsDisposed)
+                    if (!i.IsDisposed)
                     {
                         // The surface level is disposed along with the texture so that no
                         // reference to the texture memory is left behind.
-                        texture.GetSurfaceLevel(0).Dispose();
-                        texture.Dispose();
+                        i.GetSurfaceLevel(0).Dispose();
+                        i.Dispose();
                     }
                 }
                 // A manual collection is run only when ManualGcCollect is on, to free large map

@@ -60,10 +60,10 @@ namespace Telvato.CommonControls.DxAreaSharp
 
             RefreshLocationSelectedItems();
 
-            int newIndex;
-            // newIndex is taken here, before any object is created on this click. For example, if
-            // 12 items exist, newIndex is 12 and the next added item sits at index 12.
-            newIndex = ElencoOggetti.Count;
+            int Cnt;
+            // Cnt is taken here, before any object is created on this click. For example, if 12
+            // items exist, Cnt is 12 and the next added item sits at index 12.
+            Cnt = ElencoOggetti.Count;
             Guid addedName = Guid.Empty;
             SharpDX.Point clickPoint;
             clickPoint = new SharpDX.Point(e.Location.X, e.Location.Y);
@@ -128,9 +128,9 @@ namespace Telvato.CommonControls.DxAreaSharp
                 return;
             }
 
-            // Each creation case below reads the new item back as _mapObjectsList[newIndex]. That
-            // index holds the new item only while newIndex equals the list's length before the
-            // Add. Keep newIndex read before any case adds to the list.
+            // Each creation case below reads the new item back as _mapObjectsList[Cnt]. That index
+            // holds the new item only while Cnt equals the list's length before the Add. Keep Cnt
+            // read before any case adds to the list.
             switch (actualObjType)
             {
                 case ObjectType.MousePointer:
@@ -265,16 +265,16 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
 
-                                    ((AreaSummary)_mapObjectsList[newIndex]).Text = "";
+                                    ((AreaSummary)_mapObjectsList[Cnt]).Text = "";
                                     // If the host returns Guid.Empty, the method returns right
                                     // away. The item stays in the list, but it is not selected
                                     // here, and SelectionChanged and PointClickedLocation are not
                                     // raised for this click.
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.AreaSummary);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.AreaSummary);
                                         if (addedName == Guid.Empty)
                                         {
                                             return;
@@ -289,12 +289,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
 
-                                    ((GaugeRadialObject)_mapObjectsList[newIndex]).Description = "";
+                                    ((GaugeRadialObject)_mapObjectsList[Cnt]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeRadial);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeRadial);
                                         if (addedName == Guid.Empty)
                                         {
                                             return;
@@ -309,12 +309,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
 
-                                    ((GaugeNumericObject)_mapObjectsList[newIndex]).Description = "";
+                                    ((GaugeNumericObject)_mapObjectsList[Cnt]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeNumeric);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeNumeric);
                                         if (addedName == Guid.Empty)
                                         {
                                             return;
@@ -329,12 +329,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
 
-                                    ((GaugeLinearObject)_mapObjectsList[newIndex]).Description = "";
+                                    ((GaugeLinearObject)_mapObjectsList[Cnt]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeLinear);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeLinear);
                                         if (addedName == Guid.Empty)
                                         {
                                             return;
@@ -349,12 +349,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
 
-                                    ((GaugeVerticalObject)_mapObjectsList[newIndex]).Description = "";
+                                    ((GaugeVerticalObject)_mapObjectsList[Cnt]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeVertical);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeVertical);
                                         if (addedName == Guid.Empty)
                                         {
                                             return;
@@ -369,12 +369,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
 
-                                    ((GaugeLedObject)_mapObjectsList[newIndex]).Description = "";
+                                    ((GaugeLedObject)_mapObjectsList[Cnt]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GaugeLed);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GaugeLed);
                                         if (addedName == Guid.Empty)
                                         {
                                             return;
@@ -389,12 +389,12 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                    _mapObjectsList[Cnt].Name = Guid.NewGuid();
 
-                                    ((SensorObject)_mapObjectsList[newIndex]).Description = "";
+                                    ((SensorObject)_mapObjectsList[Cnt]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Sensor);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Sensor);
                                         if (addedName == Guid.Empty)
                                         {
                                             return;
@@ -412,13 +412,13 @@ namespace Telvato.CommonControls.DxAreaSharp
                                         // Unlike the other cases, the name is set inside the lock.
                                         // The host's returned Guid is not checked, so the method
                                         // continues whatever it returns.
-                                        _mapObjectsList[newIndex].Name = Guid.NewGuid();
+                                        _mapObjectsList[Cnt].Name = Guid.NewGuid();
                                     }
 
-                                    ((SensorObject)_mapObjectsList[newIndex]).Description = "";
+                                    ((SensorObject)_mapObjectsList[Cnt]).Description = "";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GeoZoneSensor);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GeoZoneSensor);
                                     }
                                     break;
                                 }
@@ -431,15 +431,15 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     }
                                     // addedName is still Guid.Empty at this point, so the text box
                                     // gets that value as its name before ItemAdded runs.
-                                    _mapObjectsList[newIndex].Name = addedName;
+                                    _mapObjectsList[Cnt].Name = addedName;
 
-                                    ((TextObject)_mapObjectsList[newIndex]).Backcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.CornflowerBlue);
-                                    ((TextObject)_mapObjectsList[newIndex]).Forecolor = System.Drawing.Color.White;
-                                    ((TextObject)_mapObjectsList[newIndex]).Shadowcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.Black);
-                                    ((TextObject)_mapObjectsList[newIndex]).Text = "Text box";
+                                    ((TextObject)_mapObjectsList[Cnt]).Backcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.CornflowerBlue);
+                                    ((TextObject)_mapObjectsList[Cnt]).Forecolor = System.Drawing.Color.White;
+                                    ((TextObject)_mapObjectsList[Cnt]).Shadowcolor = System.Drawing.Color.FromArgb(150, System.Drawing.Color.Black);
+                                    ((TextObject)_mapObjectsList[Cnt]).Text = "Text box";
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.TextBox);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.TextBox);
                                     }
                                     break;
                                 }
@@ -451,11 +451,11 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     {
                                         _mapObjectsList.Add(m_ObjectActive);
                                     }
-                                    _mapObjectsList[newIndex].Name = addedName;
+                                    _mapObjectsList[Cnt].Name = addedName;
 
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], actualObjType);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], actualObjType);
                                     }
                                     break;
                                 }
@@ -469,7 +469,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Camera);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Camera);
                                     }
                                     break;
                                 }
@@ -485,7 +485,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.PanelAreaObject);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.PanelAreaObject);
                                     }
                                     break;
                                 }
@@ -501,7 +501,7 @@ namespace Telvato.CommonControls.DxAreaSharp
                                     if (ItemAdded != null)
                                     {
                                         // The created object is passed directly instead of being
-                                        // read back through newIndex.
+                                        // read back through Cnt.
                                         addedName = ItemAdded(this, m_ObjectActive, ObjectType.LinkToObject);
                                     }
                                     break;
@@ -516,15 +516,15 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.GroupObject);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.GroupObject);
                                     }
                                     // A group takes its name from the Guid the host returns, and
                                     // keeps its default name when the host returns Guid.Empty or
                                     // there is no handler.
                                     if (addedName != Guid.Empty)
                                     {
-                                        _mapObjectsList[newIndex].Name = addedName;
-                                        ((GroupObject)_mapObjectsList[newIndex]).Description = "";
+                                        _mapObjectsList[Cnt].Name = addedName;
+                                        ((GroupObject)_mapObjectsList[Cnt]).Description = "";
                                     }
                                     break;
                                 }
@@ -540,7 +540,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.CommandButtonBiState);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.CommandButtonBiState);
                                     }
                                     break;
                                 }
@@ -555,7 +555,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Icon);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Icon);
                                     }
                                     break;
                                 }
@@ -661,7 +661,7 @@ namespace Telvato.CommonControls.DxAreaSharp
 
                                     if (ItemAdded != null)
                                     {
-                                        addedName = ItemAdded(this, _mapObjectsList[newIndex], ObjectType.Pin);
+                                        addedName = ItemAdded(this, _mapObjectsList[Cnt], ObjectType.Pin);
                                     }
 
                                     break;
