@@ -208,24 +208,24 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             //Draw the value
             Bitmap bmpText = new Bitmap((int)this.Size.Width, 64);
-            Graphics gpsText = Graphics.FromImage(bmpText);
+            Graphics textGraphics = Graphics.FromImage(bmpText);
 
-            StringFormat stft = new StringFormat
+            StringFormat format = new StringFormat
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Center
             };
 
             //Draw the string
-            Font f1 = new Font("Arial", 12, FontStyle.Bold);
-            Font f2 = new Font("Arial", 9, FontStyle.Regular);
-            Font f3 = new Font("Arial", 6, FontStyle.Bold);
-            Font f4 = new Font("Arial", 7, FontStyle.Bold);
+            Font valueFont = new Font("Arial", 12, FontStyle.Bold);
+            Font captionFont = new Font("Arial", 9, FontStyle.Regular);
+            Font unitFont = new Font("Arial", 6, FontStyle.Bold);
+            Font rangeFont = new Font("Arial", 7, FontStyle.Bold);
 
-            gpsText.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+            textGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             // All text is centred horizontally. Vertically, the value sits at 15, the unit at 28,
             // the caption at 45, and the range ends at 12 on the left and right edges.
-            Rectangle rtxt = new Rectangle(0, 15, bmpText.Width, 15);
+            Rectangle textRect = new Rectangle(0, 15, bmpText.Width, 15);
 
             string val;
             if (string.IsNullOrEmpty(ValueFormatString))
@@ -239,35 +239,35 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 val = (this.Value * this.MoltiplierFactor).ToString(ValueFormatString);
             }
 
-            gpsText.DrawString(val, f1, Brushes.White, rtxt, stft);
+            textGraphics.DrawString(val, valueFont, Brushes.White, textRect, format);
 
-            rtxt = new Rectangle(0, 45, bmpText.Width, 15);
-            gpsText.DrawString(Description, f2, Brushes.White, rtxt, stft);
+            textRect = new Rectangle(0, 45, bmpText.Width, 15);
+            textGraphics.DrawString(Description, captionFont, Brushes.White, textRect, format);
 
             if (!string.IsNullOrEmpty(this.Unit))
             {
-                rtxt = new Rectangle(0, 28, bmpText.Width, 15);
-                gpsText.DrawString(this.Unit, f3, Brushes.White, rtxt, stft);
+                textRect = new Rectangle(0, 28, bmpText.Width, 15);
+                textGraphics.DrawString(this.Unit, unitFont, Brushes.White, textRect, format);
             }
 
             //Draw the values
-            rtxt = new Rectangle(0, 12, bmpText.Width, 15);
+            textRect = new Rectangle(0, 12, bmpText.Width, 15);
             // One StringFormat is reused, so the alignment is switched between the Minimum and
             // Maximum labels.
-            stft.Alignment = StringAlignment.Near;
-            gpsText.DrawString(this.Minimum.ToString(), f4, Brushes.White, rtxt, stft);
-            stft.Alignment = StringAlignment.Far;
-            gpsText.DrawString(this.Maximum.ToString(), f4, Brushes.White, rtxt, stft);
+            format.Alignment = StringAlignment.Near;
+            textGraphics.DrawString(this.Minimum.ToString(), rangeFont, Brushes.White, textRect, format);
+            format.Alignment = StringAlignment.Far;
+            textGraphics.DrawString(this.Maximum.ToString(), rangeFont, Brushes.White, textRect, format);
 
             //Create the texture
             Texture t = dxArea.Bitmap2Texture(bmpText, device);
-            f1.Dispose();
-            f4.Dispose();
-            f2.Dispose();
-            f3.Dispose();
-            stft.Dispose();
+            valueFont.Dispose();
+            rangeFont.Dispose();
+            captionFont.Dispose();
+            unitFont.Dispose();
+            format.Dispose();
             bmpText.Dispose();
-            gpsText.Dispose();
+            textGraphics.Dispose();
             return t;
         }
 
