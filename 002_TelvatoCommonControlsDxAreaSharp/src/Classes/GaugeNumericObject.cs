@@ -125,8 +125,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         void UpdateTextures()
         {
             //Draw the text for the value
-            Bitmap bmp1 = new Bitmap(128, 32);
-            Graphics g = Graphics.FromImage(bmp1);
+            Bitmap bmp = new Bitmap(128, 32);
+            Graphics g = Graphics.FromImage(bmp);
 
             //Draw the string
             string val;
@@ -139,28 +139,28 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 val = (this.Value * this.MoltiplierFactor).ToString(ValueFormatString);
             }
 
-            Font f1 = new Font("Arial", 16, FontStyle.Bold);
-            Font f4 = new Font("Arial", 6, FontStyle.Regular);
-            Font f2 = new Font("Arial", 9, FontStyle.Regular);
+            Font valueFont = new Font("Arial", 16, FontStyle.Bold);
+            Font unitFont = new Font("Arial", 6, FontStyle.Regular);
+            Font captionFont = new Font("Arial", 9, FontStyle.Regular);
 
-            SizeF szfValue = g.MeasureString(val, f1);
-            SizeF szfMeasure = g.MeasureString(Unit, f4);
-            SizeF szfDescription = g.MeasureString(Description, f2);
+            SizeF szfValue = g.MeasureString(val, valueFont);
+            SizeF szfUnit = g.MeasureString(Unit, unitFont);
+            SizeF szfDescription = g.MeasureString(Description, captionFont);
             // Two pixels of slack on each measured size keep glyph edges from being clipped.
             SizeF correctSz = new SizeF(2, 2);
             szfValue += correctSz;
-            szfMeasure += correctSz;
+            szfUnit += correctSz;
             szfDescription += correctSz;
 
-            bmp1.Dispose();
+            bmp.Dispose();
             g.Dispose();
             // The value box is as wide as the wider of value and caption, so both right-align on
             // the same edge.
             Rectangle recValue = new Rectangle(0, 0, (int)Math.Max(szfValue.Width, szfDescription.Width), (int)szfValue.Height );
             Rectangle recDescription = new Rectangle(0, recValue.Bottom + 1, recValue.Width, (int)szfDescription.Height);
-            Rectangle recMeasure = new Rectangle(recValue.Right + 1, 0, (int)szfMeasure.Width, (int)szfValue.Height );
+            Rectangle recUnit = new Rectangle(recValue.Right + 1, 0, (int)szfUnit.Width, (int)szfValue.Height );
 
-            SizeF totalSize = new SizeF(recValue.Width + recMeasure.Width, recValue.Height + recDescription.Height );
+            SizeF totalSize = new SizeF(recValue.Width + recUnit.Width, recValue.Height + recDescription.Height );
             SizeF totalSizeOriginal = new SizeF(totalSize.Width, totalSize.Height);
             // The texture may be larger than the text block; the drawing is centred in it by the
             // translate below.
@@ -169,30 +169,30 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 
 
-            bmp1 = new Bitmap((int)totalSize.Width, (int)totalSize.Height);
-            g = Graphics.FromImage(bmp1);
+            bmp = new Bitmap((int)totalSize.Width, (int)totalSize.Height);
+            g = Graphics.FromImage(bmp);
 
             g.TranslateTransform((totalSize.Width - totalSizeOriginal.Width) / 2, (totalSize.Height - totalSizeOriginal.Height) / 2);
 
             StringFormat sf = new StringFormat();
             sf.LineAlignment = StringAlignment.Far;
             sf.Alignment = StringAlignment.Far;
-            g.DrawString(val, f1, Brushes.White, recValue, sf);
+            g.DrawString(val, valueFont, Brushes.White, recValue, sf);
 
             // The unit is raised 3 pixels so it sits a little above the bottom of the value text.
-            recMeasure.Offset(0, -3);
+            recUnit.Offset(0, -3);
             sf.LineAlignment = StringAlignment.Far;
             sf.Alignment = StringAlignment.Near;
             if (!string.IsNullOrEmpty(Unit))
             {
-                g.DrawString(Unit, f4, Brushes.White, recMeasure, sf);
+                g.DrawString(Unit, unitFont, Brushes.White, recUnit, sf);
             }
 
             sf.LineAlignment = StringAlignment.Near;
             sf.Alignment = StringAlignment.Far;
             if (!string.IsNullOrEmpty(Description))
             {
-                g.DrawString(Description, f2, Brushes.White, recDescription, sf);
+                g.DrawString(Description, captionFont, Brushes.White, recDescription, sf);
             }
 
 
@@ -205,7 +205,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     _tValue.Dispose();
                 }
                 //Create the texture
-                _tValue = dxArea.Bitmap2Texture(bmp1, device);
+                _tValue = dxArea.Bitmap2Texture(bmp, device);
             }
 
             // Size tracks the unpadded text block, so the object's bounds change with the text
@@ -213,11 +213,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             Size = new Size2F(totalSizeOriginal.Width, totalSizeOriginal.Height);
 
 
-            f1.Dispose();
-            f4.Dispose();
-            f2.Dispose();
+            valueFont.Dispose();
+            unitFont.Dispose();
+            captionFont.Dispose();
             sf.Dispose();
-            bmp1.Dispose();
+            bmp.Dispose();
             g.Dispose();
         }
 
@@ -299,11 +299,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             Graphics g = Graphics.FromImage(bm);
 
             // Example: a factor of 0.001 gives "x0.001".
-            var szs = string.Format("x{0}", factor);
+            var multiplierText = string.Format("x{0}", factor);
 
             Font f = new Font("Arial", 7);
-            SizeF szf = g.MeasureString(szs, f);
-            RectangleF rf = new RectangleF(new PointF(), szf);
+            SizeF textSize = g.MeasureString(multiplierText, f);
+            RectangleF rf = new RectangleF(new PointF(), textSize);
             // Two pixels of padding on every side, then the box is resized to a size the texture
             // accepts.
             rf.Inflate(2, 2);
@@ -315,14 +315,14 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             bm = new Bitmap((int)rf.Width, (int)rf.Height);
             g = Graphics.FromImage(bm);
 
-            StringFormat fmat = new StringFormat();
-            fmat.Alignment = StringAlignment.Far;
-            fmat.LineAlignment = StringAlignment.Far;
-            g.DrawString(szs, f, Brushes.White, rf, fmat);
+            StringFormat format = new StringFormat();
+            format.Alignment = StringAlignment.Far;
+            format.LineAlignment = StringAlignment.Far;
+            g.DrawString(multiplierText, f, Brushes.White, rf, format);
 
             Texture res = dxArea.Bitmap2Texture(bm, device);
             f.Dispose();
-            fmat.Dispose();
+            format.Dispose();
             g.Dispose();
             bm.Dispose();
 
