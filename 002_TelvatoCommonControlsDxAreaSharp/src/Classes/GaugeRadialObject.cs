@@ -114,10 +114,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             var bitmap = GetArcBitmap(180, Color.White, _thicknessBase, .25f);
             // The bitmap is copied centered onto a canvas of the corrected texture size, so the
             // arc stays centered whatever padding that size adds.
-            var corretedSize = GenericObject.CorrectTextureSize(new SizeF(Size.Width, Size.Height));
-            var newBitmap = new System.Drawing.Bitmap((int)corretedSize.Width, (int)corretedSize.Height);
+            var correctedSize = GenericObject.CorrectTextureSize(new SizeF(Size.Width, Size.Height));
+            var newBitmap = new System.Drawing.Bitmap((int)correctedSize.Width, (int)correctedSize.Height);
             var g = System.Drawing.Graphics.FromImage(newBitmap);
-            g.DrawImage(bitmap, (corretedSize.Width - bitmap.Width) / 2, (corretedSize.Height - bitmap.Height) / 2);
+            g.DrawImage(bitmap, (correctedSize.Width - bitmap.Width) / 2, (correctedSize.Height - bitmap.Height) / 2);
             // Swapped under the same lock that Draw takes, so a frame never draws a texture that
             // is being disposed.
             lock (_lockTexture_tProgress)
@@ -137,9 +137,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             if (angle > 180) angle = 180;
             if (angle < 0) angle = 0;
             var bitmapfill = GetArcBitmap(angle, Color.White, _thicknessBase, 1f);
-            newBitmap = new System.Drawing.Bitmap((int)corretedSize.Width, (int)corretedSize.Height);
+            newBitmap = new System.Drawing.Bitmap((int)correctedSize.Width, (int)correctedSize.Height);
             g = System.Drawing.Graphics.FromImage(newBitmap);
-            g.DrawImage(bitmapfill, (corretedSize.Width - bitmapfill.Width) / 2, (corretedSize.Height - bitmapfill.Height) / 2);
+            g.DrawImage(bitmapfill, (correctedSize.Width - bitmapfill.Width) / 2, (correctedSize.Height - bitmapfill.Height) / 2);
             lock (_lockTexture_tProgressFill)
             {
                 _tProgressFill?.Dispose();
@@ -290,22 +290,22 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
                 // The shown number is Value times the multiplier. The "xN" tag below tells the
                 // reader it was scaled.
-                string sTv;
+                string valueText;
                 if (string.IsNullOrEmpty(ValueFormatString))
-                    sTv = (Value * MoltiplierFactor).ToString();
+                    valueText = (Value * MoltiplierFactor).ToString();
                 else
-                    sTv = (Value * MoltiplierFactor).ToString(ValueFormatString);
+                    valueText = (Value * MoltiplierFactor).ToString(ValueFormatString);
 
-                var rv = _fontValue.MeasureText(s, sTv, SharpDX.Direct3D9.FontDrawFlags.Center);
+                var rv = _fontValue.MeasureText(s, valueText, SharpDX.Direct3D9.FontDrawFlags.Center);
                 s.Transform = Matrix.Translation(0, 0, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                _fontValue.DrawText(s, sTv, rv, FontDrawFlags.Center, myGraphics.getBGRA(AccentColor));
+                _fontValue.DrawText(s, valueText, rv, FontDrawFlags.Center, myGraphics.getBGRA(AccentColor));
 
                 if (MoltiplierFactor != 1)
                 {
-                    var stMp = string.Format("x{0}", MoltiplierFactor.ToString());
-                    var rSt = fontSmall.MeasureText(s, stMp, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
+                    var multiplierText = string.Format("x{0}", MoltiplierFactor.ToString());
+                    var multiplierRect = fontSmall.MeasureText(s, multiplierText, FontDrawFlags.Center | FontDrawFlags.VerticalCenter);
                     s.Transform = Matrix.Translation(Size.Width / 2, -Size.Height / 2, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                    fontSmall.DrawText(s, stMp, rSt, FontDrawFlags.Center, myGraphics.getBGRA(AccentColor));
+                    fontSmall.DrawText(s, multiplierText, multiplierRect, FontDrawFlags.Center, myGraphics.getBGRA(AccentColor));
                 }
 
                 // Min and max labels are moved inward by half the track thickness, so they sit
