@@ -195,24 +195,24 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     s.Transform = Matrix.Translation(-center_X, center_Y - 4, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
                     fontSmall.DrawText(s, Minimum.ToString(), rtMin, FontDrawFlags.Center, myGraphics.getBGRA(Color.Gray));
 
-                    string sTv;
+                    string valueText;
                     if (string.IsNullOrEmpty(ValueFormatString))
-                        sTv = (Value * MoltiplierFactor).ToString();
+                        valueText = (Value * MoltiplierFactor).ToString();
                     else
-                        sTv = (Value * MoltiplierFactor).ToString(ValueFormatString);
+                        valueText = (Value * MoltiplierFactor).ToString(ValueFormatString);
 
-                    var rtVal = _fontValue.MeasureText(s, sTv, FontDrawFlags.Bottom);
+                    var rtVal = _fontValue.MeasureText(s, valueText, FontDrawFlags.Bottom);
                     var rVal = new SharpDX.Rectangle(0, 0, rtVal.Width + 4, rtVal.Height + 4);
                     s.Transform = Matrix.Translation(center_X + 5, -10, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                    _fontValue.DrawText(s, sTv, rVal, FontDrawFlags.Left, myGraphics.getBGRA(AccentColor));
+                    _fontValue.DrawText(s, valueText, rVal, FontDrawFlags.Left, myGraphics.getBGRA(AccentColor));
                     if (MoltiplierFactor != 1)
                     {
-                        var stMp = string.Format("x{0}", MoltiplierFactor.ToString());
-                        var rSt = fontSmall.MeasureText(s, stMp, FontDrawFlags.Right | FontDrawFlags.Bottom);
-                        rSt = new SharpDX.Rectangle(0, 0, rSt.Width, rSt.Height);
+                        var multiplierText = string.Format("x{0}", MoltiplierFactor.ToString());
+                        var multiplierRect = fontSmall.MeasureText(s, multiplierText, FontDrawFlags.Right | FontDrawFlags.Bottom);
+                        multiplierRect = new SharpDX.Rectangle(0, 0, multiplierRect.Width, multiplierRect.Height);
                         // The multiplier tag sits above the right end of the value box.
-                        s.Transform = Matrix.Translation(center_X + rVal.Width - rSt.Width, rVal.Top - rSt.Height - 10, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
-                        fontSmall.DrawText(s, stMp, rSt, FontDrawFlags.Left, myGraphics.getBGRA(AccentColor));
+                        s.Transform = Matrix.Translation(center_X + rVal.Width - multiplierRect.Width, rVal.Top - multiplierRect.Height - 10, 0) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
+                        fontSmall.DrawText(s, multiplierText, multiplierRect, FontDrawFlags.Left, myGraphics.getBGRA(AccentColor));
                     }
 
                     if (!string.IsNullOrEmpty(Unit))
@@ -371,12 +371,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             var _gFontMinMax = new System.Drawing.Font("Arial", 7, System.Drawing.FontStyle.Bold);
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             var r = new Rectangle(0, 15, _b.Width, 15);
-            string sTv;
+            string valueText;
             if (string.IsNullOrEmpty(ValueFormatString))
-                sTv = (Value * MoltiplierFactor).ToString();
+                valueText = (Value * MoltiplierFactor).ToString();
             else
-                sTv = (Value * MoltiplierFactor).ToString(ValueFormatString);
-            g.DrawString(sTv, _gFont, System.Drawing.Brushes.White, r, _gStringFormat);
+                valueText = (Value * MoltiplierFactor).ToString(ValueFormatString);
+            g.DrawString(valueText, _gFont, System.Drawing.Brushes.White, r, _gStringFormat);
             r = new Rectangle(0, 45, _b.Width, 15);
             g.DrawString(Description, _gFontDescr, System.Drawing.Brushes.White, r, _gStringFormat);
             if (!string.IsNullOrEmpty(Unit))
