@@ -372,7 +372,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             base.Draw();
 
-            Point P0, P1;
+            Point nodePoint, nextPoint;
 
             Sprite sprite = ContainerDxArea.StaticSprite;
             sprite.Begin(SpriteFlags.DoNotModifyRenderState);
@@ -389,41 +389,41 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             float scale;
             for (int i = 0; i < _nodes.Count; i++)
             {
-                PolygonNode centerPoint0 = _nodes[i];
-                PolygonNode centerPoint1 ;
+                PolygonNode node = _nodes[i];
+                PolygonNode nextNode ;
                 if (i < _nodes.Count - 1)
                 {
-                    centerPoint1 = _nodes[i+1];
+                    nextNode = _nodes[i+1];
                 }
                 else
                 {
-                    centerPoint1 = null;
+                    nextNode = null;
                 }
                 
                 scale = 0.5f;
 
                 // draw point
-                P0 = ContainerDxArea.Space2Point(centerPoint0.CenterPoint);
+                nodePoint = ContainerDxArea.Space2Point(node.CenterPoint);
                 // Scale 0.5 turns the 16 pixel circle texture into an 8 pixel marker, and the
                 // -8*scale shift puts its centre on the node. The hit box in Bounds2d stays at the
                 // full 16 by 16.
-                centerPoint0.Transform2d = Matrix.Scaling(scale, scale, 1) * Matrix.Translation(-8 * scale, -8 * scale, 0) * Matrix.Translation(new Vector3((float)P0.X, (float)P0.Y, 0));
-                centerPoint0.CenterPoint2d = P0;
-                centerPoint0.Bounds2d = new RectangleF(P0.X-8, P0.Y-8, 16, 16);
+                node.Transform2d = Matrix.Scaling(scale, scale, 1) * Matrix.Translation(-8 * scale, -8 * scale, 0) * Matrix.Translation(new Vector3((float)nodePoint.X, (float)nodePoint.Y, 0));
+                node.CenterPoint2d = nodePoint;
+                node.Bounds2d = new RectangleF(nodePoint.X-8, nodePoint.Y-8, 16, 16);
 
-                if ( centerPoint1 != null)
+                if ( nextNode != null)
                 {
-                    P1 = ContainerDxArea.Space2Point(centerPoint1.CenterPoint);
+                    nextPoint = ContainerDxArea.Space2Point(nextNode.CenterPoint);
                 }
                 else
                 {
-                    P1 = new Point();
+                    nextPoint = new Point();
                 }
 
                 // create polygon shape object which will be used allways for checking point if is inside
-                if (i < _nodes.Count - 1 && centerPoint1 != null)
+                if (i < _nodes.Count - 1 && nextNode != null)
                 {
-                    _shapeGp.AddLine(P0.X, P0.Y, P1.X, P1.Y);
+                    _shapeGp.AddLine(nodePoint.X, nodePoint.Y, nextPoint.X, nextPoint.Y);
 
                     
                 }
@@ -440,10 +440,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             // tu sa to vsetko nakresli
             if (_shapeTexture != null && !Editing)
             {
-                Point p00 = ContainerDxArea.Space2Point(new Vector3(_shapePosition.X, _shapePosition.Y,0) );
-                Point pp0 = ContainerDxArea.Space2Point(new Vector3(0,0,0));
-                Point pp1 = ContainerDxArea.Space2Point(new Vector3(_shapeOriginalRect.Width, _shapeOriginalRect.Height, 0));
-                Size2F size = new Size2F(pp1.X-pp0.X, pp1.Y-pp0.Y);
+                Point shapeTopLeft = ContainerDxArea.Space2Point(new Vector3(_shapePosition.X, _shapePosition.Y,0) );
+                Point originPoint = ContainerDxArea.Space2Point(new Vector3(0,0,0));
+                Point extentPoint = ContainerDxArea.Space2Point(new Vector3(_shapeOriginalRect.Width, _shapeOriginalRect.Height, 0));
+                Size2F size = new Size2F(extentPoint.X-originPoint.X, extentPoint.Y-originPoint.Y);
 
                 float sx = size.Width / _shapeOriginalRect.Width;
                 float sy = size.Height / _shapeOriginalRect.Height;
@@ -451,7 +451,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 // The sprite transform undoes the texture scale and applies the current zoom.
                 // Dividing by the scale factor maps the 512 square back to the zone's size in
                 // pixels, and the translation places it at the shape's position.
-                sprite.Transform = Matrix.Scaling(sx / _scaleShape.Width, sy / _scaleShape.Height, 1) * Matrix.Translation(p00.X, p00.Y + this.Bounds2D.Height, 0);
+                sprite.Transform = Matrix.Scaling(sx / _scaleShape.Width, sy / _scaleShape.Height, 1) * Matrix.Translation(shapeTopLeft.X, shapeTopLeft.Y + this.Bounds2D.Height, 0);
                 
                 if (ContainerDxArea.ActualMode == dxArea.ActiveMode.RunMode)
                 {
@@ -475,11 +475,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 }
 
                 if (ContainerDxArea.ActualMode == dxArea.ActiveMode.RunMode && Animated == true) {
-                    float a1 = GetAnimation1();
+                    float phase = GetAnimation1();
                     // Sin of pi times the animation phase rises from 0 to 1 and back, so the halo
                     // alpha runs from 255 down to 0 and back; at phase 0.5 alpha is 0.
-                    float an1 = (float)Math.Sin(Math.PI * a1);
-                    int alpha = 255 - Convert.ToInt32(255 * an1);
+                    float pulse = (float)Math.Sin(Math.PI * phase);
+                    int alpha = 255 - Convert.ToInt32(255 * pulse);
 
                     System.Drawing.Color clr;
                     // A fully transparent halo colour means no halo colour was chosen, so the base
@@ -548,10 +548,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     scale = 0.2f;
                 }
-                P0 = virtualNode.CenterPoint2d;
-                virtualNode.Transform2d = Matrix.Scaling(scale, scale, 1) * Matrix.Translation(-8 * scale, -8 * scale, 0) * Matrix.Translation(new Vector3((float)P0.X, (float)P0.Y, 0));
-                virtualNode.CenterPoint2d = P0;
-                virtualNode.Bounds2d = new RectangleF(P0.X - 8, P0.Y - 8, 16, 16);
+                nodePoint = virtualNode.CenterPoint2d;
+                virtualNode.Transform2d = Matrix.Scaling(scale, scale, 1) * Matrix.Translation(-8 * scale, -8 * scale, 0) * Matrix.Translation(new Vector3((float)nodePoint.X, (float)nodePoint.Y, 0));
+                virtualNode.CenterPoint2d = nodePoint;
+                virtualNode.Bounds2d = new RectangleF(nodePoint.X - 8, nodePoint.Y - 8, 16, 16);
             }
 
             // draw control node
@@ -644,26 +644,26 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         /// </summary>
         private void DrawLineFrom2Points(Sprite sprite, Point pointA, Point pointB)
         {
-            Point q0;
-            Point q1;
+            Point left;
+            Point right;
             if (pointA.X < pointB.X)
             {
-                q0 = pointA;
-                q1 = pointB;
+                left = pointA;
+                right = pointB;
             }
             else
             {
-                q0 = pointB;
-                q1 = pointA;
+                left = pointB;
+                right = pointA;
             }
 
             // Integer division rounds the midpoint toward zero, so the handle can be off by up to
             // one pixel.
-            Point p = new Point(q0.X + (q1.X - q0.X) / 2, q0.Y - (q0.Y - q1.Y) / 2);
+            Point p = new Point(left.X + (right.X - left.X) / 2, left.Y - (left.Y - right.Y) / 2);
             float angle;
             // For identical endpoints q is 0, and the Asin argument becomes 0/0 and gives NaN.
-            var q = (float)Math.Sqrt(Math.Pow(q0.X - q1.X, 2) + Math.Pow(q0.Y - q1.Y, 2));
-            angle = (float)Math.Asin((q1.Y - q0.Y) / q);
+            var q = (float)Math.Sqrt(Math.Pow(left.X - right.X, 2) + Math.Pow(left.Y - right.Y, 2));
+            angle = (float)Math.Asin((right.Y - left.Y) / q);
             float h = 3;
             sprite.Transform = Matrix.Scaling(q, h, 1) * Matrix.Translation(-q / 2, -h / 2, 0) * Matrix.RotationZ(angle) * Matrix.Translation(new Vector3((float)p.X, (float)p.Y, 0));
 
