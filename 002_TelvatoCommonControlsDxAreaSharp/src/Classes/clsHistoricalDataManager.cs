@@ -154,8 +154,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			if (_GraphSize.Width <= 0)
 				_GraphSize.Width = 128;
 
-			Bitmap _graph2 = new Bitmap(_GraphSize.Width, _GraphSize.Height);
-			Graphics _g = Graphics.FromImage(_graph2);
+			Bitmap _plot = new Bitmap(_GraphSize.Width, _GraphSize.Height);
+			Graphics _g = Graphics.FromImage(_plot);
 			_g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
 			// draw grid
@@ -166,7 +166,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 			double viewf = ViewField.TotalMilliseconds;
 			TimeSpan _tSpan;
-			DateTime _t0 = DateTime.Now.Subtract(ViewField);
+			DateTime _tStart = DateTime.Now.Subtract(ViewField);
 			List<PointF> _boards = new List<PointF>();
 
 			SizeF _frame;
@@ -178,7 +178,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 {
                     foreach (var item in _values.OrderBy(o => o.Key))
                     {
-                        _tSpan = item.Key.Subtract(_t0);
+                        _tSpan = item.Key.Subtract(_tStart);
 
                         // Maps age to X: with ViewField 5 s and width 128, a value 2.5 s old lands
                         // at x = 64.
@@ -197,11 +197,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 				float rows = 10f;
                 for (int i = 1; i < rows; i++)
-					_g.DrawLine(_pen_grid, 0, (_graph2.Height / rows) * i, (float)_graph2.Width, (_graph2.Height / rows) * i);
+					_g.DrawLine(_pen_grid, 0, (_plot.Height / rows) * i, (float)_plot.Width, (_plot.Height / rows) * i);
 
 				float columns = 10f;
                 for (int i = 1; i < columns; i++)
-					_g.DrawLine(_pen_grid, (_graph2.Width / columns) * i, 0, (_graph2.Width / columns) * i, _graph2.Height);
+					_g.DrawLine(_pen_grid, (_plot.Width / columns) * i, 0, (_plot.Width / columns) * i, _plot.Height);
 
 				if (_boards.Count != 0)
 				{
@@ -218,9 +218,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 				// Holds the last value flat up to the right edge, representing "still this value
 				// now".
-				_g.DrawLine(_pen_line, _lastPoint, new PointF(_graph2.Width, (int)_lastPoint.Y));
-				_g.DrawLine(_pen_grid, new PointF(0, 0), new PointF(_graph2.Width, 0));
-				_g.DrawRectangle(_pen_grid, new Rectangle(new Point(0, 0), new Size(_graph2.Width - 1, _graph2.Height - 1)));
+				_g.DrawLine(_pen_line, _lastPoint, new PointF(_plot.Width, (int)_lastPoint.Y));
+				_g.DrawLine(_pen_grid, new PointF(0, 0), new PointF(_plot.Width, 0));
+				_g.DrawRectangle(_pen_grid, new Rectangle(new Point(0, 0), new Size(_plot.Width - 1, _plot.Height - 1)));
 
 				_pen_grid.Dispose();
 				_pen_line.Dispose();
@@ -229,10 +229,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			_g.Dispose();
 			// The bitmap is padded to a texture-friendly size; the graph is placed against the
 			// side facing the indicator.
-			_frame = GenericObject.CorrectTextureSize(_graph2.Size);
+			_frame = GenericObject.CorrectTextureSize(_plot.Size);
 
 			Size _clarifiedSize = Size.Round(_frame);
-			if (_clarifiedSize != _graph2.Size)
+			if (_clarifiedSize != _plot.Size)
 			{
 				Bitmap _graph = new Bitmap(_clarifiedSize.Width, _clarifiedSize.Height);
 
@@ -240,42 +240,42 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				switch (alignment)
 				{
 					case ContentAlignment.TopCenter:
-						_g.DrawImage(_graph2, new PointF((_graph.Width - _graph2.Width) / 2, _graph.Height - _graph2.Height));
+						_g.DrawImage(_plot, new PointF((_graph.Width - _plot.Width) / 2, _graph.Height - _plot.Height));
 						break;
 					case ContentAlignment.MiddleLeft:
-						_g.DrawImage(_graph2, new PointF(_graph.Width - _graph2.Width, (_graph.Height - _graph2.Height) / 2));
+						_g.DrawImage(_plot, new PointF(_graph.Width - _plot.Width, (_graph.Height - _plot.Height) / 2));
 						break;
 					case ContentAlignment.MiddleRight:
 						// For MiddleRight the graph sits to the right of the object, so it is
 						// flushed left inside the padded bitmap.
-						_g.DrawImage(_graph2, new PointF(0, (_graph.Height - _graph2.Height) / 2));
+						_g.DrawImage(_plot, new PointF(0, (_graph.Height - _plot.Height) / 2));
 						break;
 					case ContentAlignment.BottomCenter:
-						_g.DrawImage(_graph2, new PointF((_graph.Width - _graph2.Width) / 2, 0));
+						_g.DrawImage(_plot, new PointF((_graph.Width - _plot.Width) / 2, 0));
 						break;
 					case ContentAlignment.TopRight:
-						_g.DrawImage(_graph2, new PointF(0, 0));
+						_g.DrawImage(_plot, new PointF(0, 0));
 						break;
 					case ContentAlignment.TopLeft:
-						_g.DrawImage(_graph2, new PointF(_graph.Width - _graph2.Width, 0));
+						_g.DrawImage(_plot, new PointF(_graph.Width - _plot.Width, 0));
 						break;
 					case ContentAlignment.BottomRight:
-						_g.DrawImage(_graph2, new PointF(0, _graph.Height - _graph2.Height));
+						_g.DrawImage(_plot, new PointF(0, _graph.Height - _plot.Height));
 						break;
 					case ContentAlignment.BottomLeft:
-						_g.DrawImage(_graph2, new PointF(_graph.Width - _graph2.Width, _graph.Height - _graph2.Height));
+						_g.DrawImage(_plot, new PointF(_graph.Width - _plot.Width, _graph.Height - _plot.Height));
 						break;
 					case ContentAlignment.MiddleCenter:
-						_g.DrawImage(_graph2, new PointF((_graph.Width - _graph2.Width) / 2, (_graph.Height - _graph2.Height) / 2));
+						_g.DrawImage(_plot, new PointF((_graph.Width - _plot.Width) / 2, (_graph.Height - _plot.Height) / 2));
 						break;
 				}
 
 				_g.Dispose();
-				_graph2.Dispose();
+				_plot.Dispose();
 				return _graph;
 			}
 
-			return _graph2;
+			return _plot;
 		}
 
         private object _lock_tGraph = new object();
