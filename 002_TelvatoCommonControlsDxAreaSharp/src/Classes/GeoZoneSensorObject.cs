@@ -102,7 +102,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 k = ((float)(Math.Sin(angle)) + 1);
                 float ElasticFactor = 1;
                 float scale = 0.5f + k * ElasticFactor;
-                Matrix scalematrix2 = Matrix.Scaling(scale, scale, 1);
+                Matrix scaleMatrix = Matrix.Scaling(scale, scale, 1);
 
                 // Shifts each arrow away from the centre before rotation, so the four copies sit
                 // around the pin rather than on it.
@@ -139,21 +139,21 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
                 // Transform order matters: offset, rotate about the centre, scale, then move to p.
                 rotatematrix_temp = Matrix.RotationZ(0 + angle);
-                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scalematrix2 * m;                                
+                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scaleMatrix * m;                                
                 ObjectSprite.Draw(_textureArrow, myGraphics.getBGRA((Color4)SensorColor));
 
                 // The four arrows are spaced a quarter turn apart and share the same pulsing
                 // angle.
                 rotatematrix_temp = Matrix.RotationZ((float)(Math.PI / 2) + angle);
-                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scalematrix2 * m;
+                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scaleMatrix * m;
                 ObjectSprite.Draw(_textureArrow, myGraphics.getBGRA((Color4)SensorColor));
 
                 rotatematrix_temp = Matrix.RotationZ((float)Math.PI + angle);
-                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scalematrix2 * m;
+                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scaleMatrix * m;
                 ObjectSprite.Draw(_textureArrow, myGraphics.getBGRA((Color4)SensorColor));
 
                 rotatematrix_temp = Matrix.RotationZ(3 * (float)Math.PI / 2 + angle);
-                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scalematrix2 * m;
+                ObjectSprite.Transform = offsetMatrix * rotatematrix_temp * scaleMatrix * m;
                 ObjectSprite.Draw(_textureArrow, myGraphics.getBGRA((Color4)SensorColor));
 
                 // Drawn before End so the description is part of the same sprite batch.
