@@ -312,15 +312,15 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             {
 
 
-                SharpDX.Vector3 offset2; List<PerimeterNodeObject> nodeList = new List<PerimeterNodeObject>();
+                SharpDX.Vector3 nodeOffset; List<PerimeterNodeObject> nodeList = new List<PerimeterNodeObject>();
                 foreach (PerimeterNodeObject nnd in  nd)
                 {
-                    offset2 = this.CenterPoint - nnd.CenterPoint;
+                    nodeOffset = this.CenterPoint - nnd.CenterPoint;
 
 
-                    PerimeterNodeObject nd2 = new PerimeterNodeObject()
+                    PerimeterNodeObject movedNode = new PerimeterNodeObject()
                     {
-                        CenterPoint = overrideCenterPoint - offset2,
+                        CenterPoint = overrideCenterPoint - nodeOffset,
                         AlarmCounter = nnd.AlarmCounter,
                         Animated = nnd.Animated,
                         BaseColor = nnd.BaseColor,
@@ -331,9 +331,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     };
                     // The bounds are shifted by the screen offset between the real and the
                     // overridden centre.
-                    SharpDX.Vector2 offset3 = (SharpDX.Vector2)ContainerDxArea.Space2Point(this.CenterPoint - overrideCenterPoint);
-                    nd2.Bounds2D.Offset(offset3);
-                    nodeList.Add(nd2);
+                    SharpDX.Vector2 screenOffset = (SharpDX.Vector2)ContainerDxArea.Space2Point(this.CenterPoint - overrideCenterPoint);
+                    movedNode.Bounds2D.Offset(screenOffset);
+                    nodeList.Add(movedNode);
                 }
                 _segments = NodesToSegments(nodeList);
                 foreach (PerimeterSegment segment in _segments)
