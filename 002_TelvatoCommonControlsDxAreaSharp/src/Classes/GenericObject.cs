@@ -482,7 +482,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			
 			this.AlarmCounter++;
 			float animScale;
-			SharpDX.Matrix mat1 = _scaleTransform1 * Matrix.Scaling(ContainerDxArea.AnimationSizeScaleFactor);
+			SharpDX.Matrix haloScale = _scaleTransform1 * Matrix.Scaling(ContainerDxArea.AnimationSizeScaleFactor);
 			animScale = _scale1;
 			// Alpha is Opacity times the shared scale, truncated: Opacity 255 with scale 0.5 gives
 			// 127.
@@ -490,7 +490,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			// Shifting by minus half the halo size first makes the scale grow around the texture
 			// centre, which then lands on p; while the shared size is still 0 the halo scales from
 			// its top-left corner instead.
-			sprite.Transform = SharpDX.Matrix.Translation(-_haloWidth / 2f, -_haloHeight / 2f, 0) * mat1 * Matrix.Translation(p.X, p.Y, 0);
+			sprite.Transform = SharpDX.Matrix.Translation(-_haloWidth / 2f, -_haloHeight / 2f, 0) * haloScale * Matrix.Translation(p.X, p.Y, 0);
 			sprite.Draw(this.HaloTexture, myGraphics.getBGRA(alpha, haloColorCalculated));
 			// The transform goes back to Identity so later draws on the shared sprite are not
 			// scaled or moved.
@@ -499,10 +499,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				 this.AlarmCounter = 0;
 			}
 			
-			mat1 = _scaleTransform2 * Matrix.Scaling(ContainerDxArea.AnimationSizeScaleFactor);
+			haloScale = _scaleTransform2 * Matrix.Scaling(ContainerDxArea.AnimationSizeScaleFactor);
 			animScale = _scale2;
 			alpha = ((int)((this.Opacity * animScale)));
-			sprite.Transform = SharpDX.Matrix.Translation(-_haloWidth / 2f, -_haloHeight / 2f, 0) * mat1 * Matrix.Translation(p.X, p.Y, 0);
+			sprite.Transform = SharpDX.Matrix.Translation(-_haloWidth / 2f, -_haloHeight / 2f, 0) * haloScale * Matrix.Translation(p.X, p.Y, 0);
 			sprite.Draw(this.HaloTexture, myGraphics.getBGRA(alpha, haloColorCalculated));
 			sprite.Transform = SharpDX.Matrix.Identity;
 		}
@@ -633,8 +633,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				System.IO.Path.GetExtension(this.Path_MainTexture);
 			string fileNameWithoutExt = System.IO.Path.GetFileNameWithoutExtension(path);
 			string newFileName = fileNameWithoutExt + "_fg" + System.IO.Path.GetExtension(path);
-			int index1 = path.Length - System.IO.Path.GetFileName(path).Length;
-			return (path.Substring(0, index1) + newFileName);
+			int fileNameStart = path.Length - System.IO.Path.GetFileName(path).Length;
+			return (path.Substring(0, fileNameStart) + newFileName);
 		}
 		
 		/// <summary>
@@ -654,8 +654,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 				System.IO.Path.GetExtension(this.Path_MainTexture);
 			string fileNameWithoutExt = System.IO.Path.GetFileNameWithoutExtension(path);
 			string newFileName = fileNameWithoutExt + "_bg" + System.IO.Path.GetExtension(path);
-			int index1 = path.Length - System.IO.Path.GetFileName(path).Length;
-			return (path.Substring(0, index1) + newFileName);
+			int fileNameStart = path.Length - System.IO.Path.GetFileName(path).Length;
+			return (path.Substring(0, fileNameStart) + newFileName);
 		}
 		[System.ComponentModel.Browsable(false)]
 		public clsExtensibilitiInfo ExtensibilityInfo { get; set; }
