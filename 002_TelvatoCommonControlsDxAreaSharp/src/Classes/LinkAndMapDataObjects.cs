@@ -82,8 +82,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 return;
             }
             p = (Vector2)(ContainerDxArea.Space2Point(point3d));
-            Vector2 p2 = (Vector2)(ContainerDxArea.Space2Point(this.CenterPoint));
-            this.Bounds2D = new RectangleF(p2.X - (Size.Width / 2), p2.Y - (Size.Height / 2), Size.Width, Size.Height);
+            Vector2 screenCenter = (Vector2)(ContainerDxArea.Space2Point(this.CenterPoint));
+            this.Bounds2D = new RectangleF(screenCenter.X - (Size.Width / 2), screenCenter.Y - (Size.Height / 2), Size.Width, Size.Height);
             // The focus rectangle is shown only while the container is in DesignMode.
             if (ContainerDxArea.ActualMode == dxArea.ActiveMode.DesignMode)
             {
@@ -432,7 +432,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 
                 Sprite spriteCtr = ContainerDxArea.StaticSprite;
-                Vector2 bmp2d = (Vector2)(ContainerDxArea.Space2Point(CenterPoint));
+                Vector2 screenCenter = (Vector2)(ContainerDxArea.Space2Point(CenterPoint));
 
                 if (LinkedObject != null)
                 {
@@ -455,13 +455,13 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                         LinkedObject.Draw(CenterPoint);
                     }
                 }
-                this.Bounds2D = new RectangleF(bmp2d.X - (Size.Width / 2), bmp2d.Y - (Size.Height / 2), Size.Width, Size.Height);
+                this.Bounds2D = new RectangleF(screenCenter.X - (Size.Width / 2), screenCenter.Y - (Size.Height / 2), Size.Width, Size.Height);
                 // The arrow is placed at the lower-right corner of the bounds, 2 px inside the
                 // edge.
                 float left = Bounds2D.Width / 2 - 2;
                 float top = Bounds2D.Height / 2 - 2;
                 spriteCtr.Begin(SpriteFlags.AlphaBlend);
-                spriteCtr.Transform = Matrix.Translation(left, top, 0) * Matrix.Translation(new Vector3(bmp2d.X, bmp2d.Y, 0));
+                spriteCtr.Transform = Matrix.Translation(left, top, 0) * Matrix.Translation(new Vector3(screenCenter.X, screenCenter.Y, 0));
                 // This is skipped when the texture was not found.
                 if (_tArrow != null)
                     spriteCtr.Draw(_tArrow, myGraphics.getBGRA(Opacity, System.Drawing.Color.White));
