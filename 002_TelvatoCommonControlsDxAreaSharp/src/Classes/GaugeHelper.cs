@@ -33,10 +33,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             xS.Add(new XElement("ValueFormatString", gauge.ValueFormatString  ));            
             doc.Add(xS);
 
-            XDocument xD = SerializationUtil.Serialize<clsHistoricalDataManager>(gauge.HistoricalDataManager);
+            XDocument historyDoc = SerializationUtil.Serialize<clsHistoricalDataManager>(gauge.HistoricalDataManager);
             // The serializer's root attributes are removed before the element is nested.
-            xD.Root.Attributes().Remove();
-            doc.Root.Add(xD.Root);
+            historyDoc.Root.Attributes().Remove();
+            doc.Root.Add(historyDoc.Root);
 
             return doc;
         }
