@@ -112,9 +112,9 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			// puts it 24 pixels from the centre.
 			float objectSizeWithRespectToAlignment = (this.Size.Width / 2) + 8f;
 			float objectVerticalSizeWithRespectToAlignment = (this.Size.Height / 2) + 8f;
-			System.Drawing.Color fontColo=System.Drawing.Color.Gray;
+			System.Drawing.Color fontColor=System.Drawing.Color.Gray;
 			if((this.Hover)){
-				fontColo=this.AccentColor;
+				fontColor=this.AccentColor;
 			}
 			// In each case the draw flags anchor the text on the side facing the object, so longer
 			// text grows away from it. MiddleCenter keeps a zero offset and centres the text on p.
@@ -163,7 +163,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			sprite.Transform = SharpDX.Matrix.Translation(vector) * Matrix.Translation(new Vector3(p.X, p.Y, 0));
 			measureRectangle = _fontDescription.MeasureText(sprite, this.Description, flags);
 			
-			this._fontDescription.DrawText(sprite, this.Description, measureRectangle, flags, myGraphics.getBGRA(fontColo));
+			this._fontDescription.DrawText(sprite, this.Description, measureRectangle, flags, myGraphics.getBGRA(fontColor));
 			
 		}
 		 public System.Drawing.ContentAlignment DescriptionAlignment { get; set; }
@@ -371,8 +371,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 		public int CompareTo(object obj)
 		{
 			if ((obj is GenericObject)) {
-				GenericObject comapareToObject = (obj as GenericObject);
-				return this.Name.CompareTo(comapareToObject.Name);
+				GenericObject compareToObject = (obj as GenericObject);
+				return this.Name.CompareTo(compareToObject.Name);
 			}
 			return -1;
 		}
@@ -726,10 +726,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 			// Written as the enum name, which Enum.Parse reads back.
 			xeAspect.Add(new System.Xml.Linq.XElement("DescriptionAlignment", this.DescriptionAlignment));
 			xeAspect.Add(new System.Xml.Linq.XElement("AccentColor", this.AccentColor.ToArgb()));
-			IScalableObject scalabe = this as IScalableObject;
-			if (scalabe != null) {
-				if (scalabe.SizeScaleFactor != 1) {
-					xeAspect.Add(new System.Xml.Linq.XElement("SizeScaleFactory", scalabe.SizeScaleFactor));
+			IScalableObject scalable = this as IScalableObject;
+			if (scalable != null) {
+				if (scalable.SizeScaleFactor != 1) {
+					xeAspect.Add(new System.Xml.Linq.XElement("SizeScaleFactory", scalable.SizeScaleFactor));
 				}
 			}
 			doc.Root.Add(xeAspect);
