@@ -511,10 +511,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         private void CalculateVisibleBounds()
         {
             const double alpha = Math.PI / 8;
-            double cameraHeigth = (this.InitialPoint.Z / Math.Cos(alpha)) * Math.Sin(alpha);
+            double cameraHeight = (this.InitialPoint.Z / Math.Cos(alpha)) * Math.Sin(alpha);
             // A zero OutputSize height divides by zero here, giving Infinity or NaN bounds.
-            var visibleWidth = cameraHeigth * this.OutputSize.Width / this.OutputSize.Height;
-            this.VisibleBounds = new RectangleF((float)(this._initialPoint.X - visibleWidth), (float)(this._initialPoint.Y - cameraHeigth), (float)visibleWidth * 2, (float)cameraHeigth * 2);
+            var visibleWidth = cameraHeight * this.OutputSize.Width / this.OutputSize.Height;
+            this.VisibleBounds = new RectangleF((float)(this._initialPoint.X - visibleWidth), (float)(this._initialPoint.Y - cameraHeight), (float)visibleWidth * 2, (float)cameraHeight * 2);
         }
         public List<MapObjectDataInfo> MapObjects { get; set; }
         public virtual void Dispose()
@@ -551,10 +551,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         {
             const double alpha = Math.PI / 8;
             // Unlike CalculateVisibleBounds, this value is the full visible height, twice the
-            // half-height. That is why the divisions below use cameraHeigth / 2.
-            double cameraHeigth = (this._initialPoint.Z / Math.Cos(alpha)) * Math.Sin(alpha) * 2;
-            var visibleWidth = cameraHeigth * this.OutputSize.Width / this.OutputSize.Height;
-            double offsetY = -(cameraHeigth * Location.Y / this.OutputSize.Height - cameraHeigth / 2) + this.InitialPoint.Y;
+            // half-height. That is why the divisions below use cameraHeight / 2.
+            double cameraHeight = (this._initialPoint.Z / Math.Cos(alpha)) * Math.Sin(alpha) * 2;
+            var visibleWidth = cameraHeight * this.OutputSize.Width / this.OutputSize.Height;
+            double offsetY = -(cameraHeight * Location.Y / this.OutputSize.Height - cameraHeight / 2) + this.InitialPoint.Y;
             double offsetX = visibleWidth * Location.X / this.OutputSize.Width - visibleWidth / 2 + this.InitialPoint.X;
             int x = (int)(-Bounds.Left - Bounds.Width / 2);
             // The Y offset takes the same sign as in Space2Point.
@@ -618,7 +618,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             float sPointX;
             float sPointY;
             float ePointX;
-            float ePontY;
+            float ePointY;
 
             // 500000 is a multiple of the 20-byte record size, so no record is split across two
             // blocks. For example, a 1,000,020-byte input is read as two full blocks of 25,000
@@ -656,10 +656,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     sPointX = bReader.ReadSingle();
                     sPointY = bReader.ReadSingle();
                     ePointX = bReader.ReadSingle();
-                    ePontY = bReader.ReadSingle();
+                    ePointY = bReader.ReadSingle();
                     lineColor = myGraphics.getBGRA(lalpha, lred, lgreen, lblue);
                     startPoint = new Vector2(sPointX, sPointY);
-                    endPoint = new Vector2(ePointX, ePontY);
+                    endPoint = new Vector2(ePointX, ePointY);
                     line.LineColor = lineColor;
                     line.StartPoint = startPoint;
                     line.EndPoint = endPoint;
@@ -717,10 +717,10 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 var sPointX = bReader.ReadSingle();
                 var sPointY = bReader.ReadSingle();
                 var ePointX = bReader.ReadSingle();
-                var ePontY = bReader.ReadSingle();
+                var ePointY = bReader.ReadSingle();
                 var lineColor = myGraphics.getBGRA(lalpha, lred, lgreen, lblue);
                 var startPoint = new Vector2(sPointX, sPointY);
-                var endPoint = new Vector2(ePointX, ePontY);
+                var endPoint = new Vector2(ePointX, ePointY);
                 line.LineColor = lineColor;
                 line.StartPoint = startPoint;
                 line.EndPoint = endPoint;
