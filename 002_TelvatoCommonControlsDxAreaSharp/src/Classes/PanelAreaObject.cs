@@ -132,7 +132,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         public override void Draw(Vector3 overrideCenterPoint)
         {
             base.Draw(overrideCenterPoint);
-            System.Drawing.Color baserColor = this.BaseColor;
+            System.Drawing.Color baseColor = this.BaseColor;
             Texture texture = this._tOff;
             if (this.AreaStatus == enumAreaStatus.On)
             {
@@ -164,7 +164,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     // grey.
                     if (this.ContainerDxArea.ActualMode == dxArea.ActiveMode.RunMode)
                     {
-                        protectedStaticSprite.Draw(this._tCircle, myGraphics.getBGRA(this.Opacity, baserColor));
+                        protectedStaticSprite.Draw(this._tCircle, myGraphics.getBGRA(this.Opacity, baseColor));
                     }
                     else
                     {
