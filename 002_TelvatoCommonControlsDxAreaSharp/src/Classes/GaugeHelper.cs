@@ -24,14 +24,14 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         public static XDocument GetXDocument(IGauge gauge)
         {
             XDocument doc = new XDocument();
-            XElement xS = new XElement("SpecificProperties");
-            xS.Add(new XElement("GaugeType", gauge.GaugeType));
-            xS.Add(new XElement("Minimum", gauge.Minimum));
-            xS.Add(new XElement("Maximum", gauge.Maximum));
-            xS.Add(new XElement("Unit", gauge.Unit));            
-            xS.Add(new XElement("MoltiplierFactor", gauge.MoltiplierFactor ));
-            xS.Add(new XElement("ValueFormatString", gauge.ValueFormatString  ));            
-            doc.Add(xS);
+            XElement xSpecific = new XElement("SpecificProperties");
+            xSpecific.Add(new XElement("GaugeType", gauge.GaugeType));
+            xSpecific.Add(new XElement("Minimum", gauge.Minimum));
+            xSpecific.Add(new XElement("Maximum", gauge.Maximum));
+            xSpecific.Add(new XElement("Unit", gauge.Unit));            
+            xSpecific.Add(new XElement("MoltiplierFactor", gauge.MoltiplierFactor ));
+            xSpecific.Add(new XElement("ValueFormatString", gauge.ValueFormatString  ));            
+            doc.Add(xSpecific);
 
             XDocument historyDoc = SerializationUtil.Serialize<clsHistoricalDataManager>(gauge.HistoricalDataManager);
             // The serializer's root attributes are removed before the element is nested.
@@ -47,44 +47,44 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         /// </summary>
         public static void SetXDocument(IGauge gauge, XDocument doc)
         {
-            XElement xS = doc.Root.Element("SpecificProperties");
+            XElement xSpecific = doc.Root.Element("SpecificProperties");
 
 
-            if (xS!=null)
+            if (xSpecific!=null)
             {
-                if (xS.Element("GaugeType") != null)
+                if (xSpecific.Element("GaugeType") != null)
                 {
                     // Accepts the enum name as written by GetXDocument; an unknown name throws.
-                    gauge.GaugeType = (GaugeHelper.enumGaugeType)Enum.Parse(typeof(GaugeHelper.enumGaugeType), xS.Element("GaugeType").Value);
+                    gauge.GaugeType = (GaugeHelper.enumGaugeType)Enum.Parse(typeof(GaugeHelper.enumGaugeType), xSpecific.Element("GaugeType").Value);
                 }
-                if (xS.Element("Minimum") != null)
+                if (xSpecific.Element("Minimum") != null)
                 {                    
-                    gauge.Minimum = System.Xml.XmlConvert.ToDouble(xS.Element("Minimum").Value);
+                    gauge.Minimum = System.Xml.XmlConvert.ToDouble(xSpecific.Element("Minimum").Value);
                 }
-                if (xS.Element("Maximum") != null)
+                if (xSpecific.Element("Maximum") != null)
                 {                    
-                    gauge.Maximum = System.Xml.XmlConvert.ToDouble(xS.Element("Maximum").Value);
+                    gauge.Maximum = System.Xml.XmlConvert.ToDouble(xSpecific.Element("Maximum").Value);
                 }
-                if (xS.Element("Unit") != null)
+                if (xSpecific.Element("Unit") != null)
                 {
-                    gauge.Unit = xS.Element("Unit").Value;
+                    gauge.Unit = xSpecific.Element("Unit").Value;
                 }                
-                if (xS.Element("MoltiplierFactor") != null)
+                if (xSpecific.Element("MoltiplierFactor") != null)
                 {
-                    gauge.MoltiplierFactor = System.Xml.XmlConvert.ToDouble(xS.Element("MoltiplierFactor").Value);
+                    gauge.MoltiplierFactor = System.Xml.XmlConvert.ToDouble(xSpecific.Element("MoltiplierFactor").Value);
                 }
-                if (xS.Element("ValueFormatString") != null)
+                if (xSpecific.Element("ValueFormatString") != null)
                 {
-                    gauge.ValueFormatString = xS.Element("ValueFormatString").Value;
+                    gauge.ValueFormatString = xSpecific.Element("ValueFormatString").Value;
                 }
             }
 
             XDocument d = new XDocument();
             // The history manager is replaced only when its element exists under
             // SpecificProperties.
-            if (xS != null && xS.Element("clsHistoricalDataManager") != null)
+            if (xSpecific != null && xSpecific.Element("clsHistoricalDataManager") != null)
             {
-                d.Add(xS.Element("clsHistoricalDataManager"));
+                d.Add(xSpecific.Element("clsHistoricalDataManager"));
                 gauge.HistoricalDataManager = SerializationUtil.Deserialize<clsHistoricalDataManager>(d);
             }
 

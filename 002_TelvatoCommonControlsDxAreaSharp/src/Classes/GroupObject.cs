@@ -128,13 +128,13 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             doc.Add(xCommons.Root);            
             XElement xSensor;            
 
-            XElement xS = new XElement("SpecificProperties");
-            doc.Root.Add(xS);
+            XElement xSpecific = new XElement("SpecificProperties");
+            doc.Root.Add(xSpecific);
 
-            xS.Add(new XElement("Symbol", Path_MainTexture==null ? "" : Path_MainTexture));
+            xSpecific.Add(new XElement("Symbol", Path_MainTexture==null ? "" : Path_MainTexture));
 
             XElement xSensorList = new XElement("SensorList");
-            xS.Add(xSensorList);
+            xSpecific.Add(xSensorList);
 
             foreach (SensorData item in SensorList)
             {
