@@ -98,11 +98,11 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         {
             XDocument doc = new XDocument();
                         
-            XDocument ToXmlDoc = (gauge as GenericObject).GetXDocument_Commons();
-            XDocument ToXmlSpecific = GaugeHelper.GetXDocument(gauge);
+            XDocument commonsDoc = (gauge as GenericObject).GetXDocument_Commons();
+            XDocument specificDoc = GaugeHelper.GetXDocument(gauge);
 
-            doc.Add(ToXmlDoc.Root);            
-            doc.Root.Add(ToXmlSpecific.Root);
+            doc.Add(commonsDoc.Root);            
+            doc.Root.Add(specificDoc.Root);
 
             return doc.ToString();
         }
