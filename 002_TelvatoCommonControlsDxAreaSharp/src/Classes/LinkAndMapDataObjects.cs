@@ -639,8 +639,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     // the reader throws.
                     elementsToParse = bytes.Count() - max;
                 }
-                var substarray = bytes.SubArray(max, elementsToParse).ToArray();
-                MemoryStream dwgstream = new MemoryStream(substarray);
+                var subarray = bytes.SubArray(max, elementsToParse).ToArray();
+                MemoryStream dwgstream = new MemoryStream(subarray);
                 BinaryReader bReader = new BinaryReader(dwgstream);
                 dwgstream.Position = 0;
                 // Each record is 4 colour bytes plus 4 singles, 20 bytes in all. The counter steps
@@ -787,8 +787,8 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                 throw new InvalidDataException("Block count exceeds the available map data.");
             }
             data.Blocks = new List<streamBlock>();
-            int cc = 128;
-            byte[] dw;
+            int tileSize = 128;
+            byte[] tileBytes;
             long longVal = 0;
             // Rows takes the X count and Cols takes the Y count, as stored. Callers depend on this
             // assignment as it stands.
@@ -805,15 +805,15 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
                     {
                         throw new InvalidDataException("Block length exceeds the available map data.");
                     }
-                    dw = bReaderBg.ReadBytes((int)longVal);
+                    tileBytes = bReaderBg.ReadBytes((int)longVal);
                     var stBlock = new streamBlock();
                     // A zero-length tile gets no bitmap and is not added. Its 128 x 128 cell stays
                     // empty in the composed background.
-                    if (dw.Length != 0)
+                    if (tileBytes.Length != 0)
                     {
                         // The MemoryStream is kept on the block because GDI+ needs the source
                         // stream alive for as long as the Bitmap created from it.
-                        stBlock.ms = new MemoryStream(dw);
+                        stBlock.ms = new MemoryStream(tileBytes);
                         stBlock.bmp = (System.Drawing.Bitmap)System.Drawing.Image.FromStream(stBlock.ms);
                         stBlock.row = r;
                         stBlock.col = c;
@@ -824,12 +824,12 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             // Tiles are 128 px squares. For example, 3 x 2 blocks give a 384 x 256 background. The
             // checked multiplication throws OverflowException instead of passing a wrapped size to
             // Bitmap.
-            System.Drawing.Bitmap image = new System.Drawing.Bitmap(checked(cc * blocksX), checked(cc * blocksY));
+            System.Drawing.Bitmap image = new System.Drawing.Bitmap(checked(tileSize * blocksX), checked(tileSize * blocksY));
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image);
             
             foreach (var c in data.Blocks)
             {
-                g.DrawImage(c.bmp, c.col * cc, c.row * cc);
+                g.DrawImage(c.bmp, c.col * tileSize, c.row * tileSize);
             }
             data.Background = image;
             // Bounds are in plan pixels, so the tiles start the borders before the plan's corner.
