@@ -304,18 +304,18 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
             int count = _nodes.Count;
             for (int i = 0; i < count - 1; i++)
             {
-                PolygonNode c0 = _nodes[i];
-                PolygonNode c1 = _nodes[i + 1];
+                PolygonNode node = _nodes[i];
+                PolygonNode nextNode = _nodes[i + 1];
 
-                SharpDX.Vector2 p0 = ContainerDxArea.Space2PointF(c0.CenterPoint);
-                SharpDX.Vector2 p1 = ContainerDxArea.Space2PointF(c1.CenterPoint);
+                SharpDX.Vector2 nodePoint = ContainerDxArea.Space2PointF(node.CenterPoint);
+                SharpDX.Vector2 nextPoint = ContainerDxArea.Space2PointF(nextNode.CenterPoint);
 
                 // procenta polohy = v aktualnom zoomovani okna
                 // hodnoty aktualnej polohy
-                p0 = new SharpDX.Vector2(c0.CenterPoint.X - minX, c0.CenterPoint.Y - minY);
-                p1 = new SharpDX.Vector2(c1.CenterPoint.X - minX, c1.CenterPoint.Y - minY);
+                nodePoint = new SharpDX.Vector2(node.CenterPoint.X - minX, node.CenterPoint.Y - minY);
+                nextPoint = new SharpDX.Vector2(nextNode.CenterPoint.X - minX, nextNode.CenterPoint.Y - minY);
 
-                gp.AddLine(p0.X, p0.Y, p1.X, p1.Y);
+                gp.AddLine(nodePoint.X, nodePoint.Y, nextPoint.X, nextPoint.Y);
             }
             // Only consecutive node pairs are added in the loop; closing the figure supplies the
             // edge from the last node back to the first.
