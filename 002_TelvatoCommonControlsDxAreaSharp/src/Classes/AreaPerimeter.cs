@@ -313,21 +313,21 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
 
                 SharpDX.Vector3 nodeOffset; List<PerimeterNodeObject> nodeList = new List<PerimeterNodeObject>();
-                foreach (PerimeterNodeObject nnd in  nd)
+                foreach (PerimeterNodeObject node in  nd)
                 {
-                    nodeOffset = this.CenterPoint - nnd.CenterPoint;
+                    nodeOffset = this.CenterPoint - node.CenterPoint;
 
 
                     PerimeterNodeObject movedNode = new PerimeterNodeObject()
                     {
                         CenterPoint = overrideCenterPoint - nodeOffset,
-                        AlarmCounter = nnd.AlarmCounter,
-                        Animated = nnd.Animated,
-                        BaseColor = nnd.BaseColor,
-                        device = nnd.device,
-                        NodeType = nnd.NodeType,
-                        NodeIndex = nnd.NodeIndex,
-                        Bounds2D = nnd.Bounds2D
+                        AlarmCounter = node.AlarmCounter,
+                        Animated = node.Animated,
+                        BaseColor = node.BaseColor,
+                        device = node.device,
+                        NodeType = node.NodeType,
+                        NodeIndex = node.NodeIndex,
+                        Bounds2D = node.Bounds2D
                     };
                     // The bounds are shifted by the screen offset between the real and the
                     // overridden centre.
