@@ -22,7 +22,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
         private bool _texturesLoaded;
         public bool ManualGcCollect { get; set; }
 
-        public void PreloadTextures(Device device, string applicationStartupPath, string basePath)
+        public void PreloadTextures(Device device, string applicationSatrtupPath, string basePath)
         {
             // Loads only once per instance while _texturesLoaded is false; nothing here sets it to
             // true.
@@ -30,7 +30,7 @@ namespace Telvato.CommonControls.DxAreaSharp.Classes
 
             _device = device;
             _basePath = basePath;
-            _applicationStartupPath = applicationStartupPath;
+            _applicationStartupPath = applicationSatrtupPath;
             // Old textures are disposed before the dictionary is replaced, so device memory is not
             // held twice.
             DisposeTextures();
