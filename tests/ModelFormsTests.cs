@@ -79,10 +79,13 @@ namespace Telvato.Tests
                     Assert.Equal(20, text.MaxLength);
                     text.Text = "   ";
                     Shown(f, "OK").PerformClick();
-                    Pump(100);
-                    stayedOpen = f.Visible;
-                    text.Text = "Zone 4";
-                    Shown(f, "OK").PerformClick();
+                    // Looked at on a later tick, once the modal loop has handled the click as it does a user's.
+                    WhenShown(g => g == frm, g =>
+                    {
+                        stayedOpen = true;
+                        text.Text = "Zone 4";
+                        Shown(g, "OK").PerformClick();
+                    });
                 });
                 var result = frm.ShowDialog(null, "", 20);
                 Assert.Equal("Name", caption);
@@ -201,26 +204,29 @@ namespace Telvato.Tests
                 frm.ItemCustomAction += (s, key) => actions.Add("custom " + key);
                 frm.AddTool("Export", "Export", null, true);
                 frm.AddStateButtonTool("Live", "Live", null, false, false);
-                frm.Show();
-                Pump(100);
+                WhenShown(f => f == frm, f =>
+                {
+                    foreach (var text in new[] { "Add", "Edit", "Delete", "Refresh", "Export", "Live" })
+                        Tool(frm, text).PerformClick();
+                    Assert.Equal(new[] { "Add", "Edit", "Delete", "Refresh", "custom Export", "custom Live" }, actions);
+                    Assert.True(frm.GetStateButtonState("Live"));
+                    Assert.False(frm.GetStateButtonState("Missing"));
+                    Assert.Throws<InvalidCastException>(() => frm.GetStateButtonState("Export"));
 
-                foreach (var text in new[] { "Add", "Edit", "Delete", "Refresh", "Export", "Live" })
-                    Tool(frm, text).PerformClick();
-                Assert.Equal(new[] { "Add", "Edit", "Delete", "Refresh", "custom Export", "custom Live" }, actions);
-                Assert.True(frm.GetStateButtonState("Live"));
-                Assert.False(frm.GetStateButtonState("Missing"));
-                Assert.Throws<InvalidCastException>(() => frm.GetStateButtonState("Export"));
+                    // Tools added later go in front of those added earlier, after the four standard ones.
+                    var strip = Find<ToolStrip>(frm, s => true);
+                    Assert.True(strip.Items.IndexOf(Tool(frm, "Live")) < strip.Items.IndexOf(Tool(frm, "Export")));
+                    Assert.True(strip.Items.IndexOf(Tool(frm, "Refresh")) < strip.Items.IndexOf(Tool(frm, "Live")));
 
-                // Tools added later go in front of those added earlier, after the four standard ones.
-                var strip = Find<ToolStrip>(frm, s => true);
-                Assert.True(strip.Items.IndexOf(Tool(frm, "Live")) < strip.Items.IndexOf(Tool(frm, "Export")));
-                Assert.True(strip.Items.IndexOf(Tool(frm, "Refresh")) < strip.Items.IndexOf(Tool(frm, "Live")));
+                    frm.ShowButtonAdd = false;
+                    frm.EnableButtonEdit = false;
+                    Assert.False(Tool(frm, "Add").Available);
+                    Assert.False(Tool(frm, "Edit").Enabled);
 
-                frm.ShowButtonAdd = false;
-                frm.EnableButtonEdit = false;
-                Assert.False(Tool(frm, "Add").Available);
-                Assert.False(Tool(frm, "Edit").Enabled);
-                frm.Close();
+                    // A host reads its selection after OK, which the bottom bar's Close button returns.
+                    Shown(f, "Close").PerformClick();
+                });
+                Assert.Equal(DialogResult.OK, frm.ShowDialog());
             }
         }
 

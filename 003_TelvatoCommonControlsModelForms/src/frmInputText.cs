@@ -10,7 +10,9 @@ namespace Telvato.CommonControls.ModelForms
         public bool Required { set; get; } = true;
 
         /// <summary>
-        /// Set by OK on empty text when Required; FormClosing then keeps the dialog open once.
+        /// Set by OK on empty text when Required; while set, FormClosing keeps the dialog open. It is
+        /// cleared once the click has been handled, so every close that the click brings about is
+        /// refused and the close box still closes the dialog afterwards.
         /// </summary>
         private bool _cancel;
 
@@ -37,12 +39,13 @@ namespace Telvato.CommonControls.ModelForms
         {
             // Whitespace-only text counts as empty, so OK cannot close a Required dialog with it.
             this._cancel = Required && txtText.Text.Trim() == "";
+            if (this._cancel)
+                BeginInvoke(new Action(() => this._cancel = false));
         }
 
         private void FrmInputText_FormClosing(object sender, FormClosingEventArgs e)
         {
             e.Cancel = (this._cancel);
-            this._cancel = false;
         }
 
         #endregion Events

@@ -83,6 +83,10 @@ namespace Telvato.CommonControls.ModelForms
             set
             {
                 this._dialogButtons = value;
+                // Close and OkCancel show the bottom bar; set BottomVisible after DialogButtons to
+                // hide it.
+                if (value != enumDialogButtons.None)
+                    this._bottomVisible = true;
                 this.ShowButtons();
             }
         }
